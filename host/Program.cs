@@ -1,0 +1,22 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The start: boots the first scene and reads typed commands, one a line, from standard input or a file.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
+		Shell.Boot();
+		Console.WriteLine("ready: " + Shell.Commands);
+		string line;
+		while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
+		{
+			Console.Write(Shell.Run(line));
+		}
+		return 0;
+	}
+}

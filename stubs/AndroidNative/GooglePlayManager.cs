@@ -1,0 +1,51 @@
+// Stand-in for the Android plug-in's GooglePlayManager (signed-in player, achievements and leaderboards, recorded here).
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GooglePlayManager : SA_Singleton<GooglePlayManager>
+{
+	public GooglePlayerTemplate player = null;
+
+	/// <summary>Ids of the unlocked achievements, in unlock order.</summary>
+	public readonly List<string> Achievements = new List<string>();
+	/// <summary>Best score per leaderboard id.</summary>
+	public readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+
+	public void UnlockAchievementById(string achievementId)
+	{
+		if (!Achievements.Contains(achievementId))
+			Achievements.Add(achievementId);
+		Debug.Log("Google Play: achievement unlocked " + achievementId);
+	}
+
+	public void SubmitScoreById(string leaderboardId, long score)
+	{
+		long best;
+		if (!Scores.TryGetValue(leaderboardId, out best) || score > best)
+			Scores[leaderboardId] = score;
+		Debug.Log("Google Play: score " + score + " submitted to " + leaderboardId);
+	}
+
+	public void ShowAchievementsUI()
+	{
+		Debug.Log("Google Play achievements: " + (Achievements.Count == 0 ? "none unlocked" : string.Join(", ", Achievements)));
+	}
+
+	public void ShowLeaderBoardById(string leaderboardId)
+	{
+		long best;
+		Debug.Log("Google Play leaderboard " + leaderboardId + ": " + (Scores.TryGetValue(leaderboardId, out best) ? "best score " + best : "no score"));
+	}
+}
+
+public class GooglePlayerTemplate
+{
+	public readonly string playerId;
+	public readonly string name;
+
+	public GooglePlayerTemplate(string playerId, string name)
+	{
+		this.playerId = playerId;
+		this.name = name;
+	}
+}

@@ -1,0 +1,4 @@
+// Stand-in for NGUI's UIScrollBar (NGUI stand-in).
+public class UIScrollBar : UIProgressBar
+{
+}

@@ -1,0 +1,209 @@
+// Stand-in for UnityEngine's legacy Animation (blank clips with a length, timed by simulated Time) and Animator (engine stand-in).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Default = 0,
+		Once = 1,
+		Clamp = 1,
+		Loop = 2,
+		PingPong = 4,
+		ClampForever = 8
+	}
+
+	// A placeholder clip: a name and a length in seconds, no curves.
+	public class AnimationClip : Object
+	{
+		public float length;
+		public WrapMode wrapMode;
+	}
+
+	public class AnimationState
+	{
+		readonly Animation owner;
+		bool m_Enabled;
+		float m_Time;
+		float m_Speed = 1f;
+		float stamp;
+
+		public readonly AnimationClip clip;
+		public int layer;
+		public WrapMode wrapMode;
+
+		internal AnimationState(Animation owner, AnimationClip clip)
+		{
+			this.owner = owner;
+			this.clip = clip;
+			wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode;
+			stamp = Time.time;
+		}
+
+		public string name { get { return clip.name; } }
+		public float length { get { return clip.length; } }
+		public bool enabled { get { Sync(); return m_Enabled; } set { Sync(); m_Enabled = value; } }
+		public float time { get { Sync(); return m_Time; } set { Sync(); m_Time = value; } }
+		public float speed { get { return m_Speed; } set { Sync(); m_Speed = value; } }
+
+		// Mixing only changes which bones a clip moves; nothing is drawn here.
+		public void AddMixingTransform(Transform mix)
+		{
+		}
+
+		// Brings the time up to Time.time; a Once clip stops and rewinds when it runs off either end.
+		internal void Sync()
+		{
+			float now = Time.time;
+			if (m_Enabled && !owner.paused)
+			{
+				m_Time += (now - stamp) * m_Speed;
+				bool once = wrapMode == WrapMode.Once || wrapMode == WrapMode.Default;
+				if (once && (m_Time > length || m_Time < 0f))
+				{
+					m_Enabled = false;
+					m_Time = 0f;
+				}
+			}
+			stamp = now;
+		}
+	}
+
+	public class Animation : Behaviour
+	{
+		[SerializeField] AnimationClip m_Clip;
+		[SerializeField] AnimationClip[] m_Clips = new AnimationClip[0];
+		public bool playAutomatically = true;
+		public WrapMode wrapMode;
+
+		Dictionary<string, AnimationState> states;
+		internal bool paused;
+
+		public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; } }
+
+		Dictionary<string, AnimationState> States()
+		{
+			if (states == null)
+			{
+				states = new Dictionary<string, AnimationState>();
+				foreach (AnimationClip c in m_Clips)
+					states[c.name] = new AnimationState(this, c);
+			}
+			return states;
+		}
+
+		// The clip is kept under newName (a copy when the name differs, like the engine).
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			AnimationClip named = clip;
+			if (clip.name != newName)
+			{
+				named = new AnimationClip();
+				named.name = newName;
+				named.length = clip.length;
+				named.wrapMode = clip.wrapMode;
+			}
+			List<AnimationClip> list = new List<AnimationClip>(m_Clips);
+			list.RemoveAll(c => c.name == newName);
+			list.Add(named);
+			m_Clips = list.ToArray();
+			if (m_Clip == null)
+				m_Clip = named;
+			States()[newName] = new AnimationState(this, named);
+		}
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState state;
+				States().TryGetValue(name, out state);
+				return state;
+			}
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				foreach (AnimationState state in States().Values)
+				{
+					if (state.enabled)
+						return true;
+				}
+				return false;
+			}
+		}
+
+		public bool IsPlaying(string name)
+		{
+			AnimationState state = this[name];
+			return state != null && state.enabled;
+		}
+
+		public bool Play()
+		{
+			return m_Clip != null && Play(m_Clip.name);
+		}
+
+		// Stops the other clips of the same layer; a clip already playing goes on from its time.
+		public bool Play(string animation)
+		{
+			AnimationState state = this[animation];
+			if (state == null)
+				return false;
+			foreach (AnimationState other in States().Values)
+			{
+				if (other != state && other.layer == state.layer)
+					StopState(other);
+			}
+			state.enabled = true;
+			return true;
+		}
+
+		public void Stop()
+		{
+			foreach (AnimationState state in States().Values)
+				StopState(state);
+		}
+
+		public void Stop(string name)
+		{
+			AnimationState state = this[name];
+			if (state != null)
+				StopState(state);
+		}
+
+		static void StopState(AnimationState state)
+		{
+			state.enabled = false;
+			state.time = 0f;
+		}
+
+		void OnEnable()
+		{
+			foreach (AnimationState state in States().Values)
+				state.Sync();
+			paused = false;
+			if (playAutomatically && m_Clip != null && !isPlaying)
+				Play();
+		}
+
+		void OnDisable()
+		{
+			foreach (AnimationState state in States().Values)
+				state.Sync();
+			paused = true;
+		}
+	}
+
+	public class Animator : Behaviour
+	{
+		readonly HashSet<string> triggers = new HashSet<string>();
+
+		public void SetTrigger(string name)
+		{
+			triggers.Add(name);
+		}
+	}
+}

@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine's Time: simulated frame time advanced by EngineHost.Step (engine stand-in).
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float timeScale = 1f;
+		public static float fixedDeltaTime = 0.02f;
+
+		public static float deltaTime
+		{
+			get { return EngineHost.inFixedUpdate ? fixedDeltaTime : EngineHost.FrameTime * timeScale; }
+		}
+
+		public static float unscaledDeltaTime
+		{
+			get { return EngineHost.FrameTime; }
+		}
+
+		public static float time
+		{
+			get { return (float)EngineHost.time; }
+		}
+
+		public static float unscaledTime
+		{
+			get { return (float)EngineHost.unscaledTime; }
+		}
+
+		public static int frameCount
+		{
+			get { return EngineHost.frameCount; }
+		}
+	}
+}
