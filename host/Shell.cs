@@ -39,7 +39,7 @@ public static class Shell
 			EngineHost.Step();
 			break;
 		case "type":
-			Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : "";
+			Type(Find(words[1]), words.Length > 2 ? words[2] : "");
 			EngineHost.Step();
 			break;
 		case "key":
@@ -69,6 +69,26 @@ public static class Shell
 			break;
 		}
 		return output.ToString();
+	}
+
+	/// <summary>An NGUI input takes the text; a uGUI slider or toggle takes the value and sends its change event
+	/// (the scene's bound OnSlide or OnToggleCheck).</summary>
+	static void Type(GameObject target, string text)
+	{
+		UnityEngine.UI.Slider slider = target.GetComponent<UnityEngine.UI.Slider>();
+		UnityEngine.UI.Toggle toggle = target.GetComponent<UnityEngine.UI.Toggle>();
+		if (slider != null)
+		{
+			slider.value = float.Parse(text, CultureInfo.InvariantCulture);
+			target.SendMessage("OnSlide", slider.value, SendMessageOptions.DontRequireReceiver);
+		}
+		else if (toggle != null)
+		{
+			toggle.isOn = text == "on";
+			target.SendMessage("OnToggleCheck", SendMessageOptions.DontRequireReceiver);
+		}
+		else
+			target.GetComponent<UIInput>().value = text;
 	}
 
 	static string Rest(string[] words)
@@ -105,7 +125,7 @@ public static class Shell
 
 	static void Describe(Transform t, string path, StringBuilder output)
 	{
-		if (!t.gameObject.activeSelf)
+		if (!t.gameObject.activeSelf || t.localScale.x * t.localScale.y == 0f)
 			return;
 		UILabel label = t.GetComponent<UILabel>();
 		if (label != null && label.enabled)
@@ -113,6 +133,9 @@ public static class Shell
 		UISprite sprite = t.GetComponent<UISprite>();
 		if (sprite != null && sprite.enabled)
 			output.AppendLine(path + " [" + sprite.spriteName + "]");
+		UnityEngine.UI.Text text = t.GetComponent<UnityEngine.UI.Text>();
+		if (text != null && text.enabled)
+			output.AppendLine(path + " = \"" + text.text + "\"");
 		for (int i = 0; i < t.childCount; i++)
 		{
 			Transform child = t.GetChild(i);

@@ -80,6 +80,7 @@ public class CyvotorBilling : MonoBehaviour {
 
     private static void OnBillingConnected(BillingResult result) {
         AndroidInAppPurchaseManager.ActionBillingSetupFinished -= OnBillingConnected;
+        _isInited = result.IsSuccess;
 
         Debug.Log("Connection Responce: " + result.Response.ToString() + " " + result.Message);
     }

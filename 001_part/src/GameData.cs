@@ -129,7 +129,7 @@ public class GameData : MonoBehaviour
 			return "CS";
 		case SystemLanguage.ChineseSimplified:
 			return "CT";
-		case SystemLanguage.Dutch:
+		case SystemLanguage.German:
 			return "DE";
 		case SystemLanguage.Italian:
 			return "IT";

@@ -204,7 +204,7 @@ public class HangerAni : MonoBehaviour
 			}
 			else
 			{
-				mainScene.ShowCommonText(GameData.getTranslatedString(GameData.LocaleText.NotEnoughGold));
+				mainScene.ShowCommonText(GameData.getTranslatedString(GameData.LocaleText.NotEnoughDia));
 				mainScene.OpenCashShop();
 				return;
 			}
@@ -634,10 +634,9 @@ public class HangerAni : MonoBehaviour
 					tmpUnitDetailPopup.valeuNodes[2].upArrow.gameObject.SetActive(true);
 					tmpUnitDetailPopup.valeuNodes[2].upValue.gameObject.SetActive(true);
 
-					// iCurrent already holds the level bonus. The text is raised again by
-					// (lv-1)*step and the arrow shows +lv*step on top of that value. Knight damage
-					// 10 at level 2 shows 14 and arrow 16.
-					iCurrent = int.Parse(tmpUnitDetailPopup.valeuNodes[2].value.text);
+					// iCurrent is the base value: the text shows the previous level's value and the
+					// arrow the new one. Knight damage 10 at level 2 shows 12 and arrow 14.
+					iCurrent = int.Parse(tmpUnitDetailPopup.valeuNodes[2].value.text) - iUnitLv * 2;
 					iNextValue = iCurrent + ((iUnitLv - 1) * 2);
 					tmpUnitDetailPopup.valeuNodes[2].value.text = iNextValue.ToString();
 					iNextValue = iCurrent + (iUnitLv) * 2;
@@ -646,7 +645,7 @@ public class HangerAni : MonoBehaviour
 				case "tanker":
 					tmpUnitDetailPopup.valeuNodes[0].upArrow.gameObject.SetActive(true);
 					tmpUnitDetailPopup.valeuNodes[0].upValue.gameObject.SetActive(true);
-					iCurrent = int.Parse(tmpUnitDetailPopup.valeuNodes[0].value.text);
+					iCurrent = int.Parse(tmpUnitDetailPopup.valeuNodes[0].value.text) - iUnitLv * 10;
 						iNextValue = iCurrent + ((iUnitLv - 1) * 10);
 					tmpUnitDetailPopup.valeuNodes[0].value.text = iNextValue.ToString();
 					iNextValue = iCurrent + (iUnitLv) * 10;
@@ -655,7 +654,7 @@ public class HangerAni : MonoBehaviour
 				case "healer":
 					tmpUnitDetailPopup.valeuNodes[1].upArrow.gameObject.SetActive(true);
 					tmpUnitDetailPopup.valeuNodes[1].upValue.gameObject.SetActive(true);
-					iCurrent = int.Parse(tmpUnitDetailPopup.valeuNodes[1].value.text);
+					iCurrent = int.Parse(tmpUnitDetailPopup.valeuNodes[1].value.text) - iUnitLv * 5;
 						iNextValue = iCurrent + ((iUnitLv - 1) * 5);
 					tmpUnitDetailPopup.valeuNodes[1].value.text = iNextValue.ToString();
 					iNextValue = iCurrent + (iUnitLv) * 5;
@@ -664,7 +663,7 @@ public class HangerAni : MonoBehaviour
 				case "dealer":
 					tmpUnitDetailPopup.valeuNodes[5].upArrow.gameObject.SetActive(true);
 					tmpUnitDetailPopup.valeuNodes[5].upValue.gameObject.SetActive(true);
-					iCurrent = int.Parse(tmpUnitDetailPopup.valeuNodes[5].value.text);
+					iCurrent = int.Parse(tmpUnitDetailPopup.valeuNodes[5].value.text) - iUnitLv;
 						iNextValue = iCurrent + ((iUnitLv - 1) * 1);
 					tmpUnitDetailPopup.valeuNodes[5].value.text = iNextValue.ToString();
 					iNextValue = iCurrent + (iUnitLv) * 1;

@@ -502,15 +502,14 @@ public class MainScene : MonoBehaviour
     public void StartGachaAniDia()
     {
         int nHaveDia = PlayerPrefs.GetInt(GameData.SAVE_KEY_DIAMONDS);
-        // The cost is 10 diamonds, also hard-coded. Not enough diamonds reuses the NotEnoughGold
-        // message.
+        // The cost is 10 diamonds, also hard-coded.
         if (nHaveDia >= 10)
         {
             PlayerPrefs.SetInt(GameData.SAVE_KEY_DIAMONDS, nHaveDia - 10);
         }
         else
         {
-            ShowCommonText(GameData.getTranslatedString(GameData.LocaleText.NotEnoughGold));
+            ShowCommonText(GameData.getTranslatedString(GameData.LocaleText.NotEnoughDia));
             OpenCashShop();
             return;
         }
@@ -668,6 +667,12 @@ public class MainScene : MonoBehaviour
         unitPopup.Skill.text = skill;
 
 
+		for (int i = 0; i < 6; i++)
+		{
+			unitPopup.valeuNodes[i].upArrow.gameObject.SetActive(false);
+			unitPopup.valeuNodes[i].upValue.gameObject.SetActive(false);
+		}
+
 		//Up Value
 		if( bIsChecked ) {
             int defaultValue = 0;
@@ -680,9 +685,8 @@ public class MainScene : MonoBehaviour
 				unitPopup.valeuNodes[2].upArrow.gameObject.SetActive (true);
 				unitPopup.valeuNodes[2].upValue.gameObject.SetActive (true);
 
-				// The text parsed here already has nLevel*2 added. With a base of 10 and nLevel 2,
-				// this parses 14, then shows 16 and 18.
-				defaultValue = int.Parse (unitPopup.valeuNodes[2].value.text);
+				// The text already has nLevel*2 added, so that bonus is taken off to get the base.
+				defaultValue = int.Parse (unitPopup.valeuNodes[2].value.text) - (nLevel * 2);
 				tempValue = defaultValue + ((nLevel - 1) * 2);
 				unitPopup.valeuNodes[2].value.text = tempValue.ToString ();
 				tempValue = defaultValue + (nLevel * 2);
@@ -694,7 +698,7 @@ public class MainScene : MonoBehaviour
 				unitPopup.valeuNodes[0].upArrow.gameObject.SetActive (true);
 				unitPopup.valeuNodes[0].upValue.gameObject.SetActive (true);
 
-				defaultValue = int.Parse (unitPopup.valeuNodes[0].value.text);
+				defaultValue = int.Parse (unitPopup.valeuNodes[0].value.text) - (nLevel * 10);
 				tempValue = defaultValue + ((nLevel - 1) * 10);
 				unitPopup.valeuNodes[0].value.text = tempValue.ToString ();
 				tempValue = defaultValue + (nLevel * 10);
@@ -706,7 +710,7 @@ public class MainScene : MonoBehaviour
 				unitPopup.valeuNodes[1].upArrow.gameObject.SetActive (true);
 				unitPopup.valeuNodes[1].upValue.gameObject.SetActive (true);
 
-				defaultValue = int.Parse (unitPopup.valeuNodes[1].value.text);
+				defaultValue = int.Parse (unitPopup.valeuNodes[1].value.text) - (nLevel * 5);
 				tempValue = defaultValue + ((nLevel - 1) * 5);
 				unitPopup.valeuNodes[1].value.text = tempValue.ToString ();
 				tempValue = defaultValue + (nLevel * 5);
@@ -718,7 +722,7 @@ public class MainScene : MonoBehaviour
 				unitPopup.valeuNodes[5].upArrow.gameObject.SetActive (true);
 				unitPopup.valeuNodes[5].upValue.gameObject.SetActive (true);
 
-				defaultValue = int.Parse (unitPopup.valeuNodes[5].value.text);
+				defaultValue = int.Parse (unitPopup.valeuNodes[5].value.text) - nLevel;
 				tempValue = defaultValue + ((nLevel - 1) * 1);
 				unitPopup.valeuNodes[5].value.text = tempValue.ToString ();
 				tempValue = defaultValue + (nLevel * 1);

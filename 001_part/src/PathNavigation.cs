@@ -140,7 +140,7 @@ public class PathNavigation : MonoBehaviour {
 
                 if(newUnit != null) {
                     //HP..
-                    newUnit.HP = int.Parse(AutoXmlParser.Instance.getAttributeFind(newUnit.strUnitType,"index", newUnit.name, "totalhp"));
+                    newUnit.HP = newUnit.TotalHP;
                     newUnit.UpgradeLevel = 1;
 
                     // A keptalive value of 0 or anything other than 1 and -1 leaves
@@ -309,7 +309,7 @@ public class PathNavigation : MonoBehaviour {
 
             Vector3 targetDirection = (navAgents[x].TargetPosition - newUnitT.position).normalized;
             if (UnitMoveSpeed > 0)
-                newUnitT.Translate(targetDirection * Mathf.Min(fDistance, navAgents[x].fMoveSpeed * Time.fixedDeltaTime * speedMulti * UnitMoveSpeed * 1.2f));
+                newUnitT.Translate(targetDirection * Mathf.Min(fDistance, navAgents[x].fMoveSpeed * Time.fixedDeltaTime * speedMulti * UnitMoveSpeed * 1.2f), Space.World);
         }
 
         // Only the lead slot at the first point of a node advances the shared node; nodes that
@@ -395,7 +395,7 @@ public class PathNavigation : MonoBehaviour {
 
             Vector3 targetDirection = (thisUnit.TargetPosition - unitTrans.position).normalized;
             unitTrans.Translate(targetDirection * Mathf.Min(fTargetDistance,
-                                    MovementSpeed * Time.fixedDeltaTime * replaceSpeedMulti));
+                                    MovementSpeed * Time.fixedDeltaTime * replaceSpeedMulti), Space.World);
 
             // Done when the slot is within two normal steps; the unit is then parented to the
             // target slot and tracking stops.

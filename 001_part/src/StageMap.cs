@@ -69,8 +69,7 @@ public class StageMap : MonoBehaviour {
 				// 1 show as cleared, 2 is the next to play, and 3 and up are locked.
 				int clearstage = PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE, 0) ;
 				int world = PlayerPrefs.GetInt(GameData.SAVE_KEY_CURRENTWORLD, -1);
-				// The map is looked up before the world is checked against -1, so a missing world
-				// fails here before the check further down.
+				if(world == -1) return;
 				GameObject mapStage = mapStages[world - 1];
 				StageSelectButton[] buttons = mapStage.transform.GetChild(0).GetComponentsInChildren<StageSelectButton>();
 				

@@ -33,8 +33,8 @@ public class StageSelectButton : MonoBehaviour
 			strStageName = AutoXmlParser.Instance.getXmlAttributeIndexItem("stagesetup", stageIndex, "stagename");
 		}
 		
-		// Shows the stored fuel cost, defaulting to 0 when nothing is saved.
-		lblStageText.text = "Fuel -" + PlayerPrefs.GetInt(GameData.SAVE_KEY_FUELCONSUME, 0);
+		// Shows the stage name and the stored fuel cost, defaulting to 0 when nothing is saved.
+		lblStageText.text = strStageName + " Fuel -" + PlayerPrefs.GetInt(GameData.SAVE_KEY_FUELCONSUME, 0);
 		objPlayButton.strStage = val;
 		
 		

@@ -36,8 +36,8 @@ public class UILanguage : MonoBehaviour {
             {
                 // Assumes an options screen sits under the same parent as this popup.
                 UIOption uiOption = this.transform.parent.GetComponentInChildren<UIOption>();
-
-                UILabel label = languageButtons[i].GetComponentInChildren<UILabel>();
+                // The popup is still hidden when UIOption.Start calls this, so inactive labels count.
+                UILabel label = languageButtons[i].GetComponentInChildren<UILabel>(true);
                 uiOption.languageButtonText.text = label.text;
             }
             languageButtons[i].UpdateDisplay();

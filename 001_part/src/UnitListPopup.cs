@@ -64,7 +64,7 @@ public class UnitListPopup : MonoBehaviour {
 		bool bIsEquiped = false ;
 
 		List<string> equipedUnitList = new List<string> () ;
-		int equipedUnitCount = equipedUnitList.Count ;
+		int equipedUnitCount = 5 ;
 		string strEquipedUnitID = PlayerPrefs.GetString(strID) ;
 		// 장착한 로봇인지 체크
 		for(int i = 0; i < equipedUnitCount; i++) {
@@ -251,7 +251,15 @@ public class UnitListPopup : MonoBehaviour {
 		// HaveUnit 데이터 수 만큼 돌아야 한다
 		int nHaveUnitCount = PlayerPrefs.GetInt(GameData.SAVE_KEY_HAVEUNITCOUNT, 0) ;
 		string[] strEquipString = {"1st", "2nd", "3rd", "4th", "5th"} ;
-		for(int i = 0; i < nHaveUnitCount; i++) {
+		// The owned indexes in the selected order: Newest shows the last owned first, Class the highest grade first.
+		List<int> order = new List<int>() ;
+		for(int i = nHaveUnitCount - 1; i >= 0; i--) {
+			order.Add(i) ;
+		}
+		if(selectedSortType == SortType.Class) {
+			order.Sort((a, b) => Grade(a) != Grade(b) ? Grade(b) - Grade(a) : b - a) ;
+		}
+		foreach(int i in order) {
 			string strRobotID = PlayerPrefs.GetString(GameData.SAVE_KEY_HAVEUNIT + (i+1), string.Empty) ;
 
 			// 최초는 그대로 사용하고 나머지는 모두 복재된 버튼에 추가 쌓기
@@ -270,9 +278,9 @@ public class UnitListPopup : MonoBehaviour {
 			}
 
 			UnitListNode element ;
-			// Owned slot 1 reuses the template; every other match is a clone placed 380 units
-			// right of the previous card.
-			if(i > 0) {
+			// The first card shown reuses the template; every other match is a clone placed 380
+			// units right of the previous card.
+			if(unitList.Count > 0) {
 				GameObject firstObj = GameObject.Instantiate(firstUnit.gameObject) ;
 				element = firstObj.GetComponent<UnitListNode>() ;
 			
@@ -440,6 +448,14 @@ public class UnitListPopup : MonoBehaviour {
 			scrollBar.gameObject.SetActive(true) ;
 			scrollBar.value = 0.0f ;
 		}
+	}
+
+	int Grade(int nOwned) {
+		string strRobotID = PlayerPrefs.GetString(GameData.SAVE_KEY_HAVEUNIT + (nOwned+1), string.Empty) ;
+		if(strRobotID.Length <= 0) {
+			return 0 ;
+		}
+		return int.Parse(AutoXmlParser.Instance.getAttributeFind(strRobotID.Split('_')[0].ToLower(), "index", strRobotID, "grade")) ;
 	}
 
 	/// <summary>

@@ -13,11 +13,26 @@ namespace UnityEngine
 		ClampForever = 8
 	}
 
-	// A placeholder clip: a name and a length in seconds, no curves.
+	// A method the clip calls on its object (SendMessage) when its time passes `time`.
+	public class AnimationEvent
+	{
+		public string functionName;
+		public float time;
+	}
+
+	// A placeholder clip: a name and a length in seconds, no curves, and its events.
 	public class AnimationClip : Object
 	{
 		public float length;
 		public WrapMode wrapMode;
+		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
+
+		public AnimationEvent[] events { get { return m_Events.ToArray(); } set { m_Events = new List<AnimationEvent>(value); } }
+
+		public void AddEvent(AnimationEvent evt)
+		{
+			m_Events.Add(evt);
+		}
 	}
 
 	public class AnimationState
@@ -57,7 +72,11 @@ namespace UnityEngine
 			float now = Time.time;
 			if (m_Enabled && !owner.paused)
 			{
+				float from = m_Time;
 				m_Time += (now - stamp) * m_Speed;
+				foreach (AnimationEvent e in clip.m_Events)
+					if (e.time > from && e.time <= m_Time)
+						owner.passed.Add(e);
 				bool once = wrapMode == WrapMode.Once || wrapMode == WrapMode.Default;
 				if (once && (m_Time > length || m_Time < 0f))
 				{
@@ -78,6 +97,7 @@ namespace UnityEngine
 
 		Dictionary<string, AnimationState> states;
 		internal bool paused;
+		internal List<AnimationEvent> passed = new List<AnimationEvent>();
 
 		public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; } }
 
@@ -178,6 +198,17 @@ namespace UnityEngine
 		{
 			state.enabled = false;
 			state.time = 0f;
+		}
+
+		// The events whose time the playing clips passed since the last frame.
+		void Update()
+		{
+			foreach (AnimationState state in States().Values)
+				state.Sync();
+			List<AnimationEvent> due = passed;
+			passed = new List<AnimationEvent>();
+			foreach (AnimationEvent e in due)
+				SendMessage(e.functionName);
 		}
 
 		void OnEnable()

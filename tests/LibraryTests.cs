@@ -1,0 +1,326 @@
+using System.Collections.Generic;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The helpers offered to callers, each through its public call.</summary>
+public class LibraryCallTests
+{
+	[Fact]
+	public void JsonParserWritesAndReadsDictionariesAndArrays()
+	{
+		using (Play play = new Play(false))
+		{
+			string strJson = JsonParser.jsonWriter(new Dictionary<string, object> { { "name", "knight" }, { "level", 3 }, { "tags", new[] { "a" } } });
+			Assert.Equal("{\"name\":\"knight\",\"level\":3,\"tags\":[\"a\"]}", strJson);
+			Dictionary<string, object> dic = JsonParser.jsonReader(strJson);
+			Assert.Equal(3, dic["level"]);
+			Assert.Equal(new object[] { "a" }, dic["tags"]);
+			Assert.Equal("1", JsonParser.jsonStringReader("{\"id\":\"1\"}")["id"]);
+			Assert.Equal(true, ((Dictionary<string, object>)JsonParser.jsonArrayReader("[{},{\"sub\":{\"ok\":true}}]")[1]["sub"])["ok"]);
+			Assert.Equal("b", JsonParser.jsonArrayStringReader("[{\"k\":\"a\"},{\"k\":\"b\"}]")[1]["k"]);
+			JsonParser.dickeyLogView(dic);
+			Assert.EndsWith("name\nlevel\ntags\n", play.Log.ToString().Replace("\r", ""));
+		}
+	}
+
+	[Fact]
+	public void MultiSortedDictionaryKeepsEqualKeysInOneListAndKeysSorted()
+	{
+		MultiSortedDictionary<int, string> dic = new MultiSortedDictionary<int, string>();
+		dic.Add(3, "c1");
+		dic.Add(1, "a");
+		dic.Add(3, "c2");
+		Assert.Equal(new[] { "c1", "c2" }, dic[3]);
+		Assert.False(dic.ContainsKey(2));
+		Assert.Empty(dic[2]);
+		Assert.Equal(new[] { 1, 2, 3 }, dic.keys);
+	}
+
+	[Fact]
+	public void ScreenPlacementPutsAnObjectOnEachAnchorAtItsDepth()
+	{
+		using (Play play = new Play(false))
+		{
+			Camera cam = LibraryComponentTests.MainCamera();
+			GameObject target = new GameObject("Target");
+			float[] fX = { 20, 660, 1260 }, fY = { 690, 330, 30 };
+			for (int i = 0; i < 9; i++)
+			{
+				target.transform.position = new Vector3(0, 0, 5);
+				target.ScreenPlacement((ScreenPosition)i, new Vector2(20, 30));
+				Assert.True(Vector3.Distance(new Vector3(fX[i % 3], fY[i / 3], 15), cam.WorldToScreenPoint(target.transform.position)) < 0.01f);
+			}
+		}
+	}
+
+	[Fact]
+	public void ClickEventTellsADoubleClickFromSlowOrTooFastClicks()
+	{
+		ClickEvent click = new ClickEvent();
+		Assert.False(click.DoubleClick());
+		Thread.Sleep(150);
+		Assert.True(click.DoubleClick());
+		Assert.False(click.DoubleClick());
+		Assert.False(click.DoubleClick());
+		Thread.Sleep(600);
+		Assert.False(click.DoubleClick());
+		Assert.False(click._clickOnce);
+	}
+}
+
+/// <summary>Scene components on created objects running frames.</summary>
+public class LibraryComponentTests
+{
+	static T Add<T>(string name, Transform parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		return go.AddComponent<T>();
+	}
+
+	// Inactive until the test has set the fields a scene holds before Awake.
+	static T Off<T>(string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	static Material Mat(string name)
+	{
+		return new Material((Shader)null) { name = name };
+	}
+
+	public static Camera MainCamera()
+	{
+		Camera cam = Add<Camera>("Camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -10);
+		return cam;
+	}
+
+	[Fact]
+	public void EffectsLeaveWhenTheirTimeIsUp()
+	{
+		using (Play play = new Play(false))
+		{
+			PoolManager pool = Off<PoolManager>("Pool");
+			pool.PrespawnObject = new Transform[0];
+			pool.gameObject.SetActive(true);
+			Transform shot = new GameObject("Shot").transform;
+			Transform spawned = pool.Spawn(shot, Vector3.one, Quaternion.identity, null, 0.5f);
+			ParticleSystem fx = Add<ParticleSystem>("Blast");
+			fx.loop = false;
+			fx.startLifetime = 1;
+			fx.gameObject.AddComponent<EmitterDel>();
+			Tesla tesla = Add<Tesla>("Tesla");
+			LineRenderer line = tesla.lineRenderer = tesla.gameObject.AddComponent<LineRenderer>();
+			line.enabled = false;
+			line.material = Mat("Bolt");
+			tesla.explosion = new[] { new GameObject("Spark").transform };
+			tesla.target = new Vector3(0, 0, 8);
+			tesla.sectionsPerBranch = 6;
+			tesla.lightningFrequency = 20;
+			tesla.life = 0.3f;
+			tesla.lifeAfterOff = 0.1f;
+			play.Do("wait 0.4");
+			Assert.True(spawned.gameObject.activeSelf);
+			Assert.True(line.enabled);
+			Assert.Equal(new Vector3(0, 0, 8), GameObject.Find("Spark(Clone)").transform.position);
+			play.Do("wait 0.2");
+			Assert.False(spawned.gameObject.activeSelf);
+			Assert.Same(pool.transform, spawned.parent);
+			Assert.Same(spawned, pool.Spawn(shot, Vector3.zero, Quaternion.identity));
+			play.Do("wait 0.1");
+			Assert.True(tesla == null);
+			play.Do("wait 4.8");
+			Assert.NotNull(fx.gameObject);
+			play.Do("wait 1");
+			Assert.True(fx == null);
+		}
+	}
+
+	[Fact]
+	public void TacticViewSwapsUnitMaterialsAndBack()
+	{
+		using (Play play = new Play(false))
+		{
+			GameManager gm = Add<GameManager>("GameManager");
+			Material metal = Mat("Metal"), glass = Mat("Glass"), tactic = Mat("Tactic");
+			GameObject unit = new GameObject("Unit");
+			MeshRenderer body = Add<MeshRenderer>("Body", unit.transform), shadow = Add<MeshRenderer>("Shadow", unit.transform);
+			body.sharedMaterial = metal;
+			shadow.gameObject.layer = LayerMask.NameToLayer("UnitShadow");
+			shadow.sharedMaterial = glass;
+			unit.AddComponent<MaterialSwap>().tacticalMaterial = tactic;
+			MeshRenderer tower = Add<MeshRenderer>("Tower");
+			tower.materials = new[] { metal, glass };
+			tower.gameObject.AddComponent<MultiMaterialSwap>().tacticalMaterial = tactic;
+			play.Do("wait 0.1");
+			Global.currentMode = GameMode.Tactic;
+			gm.onTactical();
+			Assert.Same(tactic, body.sharedMaterial);
+			Assert.Same(glass, shadow.sharedMaterial);
+			Assert.Equal(new[] { tactic, tactic }, tower.materials);
+			Global.currentMode = GameMode.Play;
+			gm.onTactical();
+			Assert.Same(metal, body.sharedMaterial);
+			Assert.Equal("Glass", tower.materials[1].name);
+			Global.currentMode = GameMode.Tactic;
+			gm.onTactical();
+			unit.SetActive(false);
+			gm.onTactical();
+			Assert.Same(metal, body.sharedMaterial);
+			Global.currentMode = GameMode.Play;
+		}
+	}
+
+	[Fact]
+	public void MeshesCombineAndObjectsFitTheScreen()
+	{
+		using (Play play = new Play(false))
+		{
+			MeshCombine hull = Add<MeshCombine>("Hull");
+			for (int i = 0; i < 2; i++)
+			{
+				MeshFilter part = Add<MeshFilter>("Part" + i, hull.transform);
+				part.transform.localPosition = new Vector3(i * 4, 0, 0);
+				part.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
+				part.gameObject.AddComponent<MeshRenderer>().sharedMaterial = Mat("Metal");
+			}
+			MainCamera();
+			Transform[] items = new Transform[2];
+			for (int i = 0; i < 2; i++)
+			{
+				MeshRenderer item = Off<MeshRenderer>("Item" + i);
+				item.localBounds = new Bounds(Vector3.zero, new Vector3(4 - 3 * i, 1, 0));
+				item.gameObject.AddComponent<XScaleModifayer>().scaleDownOnly = true;
+				item.gameObject.SetActive(true);
+				items[i] = item.transform;
+			}
+			play.Do("wait 0.1");
+			Mesh mesh = hull.GetComponent<MeshFilter>().mesh;
+			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, mesh.triangles);
+			Assert.Equal(new Vector3(5, 1, 0), mesh.bounds.max);
+			Assert.Equal("Metal", hull.GetComponent<MeshRenderer>().sharedMaterial.name);
+			Assert.Equal(0, hull.transform.childCount);
+			Assert.Equal(128, PreviewScreenUtil.getObjectBounds(items[0].gameObject).width, 1);
+			Assert.Equal(Vector3.one, items[1].localScale);
+		}
+	}
+
+	[Fact]
+	public void IdleUnitsLookAroundAndSpin()
+	{
+		using (Play play = new Play(false))
+		{
+			Global.currentMode = GameMode.Gacha;
+			UnitLook look = Add<UnitLook>("Mech");
+			look.Turret = Scenes.Child(look.transform, "Turret").transform;
+			look.Duration = 0.5f;
+			look.gameObject.AddComponent<Unit_Spin>().PlayModeOnly = false;
+			Unit_Spin still = Add<Unit_Spin>("Still");
+			play.Do("wait 1");
+			Assert.Equal(10, look.transform.eulerAngles.y, 1);
+			Assert.Equal(Quaternion.identity, still.transform.rotation);
+			Assert.NotEqual(Quaternion.identity, look.Turret.localRotation);
+			Global.currentMode = GameMode.Play;
+		}
+	}
+
+	static StandardUI Panel(string name, Transform parent)
+	{
+		StandardUI panel = Add<StandardUI>(name, parent);
+		panel.PrimaryText = Add<Text>("Title", panel.transform);
+		panel.SecondaryText = Add<Text>("Text", panel.transform);
+		panel.PrimaryImage = panel.gameObject.AddComponent<Image>();
+		return panel;
+	}
+
+	[Fact]
+	public void HudIndicatorDialogueAndMessageDoTheirWork()
+	{
+		using (Play play = new Play(false))
+		{
+			GameManager gm = Add<GameManager>("GameManager");
+			UIManager ui = Off<UIManager>("UIManager");
+			ui.Indicator = Panel("Indicator", ui.transform).transform;
+			ui.Indicator.gameObject.AddComponent<Indicator>();
+			StandardUI box = Panel("DialogueBox", ui.transform), message = Panel("Message", ui.transform);
+			ui.DialogueBoxR = box.gameObject.AddComponent<CanvasGroup>();
+			ui.DialogueScript = box.gameObject.AddComponent<DialogueBox>();
+			DialogueContent[] lines = { new DialogueContent { DialogueText = "Go!", SpeechVoice = new AudioClip { length = 1 } }, new DialogueContent { DialogueText = "Hold" } };
+			ui.DialogueScript.DialogueScenario = new[] { new Dialogue { SpeakerName = "Commander", DialogueContent = lines } };
+			ui.MessageR = message.gameObject.AddComponent<CanvasGroup>();
+			ui.gameObject.SetActive(true);
+			AudioManager audio = Scenes.AudioManager();
+			audio.Initialize(null);
+			play.Do("wait 0.1");
+
+			Transform enemy = new GameObject("Enemy").transform;
+			StandardUI mark = ui.CreateIndicator(enemy, Color.red);
+			Assert.Equal(Color.red, mark.PrimaryImage.color);
+			Global.currentMode = GameMode.Tactic;
+			gm.onTactical();
+			enemy.position = new Vector3(6, 0, 3);
+			play.Do("wait 0.1");
+			Assert.Equal(enemy.position, mark.transform.position);
+			Object.Destroy(enemy.gameObject);
+			play.Do("wait 0.1");
+			Assert.True(mark == null);
+			Assert.Null(gm.onTactical);
+			Global.currentMode = GameMode.Play;
+
+			ui.ReadDialogueBox(3);
+			ui.ReadDialogueBox(0);
+			play.Do("wait 0.6");
+			Assert.Equal("Commander", box.PrimaryText.text);
+			Assert.StartsWith(box.SecondaryText.text, "Go!");
+			Assert.True(audio.transform.Find("Audio Source 2D").GetComponent<AudioSource>().isPlaying);
+			play.Do("wait 1.5");
+			Assert.Equal("Go!", box.SecondaryText.text);
+			play.Do("wait 0.5");
+			Assert.Equal("Hold", box.SecondaryText.text);
+			play.Do("wait 6");
+			Assert.False(box.gameObject.activeSelf);
+
+			ui.MessageR.alpha = 0;
+			message.gameObject.SetActive(false);
+			ui.ShowMessage("Wave 2", "Incoming", 2);
+			play.Do("wait 0.5");
+			Assert.Equal("Incoming", message.SecondaryText.text);
+			play.Do("wait 1.6");
+			Assert.True(message.gameObject.activeSelf);
+			play.Do("wait 0.5");
+			Assert.False(message.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void WaitLabelShowsWhileACloudSaveRuns()
+	{
+		using (Play play = new Play())
+		{
+			UILabel wait = Add<UILabel>("WaitText");
+			wait.gameObject.SetActive(false);
+			Add<WaitToastController>("WaitToast").lblWaitText = wait;
+			SavedGames saved = GameData.Instance.GetComponent<SavedGames>();
+			for (int n = 0; n < 2; n++)
+			{
+				for (int i = 0; i < 400 && (i == 0 || saved.GetIsInProcessed() != SavedGames.ProcessState.Process_None); i++)
+				{
+					Thread.Sleep(50);
+					play.Do("wait 0.1");
+				}
+				if (n == 0)
+				{
+					saved.CreateNewSnapshot();
+					Assert.True(wait.gameObject.activeSelf);
+				}
+			}
+			Assert.False(wait.gameObject.activeSelf);
+		}
+	}
+}
