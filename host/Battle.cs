@@ -64,6 +64,7 @@ public static class Battle
 		RewardToast rewardToast = toast.AddComponent<RewardToast>();
 		rewardToast.sprIcon = Scenes.Sprite(toast.transform, "Icon");
 		rewardToast.lblText = Scenes.Label(toast.transform, "Amount");
+		manager.rewardToast = rewardToast;
 		toast.SetActive(false);
 		manager.commonText = Scenes.Label(ui.transform, "CommonText");
 		manager.commonText.gameObject.SetActive(false);
@@ -108,6 +109,7 @@ public static class Battle
 		Crate("Crate7000000001", new Vector3(22, 0, 18));
 		EnemyUnit enemy = new GameObject("Enemy]mob01").AddComponent<EnemyUnit>();
 		Prefabs.Mech(enemy, "Enemy", "Unit");
+		Scenes.Sprite(enemy.transform, "Marker").spriteName = "enemy";
 		enemy.transform.position = new Vector3(26, 0, 30);
 		enemy.Projectile = Prefabs.Shots[0];
 		Transform patrol = new GameObject("Patrol").transform;
@@ -123,6 +125,7 @@ public static class Battle
 	static void Crate(string name, Vector3 position)
 	{
 		GameObject crate = new GameObject(name);
+		Scenes.Sprite(crate.transform, "Marker").spriteName = "crate";
 		crate.transform.position = position;
 		crate.layer = LayerMask.NameToLayer("Enemy");
 		crate.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
@@ -132,6 +135,7 @@ public static class Battle
 	static Tower Tower(string name, Vector3 position)
 	{
 		GameObject tower = new GameObject(name);
+		Scenes.Sprite(tower.transform, "Marker").spriteName = name.Substring(0, name.Length - 8).ToLower();
 		tower.transform.position = position;
 		tower.layer = LayerMask.NameToLayer("Enemy");
 		tower.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
@@ -314,8 +318,9 @@ public static class Battle
 			ClickEvent(result.AltButtons[i], events[i]);
 			StandardUI button = result.AltButtons[i].AddComponent<StandardUI>();
 			button.PrimaryText = Scenes.Child(result.AltButtons[i].transform, "Label").AddComponent<Text>();
+			button.PrimaryText.text = buttons[i];
 		}
-		ui.completedEvent = ClickEvent(screen, UIEvent.Default);
+		ui.completedEvent = ClickEvent(parent.gameObject, UIEvent.Default);
 	}
 
 	/// <summary>A HUD control's UIClickEvent; its UI switch shows and hides nothing.</summary>

@@ -81,6 +81,11 @@ public static class Prefabs
 			clip.length = 0.5f;
 			animation.AddClip(clip, strClip);
 		}
+		// The torso turn: the script keeps the clip's time within -1..1 (a full turn either way) and aims by it.
+		AnimationClip turn = animation["Rotate_L"].clip;
+		turn.length = 1;
+		turn.wrapMode = WrapMode.Loop;
+		turn.SetCurve("Turret", typeof(Transform), "localEulerAngles.y", AnimationCurve.Linear(-1, -360, 1, 360));
 		GameObject body = Scenes.Child(mech.transform, "Body");
 		body.AddComponent<MeshRenderer>();
 		GameObject turret = Scenes.Child(mech.transform, "Turret");
@@ -116,6 +121,7 @@ public static class Prefabs
 		{
 			effect = EngineHost.CreatePrefab(strName);
 			effect.AddComponent<ParticleSystem>();
+			Scenes.Sprite(effect.transform, "Sprite").spriteName = strName.ToLower();
 			effects[strName] = effect;
 		}
 		return effect.transform;
@@ -127,6 +133,7 @@ public static class Prefabs
 	static Transform Projectile(string strName, ProjecileType type)
 	{
 		GameObject shot = EngineHost.CreatePrefab(strName);
+		Scenes.Sprite(shot.transform, "Sprite").spriteName = strName.ToLower();
 		Projectile projectile = shot.AddComponent<Projectile>();
 		projectile.type = type;
 		projectile.Timeout = 5;
@@ -178,7 +185,9 @@ public static class Prefabs
 	{
 		GameObject pickup = EngineHost.CreatePrefab(strName);
 		pickup.AddComponent<SphereCollider>().radius = 1;
+		Scenes.Sprite(pickup.transform, "Sprite").spriteName = strName.ToLower();
 		Collectable collectable = pickup.AddComponent<Collectable>();
+		collectable.DiaReward = strName == "Diamond" ? 5 : 0;
 		collectable.AvailableUpgrade = new UnitUpgrade[0];
 		return collectable;
 	}

@@ -14,7 +14,8 @@ public static class WorldMapScene
 		Transform t = root.transform;
 		WorldMap worldMap = root.AddComponent<WorldMap>();
 		worldMap.Title = Scenes.Label(t, "Title");
-		worldMap.ArrowLock = Scenes.Sprite(t, "ArrowLock").gameObject;
+		worldMap.Title.text = "World Map";
+		worldMap.ArrowLock = Mark(t, "ArrowLock");
 		worldMap.fuelComsumeText = Scenes.Label(t, "FuelConsume");
 		worldMap.fuelText = Scenes.Label(t, "Fuel");
 		worldMap.goldText = Scenes.Label(t, "Gold");

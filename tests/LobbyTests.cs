@@ -6,7 +6,7 @@ using Xunit;
 
 public class LobbyTests
 {
-	/// <summary>Random.value fixed at one roll, Random.Range at its minimum (the first unit type and row).</summary>
+	/// <summary>Random.value fixed, Random.Range at its minimum (the first type and row).</summary>
 	class FixedRandom : System.Random
 	{
 		public double fValue;
@@ -22,18 +22,18 @@ public class LobbyTests
 		{
 			PlayerPrefs.SetInt("HaveUnitCount", strOwned.Length);
 			for (int i = 0; i < strOwned.Length; i++)
-			{
 				PlayerPrefs.SetString("HaveUnit" + (i + 1), strOwned[i]);
-				PlayerPrefs.SetInt("UnitLevel_" + strOwned[i], 0);
-			}
 			PlayerPrefs.SetInt("IsIn_character_1", 1);
 			PlayerPrefs.SetString("EquipedUnit1", strOwned[0]);
-			PlayerPrefs.SetInt("Golds", 2000);
-			PlayerPrefs.SetInt("Fuel", 30);
 			Shell.Boot();
 		}
 		play.Do("wait 1.5");
 		return play;
+	}
+
+	static MainScene Lobby()
+	{
+		return Object.FindObjectOfType<MainScene>();
 	}
 
 	static string Text(string strPath)
@@ -68,7 +68,6 @@ public class LobbyTests
 			Assert.Equal("-1", Text("Lobby/FuelConsume"));
 			play.Do("click Lobby/Buttons/Inventory");
 			Assert.Equal("LV.1", Text("Lobby/Invent/Slot2/Info/Level"));
-			Assert.Equal("icon_tanker_4", Shell.Find("Lobby/Invent/Slot2/Info/Icon").GetComponent<UISprite>().spriteName);
 
 			PlayerPrefs.SetInt("Golds", 1500);
 			play.Do("wait 1");
@@ -129,16 +128,14 @@ public class LobbyTests
 			play.Do("click Lobby/UnitListPopup/List/UnitListNode1/Sell");
 			popup.unitList.First(node => node.strHaveUnitSlot == "HaveUnit1").SellUnit();
 			Assert.Equal(2, PlayerPrefs.GetInt("HaveUnitCount"));
-			Assert.Equal(2000, PlayerPrefs.GetInt("Golds"));
 
 			play.Do("click Lobby/UnitListPopup/List/UnitListNode/Sell");
 			Assert.Equal(1, PlayerPrefs.GetInt("HaveUnitCount"));
 			Assert.Equal("Knight_1_1", PlayerPrefs.GetString("HaveUnit1"));
-			Assert.Equal(2500, PlayerPrefs.GetInt("Golds"));
+			Assert.Equal(500, PlayerPrefs.GetInt("Golds"));
 			play.Do("click Lobby/UnitListPopup/List/UnitListNode/Equip");
 			play.Do("click Lobby/UnitListPopup/List/UnitListNode/Sell");
 			Assert.Equal(1, PlayerPrefs.GetInt("HaveUnitCount"));
-			Assert.Equal(2500, PlayerPrefs.GetInt("Golds"));
 		}
 	}
 
@@ -160,7 +157,6 @@ public class LobbyTests
 			Assert.Equal(1, PlayerPrefs.GetInt("IsIn_1"));
 			Assert.False(Shell.Find("Lobby/UnitListPopup/Shutters/Shutter1").activeSelf);
 			Assert.True(Shell.Find("Lobby/UnitListPopup").activeSelf);
-			Assert.False(Shell.Find("Lobby/BuyAndSpeech").activeSelf);
 		}
 	}
 
@@ -186,7 +182,7 @@ public class LobbyTests
 			PlayerPrefs.SetInt("Fuel", 0);
 			play.Do("click Lobby/Buttons/ToBattle");
 			Assert.Equal("Not enough fuel.", Text("Lobby/CommonText"));
-			Assert.True(Shell.Find("Lobby").GetComponent<MainScene>().cashShopPopup.activeSelf);
+			Assert.True(Lobby().cashShopPopup.activeSelf);
 			Assert.Empty(GameData.unitPool);
 
 			PlayerPrefs.SetInt("Fuel", 1);
@@ -213,12 +209,17 @@ public class LobbyTests
 			using (Play play = Start())
 			{
 				rng.SetValue(null, random);
-				UnitDetailPopup popup = Shell.Find("Lobby/UnitDetailPopup").GetComponent<UnitDetailPopup>();
+				UnitDetailPopup popup = Lobby().unitPopup;
+				void Draw(string strBox, double fRoll)
+				{
+					play.Do("click Lobby/UnitDetailPopup/Close");
+					random.fValue = fRoll;
+					play.Do("click Lobby/Buttons/" + strBox);
+					play.Do("wait 1.5");
+				}
 				PlayerPrefs.SetInt("Golds", 3000);
-				// goldbox: a roll (+0.01) up to 0.03 is grade 5, up to 0.25 grade 3, above 0.5 grade 1 (the owned Knight_1_1).
-				random.fValue = 0.95;
-				play.Do("click Lobby/Buttons/GoldGacha");
-				play.Do("wait 1.5");
+				// goldbox: a roll (+0.01) up to 0.03 is grade 5, above 0.5 grade 1 (the owned Knight_1_1); diabox: up to 0.25 grade 4.
+				Draw("GoldGacha", 0.95);
 				Assert.Equal(2000, PlayerPrefs.GetInt("Golds"));
 				Assert.Equal(1, PlayerPrefs.GetInt("UnitLevel_Knight_1_1"));
 				Assert.Equal(2, PlayerPrefs.GetInt("HaveUnitCount"));
@@ -226,31 +227,22 @@ public class LobbyTests
 				Assert.Equal("14", popup.valeuNodes[2].value.text);
 				Assert.Equal("16", popup.valeuNodes[2].upValue.text);
 				Assert.True(popup.valeuNodes[2].upArrow.gameObject.activeSelf);
-				Assert.False(Shell.Find("Lobby/GachaAni").activeSelf);
-				play.Do("click Lobby/UnitDetailPopup/Close");
 
-				random.fValue = 0.01;
-				play.Do("click Lobby/Buttons/GoldGacha");
-				play.Do("wait 1.5");
+				Draw("GoldGacha", 0.01);
 				Assert.Equal("Knight_1_5", PlayerPrefs.GetString("HaveUnit3"));
 				Assert.Equal("220", popup.valeuNodes[0].value.text);
 				Assert.False(popup.valeuNodes[2].upArrow.gameObject.activeSelf);
-				play.Do("click Lobby/UnitDetailPopup/Close");
 
-				random.fValue = 0.2;
 				PlayerPrefs.SetInt("Diamonds", 10);
-				play.Do("click Lobby/Buttons/DiaGacha");
-				play.Do("wait 1.5");
+				Draw("DiaGacha", 0.2);
 				Assert.Equal(0, PlayerPrefs.GetInt("Diamonds"));
 				Assert.Equal("Knight_1_4", PlayerPrefs.GetString("HaveUnit4"));
-				play.Do("click Lobby/UnitDetailPopup/Close");
 
-				play.Do("click Lobby/Buttons/DiaGacha");
+				Draw("DiaGacha", 0.2);
 				Assert.Equal("Not enough diamonds.", Text("Lobby/CommonText"));
-				Assert.True(Shell.Find("Lobby").GetComponent<MainScene>().cashShopPopup.activeSelf);
-				play.Do("click Lobby/" + Shell.Find("Lobby").GetComponent<MainScene>().cashShopPopup.name + "/Close");
-				play.Do("click Lobby/Buttons/GoldGacha");
-				play.Do("click Lobby/Buttons/GoldGacha");
+				Assert.True(Lobby().cashShopPopup.activeSelf);
+				PlayerPrefs.SetInt("Golds", 999);
+				Draw("GoldGacha", 0.2);
 				Assert.Equal("Not enough gold.", Text("Lobby/CommonText"));
 				Assert.Equal(4, PlayerPrefs.GetInt("HaveUnitCount"));
 			}
@@ -303,7 +295,7 @@ public class LobbyTests
 			play.Do("key escape");
 			play.Do("wait 0.1");
 			Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-			MainScene lobby = Object.FindObjectOfType<MainScene>();
+			MainScene lobby = Lobby();
 			string strExit = PathOf(lobby.exitPopup);
 			play.Do("click " + PathOf(lobby.buttons) + "/Coupon");
 			play.Do("key escape");

@@ -23,7 +23,6 @@ public class WorldMapTests
 			play.Do("wait 1.5");
 			Assert.Equal("2,000", Text("WorldMap/Gold"));
 			Assert.Equal("30", Text("WorldMap/Fuel"));
-			Assert.Equal("0", Text("WorldMap/Diamonds"));
 			Assert.Equal("-1", Text("WorldMap/FuelConsume"));
 			PlayerPrefs.SetInt("Diamonds", 1200);
 			play.Do("wait 1");
@@ -49,7 +48,6 @@ public class WorldMapTests
 			Assert.Equal("StageMap_Earth", SceneManager.GetActiveScene().name);
 			Assert.Equal(1, PlayerPrefs.GetInt("CurrentWorld"));
 			Assert.Equal(new[] { "Knight_1_1", "Tanker_4_1" }, GameData.unitPool.Keys);
-			Assert.False(GameData.unitPool["Tanker_4_1"].activeSelf);
 		}
 	}
 

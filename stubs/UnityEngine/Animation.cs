@@ -20,12 +20,57 @@ namespace UnityEngine
 		public float time;
 	}
 
-	// A placeholder clip: a name and a length in seconds, no curves, and its events.
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+
+		public Keyframe(float time, float value)
+		{
+			this.time = time;
+			this.value = value;
+		}
+	}
+
+	// A curve of keys, evaluated linearly between them and held beyond the ends.
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+
+		public AnimationCurve(params Keyframe[] keys)
+		{
+			this.keys = keys;
+		}
+
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+		}
+
+		public float Evaluate(float time)
+		{
+			if (time <= keys[0].time)
+				return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (time <= keys[i].time)
+					return Mathf.Lerp(keys[i - 1].value, keys[i].value, (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
+			return keys[keys.Length - 1].value;
+		}
+	}
+
+	// A clip: a name, a length in seconds, its events, and the curves it plays on the object's transforms
+	// (only "localEulerAngles.x/y/z" of a Transform at a path under the animated object).
 	public class AnimationClip : Object
 	{
 		public float length;
 		public WrapMode wrapMode;
 		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
+		internal List<KeyValuePair<string, AnimationCurve>> m_Curves = new List<KeyValuePair<string, AnimationCurve>>();
+
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+		{
+			m_Curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + ":" + propertyName, curve));
+		}
 
 		public AnimationEvent[] events { get { return m_Events.ToArray(); } set { m_Events = new List<AnimationEvent>(value); } }
 
@@ -201,10 +246,28 @@ namespace UnityEngine
 		}
 
 		// The events whose time the playing clips passed since the last frame.
+		// Playing clips move the transforms their curves name.
 		void Update()
 		{
 			foreach (AnimationState state in States().Values)
+			{
 				state.Sync();
+				if (state.enabled)
+					foreach (KeyValuePair<string, AnimationCurve> c in state.clip.m_Curves)
+					{
+						string[] target = c.Key.Split(':');
+						Transform t = target[0].Length == 0 ? transform : transform.Find(target[0]);
+						Vector3 angles = t.localEulerAngles;
+						float value = c.Value.Evaluate(state.time);
+						if (target[1].EndsWith(".x"))
+							angles.x = value;
+						else if (target[1].EndsWith(".y"))
+							angles.y = value;
+						else
+							angles.z = value;
+						t.localEulerAngles = angles;
+					}
+			}
 			List<AnimationEvent> due = passed;
 			passed = new List<AnimationEvent>();
 			foreach (AnimationEvent e in due)
