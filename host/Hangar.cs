@@ -21,6 +21,8 @@ public static class Hangar
 		GameObject mechanic = Animated(Scenes.Child(mainAni.transform, "Mecanic").transform, "Mechanic", 5f, 0f).gameObject;
 		mechanic.transform.localPosition = new Vector3(0f, 4.8f, 43.24f);
 		hangerAni.Slot = Scenes.Child(mechanic.transform, "Slot");
+		// The drawn unit turns on the slot; the hangar runs in Gacha mode, so not in play mode only.
+		hangerAni.Slot.AddComponent<Unit_Spin>().PlayModeOnly = false;
 		mechanic.SetActive(false);
 		hangerAni.Mechanic = mechanic;
 		hangerAni.AuraEffect = Scenes.Child(root.transform, "AuraEffect");

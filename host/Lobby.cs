@@ -50,6 +50,12 @@ public static class Lobby
 		mainScene.unitListPopup = UnitList(t, mainScene, mainButtons);
 		mainScene.unitPopup = DetailPopup(t, mainScene);
 
+		// The wait label GameData shows while a cloud operation of the options screen runs (the code sets no text).
+		UILabel lblWait = Scenes.Label(Scenes.Child(t, "WaitToast").transform, "WaitText");
+		lblWait.text = "Please wait...";
+		lblWait.gameObject.SetActive(false);
+		lblWait.transform.parent.gameObject.AddComponent<WaitToastController>().lblWaitText = lblWait;
+
 		mainScene.darkFilter = Scenes.Sprite(t, "DarkFilter").gameObject;
 		mainScene.darkFilter.SetActive(false);
 

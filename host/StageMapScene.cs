@@ -88,6 +88,7 @@ public static class StageMapScene
 
 		GameObject wait = Scenes.Child(parent, "WaitToast");
 		UILabel lblWait = Scenes.Label(wait.transform, "WaitText");
+		lblWait.text = "Please wait...";
 		lblWait.gameObject.SetActive(false);
 		wait.AddComponent<WaitToastController>().lblWaitText = lblWait;
 	}

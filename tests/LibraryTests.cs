@@ -178,7 +178,7 @@ public class LibraryComponentTests
 	}
 
 	[Fact]
-	public void MeshesCombineAndObjectsFitTheScreen()
+	public void MeshesCombineTexturesStayOwnAndObjectsFitTheScreen()
 	{
 		using (Play play = new Play(false))
 		{
@@ -208,25 +208,78 @@ public class LibraryComponentTests
 			Assert.Equal(0, hull.transform.childCount);
 			Assert.Equal(128, PreviewScreenUtil.getObjectBounds(items[0].gameObject).width, 1);
 			Assert.Equal(Vector3.one, items[1].localScale);
+			Material paint = Mat("Paint");
+			MeshRenderer sign = Off<MeshRenderer>("Sign");
+			sign.sharedMaterial = paint;
+			SA_Texture skin = sign.gameObject.AddComponent<SA_Texture>();
+			sign.gameObject.SetActive(true);
+			skin.texture = new Texture2D(8, 8, TextureFormat.ARGB32, false);
+			Assert.Equal(8, sign.sharedMaterial.mainTexture.width);
+			Assert.Null(paint.mainTexture);
 		}
 	}
 
 	[Fact]
-	public void IdleUnitsLookAroundAndSpin()
+	public void IdleUnitsLookAroundAndTheHangarSlotSpins()
 	{
-		using (Play play = new Play(false))
+		using (Play play = new Play())
 		{
-			Global.currentMode = GameMode.Gacha;
+			play.Do("wait 1");
+			play.Do("click WorldMap/Back");
+			play.Do("wait 1");
+			play.Do("click UIRoot/GachaBox/GoldButton");
+			play.Do("wait 12");
+			Transform slot = Object.FindObjectOfType<HangerAni>().Slot.transform;
+			float fAngle = slot.eulerAngles.y;
 			UnitLook look = Add<UnitLook>("Mech");
 			look.Turret = Scenes.Child(look.transform, "Turret").transform;
 			look.Duration = 0.5f;
-			look.gameObject.AddComponent<Unit_Spin>().PlayModeOnly = false;
 			Unit_Spin still = Add<Unit_Spin>("Still");
 			play.Do("wait 1");
-			Assert.Equal(10, look.transform.eulerAngles.y, 1);
+			Assert.True(slot.gameObject.activeInHierarchy);
+			Assert.Equal(10, slot.eulerAngles.y - fAngle, 1);
 			Assert.Equal(Quaternion.identity, still.transform.rotation);
 			Assert.NotEqual(Quaternion.identity, look.Turret.localRotation);
-			Global.currentMode = GameMode.Play;
+		}
+	}
+
+	[Fact]
+	public void EquipmentScriptsEquipAndSwapTheItemsOfTheirSlots()
+	{
+		using (Play play = new Play(false))
+		{
+			InvDatabase db = Add<InvDatabase>("Database");
+			db.items.Add(new InvBaseItem { id = 7, slot = InvBaseItem.Slot.Weapon, minItemLevel = 4, maxItemLevel = 4 });
+			db.items.Add(new InvBaseItem { id = 8, slot = InvBaseItem.Slot.Head });
+			EquipItems hero = Add<EquipItems>("Hero");
+			hero.itemIDs = new[] { 7, 9 };
+			play.Do("wait 0.1");
+			InvEquipment eq = GameObject.Find("Hero").GetComponent<InvEquipment>();
+			InvGameItem sword = eq.GetItem(InvBaseItem.Slot.Weapon);
+			Assert.Equal(4, sword.itemLevel);
+			Assert.True(hero == null);
+			Assert.Contains("Can't resolve the item ID of 9", play.Log.ToString());
+
+			EquipRandomItem random = Add<EquipRandomItem>("Random");
+			random.equipment = eq;
+			random.SendMessage("OnClick");
+			InvGameItem drawn = eq.GetItem(InvBaseItem.Slot.Head) ?? eq.GetItem(InvBaseItem.Slot.Weapon);
+			Assert.NotSame(sword, drawn);
+			Assert.Contains(drawn.baseItem, db.items);
+
+			UIEquipmentSlot slot = Add<UIEquipmentSlot>("WeaponSlot");
+			slot.equipment = eq;
+			slot.slot = InvBaseItem.Slot.Weapon;
+			InvGameItem axe = new InvGameItem(7, db.items[0]), helm = new InvGameItem(8, db.items[1]);
+			InvGameItem worn = eq.GetItem(InvBaseItem.Slot.Weapon);
+			UIItemSlot.heldItem = axe;
+			slot.SendMessage("OnClick");
+			Assert.Same(axe, eq.GetItem(InvBaseItem.Slot.Weapon));
+			Assert.Same(worn, UIItemSlot.heldItem);
+			UIItemSlot.heldItem = helm;
+			slot.SendMessage("OnClick");
+			Assert.Same(helm, UIItemSlot.heldItem);
+			Assert.Same(axe, eq.GetItem(InvBaseItem.Slot.Weapon));
 		}
 	}
 
@@ -303,9 +356,6 @@ public class LibraryComponentTests
 	{
 		using (Play play = new Play())
 		{
-			UILabel wait = Add<UILabel>("WaitText");
-			wait.gameObject.SetActive(false);
-			Add<WaitToastController>("WaitToast").lblWaitText = wait;
 			SavedGames saved = GameData.Instance.GetComponent<SavedGames>();
 			for (int n = 0; n < 2; n++)
 			{
@@ -316,11 +366,15 @@ public class LibraryComponentTests
 				}
 				if (n == 0)
 				{
-					saved.CreateNewSnapshot();
-					Assert.True(wait.gameObject.activeSelf);
+					play.Do("click WorldMap/Background/World1");
+					play.Do("wait 1");
+					play.Do("click StageMap/OptionButton");
+					play.Do("click StageMap/OptionScreenR/CloudSave");
+					AndroidDialog.Answer(AndroidDialogResult.YES);
+					Assert.Contains("StageMap/WaitToast/WaitText", play.Do("screen"));
 				}
 			}
-			Assert.False(wait.gameObject.activeSelf);
+			Assert.DoesNotContain("WaitText", play.Do("screen"));
 		}
 	}
 }
