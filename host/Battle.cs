@@ -12,7 +12,9 @@ public static class Battle
 {
 	public static void Build(string strStage)
 	{
-		AudioManager audio = Scenes.AudioManager();
+		Scenes.AudioManager();
+		// First, so that its Start sets the stage's objective before the targets' Start count themselves.
+		GameManager manager = new GameObject("GameManager").AddComponent<GameManager>();
 		new GameObject("EventSystem").AddComponent<EventSystem>();
 		new GameObject("PoolManager").AddComponent<PoolManager>().PrespawnObject = new Transform[0];
 
@@ -51,15 +53,11 @@ public static class Battle
 
 		Targets();
 		UIManager ui = BuildHud(camera.GetComponent<Camera>());
-		GameManager manager = new GameObject("GameManager").AddComponent<GameManager>();
 		manager.GameSettings = ScriptableObject.CreateInstance<GameSettings>();
 		manager.GameSettings.Abilities = Prefabs.Abilities;
 		manager.GameSettings.Collectables = Prefabs.Collectables;
-		manager.GameSettings.Units = new Unit[0];
 		manager.ShieldEfect = Prefabs.ShieldEffect;
 		manager.GroundLayer = LayerMask.GetMask("Ground");
-		manager.StartingUnits = new UnitSetup[0];
-		manager.StartingAbilityAmount = new int[0];
 		GameObject toast = Scenes.Child(ui.transform, "RewardToast");
 		RewardToast rewardToast = toast.AddComponent<RewardToast>();
 		rewardToast.sprIcon = Scenes.Sprite(toast.transform, "Icon");
@@ -67,6 +65,7 @@ public static class Battle
 		manager.rewardToast = rewardToast;
 		toast.SetActive(false);
 		manager.commonText = Scenes.Label(ui.transform, "CommonText");
+		manager.commonText.gameObject.AddComponent<CommonText>();
 		manager.commonText.gameObject.SetActive(false);
 	}
 
@@ -100,8 +99,8 @@ public static class Battle
 
 	/// <summary>
 	/// What the squad meets, named as the scripts parse them: a crate on the start leg (it blocks the way until shot)
-	/// and one by the junction, an enemy patrolling between two nodes on the east branch, a turret with its drop on
-	/// the west branch and a wreck (destroyed turret) by the road.
+	/// and one by the junction, an enemy patrolling between two nodes on the east branch, a turret with its drop near
+	/// the end (in reach of either branch) and a wreck (destroyed turret) by the road.
 	/// </summary>
 	static void Targets()
 	{
@@ -114,7 +113,7 @@ public static class Battle
 		enemy.Projectile = Prefabs.Shots[0];
 		Transform patrol = new GameObject("Patrol").transform;
 		enemy.romingNodes = new Node[] { Node(patrol, "Patrol1", NodeType.LinkNode, new Vector3(22, 0, 31)), Node(patrol, "Patrol2", NodeType.LinkNode, new Vector3(30, 0, 31)) };
-		Tower turret = Tower("Turret90000001", new Vector3(8, 0, 31));
+		Tower turret = Tower("Turret90000001", new Vector3(10, 0, 33));
 		turret.TargetMask = LayerMask.GetMask("Unit");
 		turret.Projectile = Prefabs.Shots[4];
 		turret.dropItem = Prefabs.Collectables[2];
@@ -211,6 +210,7 @@ public static class Battle
 		Scenes.Button(ui.skillPopup.transform, "Close", ui, "CloseSkillPopup");
 		ui.skillPopup.SetActive(false);
 
+		UnitInfo(root.transform);
 		ui.helpWindow = HelpWindow(root.transform);
 		ui.OptionScreenR = OptionScreen(root.transform, ui);
 		ResultScreen(root.transform, ui);
@@ -247,6 +247,33 @@ public static class Battle
 		script.destroyFilter = Scenes.Sprite(icon.transform, "Destroyed").gameObject;
 		script.destroyFilter.GetComponent<UISprite>().spriteName = "destroyed";
 		script.destroyFilter.SetActive(false);
+	}
+
+	/// <summary>The unit info panel: one tab per squad slot (copies of the first), each with the unit's figures and a repair button.</summary>
+	static void UnitInfo(Transform parent)
+	{
+		GameObject panel = Scenes.Child(parent, "UnitInfo");
+		IngaemUnitInfo info = panel.AddComponent<IngaemUnitInfo>();
+		info.unitListParent = Scenes.Child(panel.transform, "List");
+		info.firstTab = Scenes.Child(info.unitListParent.transform, "Tab");
+		IngameUnitInfo_Tab tab = info.firstTab.AddComponent<IngameUnitInfo_Tab>();
+		tab.robot_icon = Scenes.Sprite(tab.transform, "Robot");
+		tab.guageHP = Scenes.Sprite(tab.transform, "HPGauge");
+		tab.guageSP = Scenes.Sprite(tab.transform, "SPGauge");
+		tab.textClass = Scenes.Label(tab.transform, "Class");
+		tab.textTYPE = Scenes.Label(tab.transform, "Type");
+		tab.textHP = Scenes.Label(tab.transform, "HP");
+		tab.textSP = Scenes.Label(tab.transform, "SP");
+		tab.textAttack = Scenes.Label(tab.transform, "Attack");
+		tab.textRange = Scenes.Label(tab.transform, "Range");
+		tab.textSPD = Scenes.Label(tab.transform, "Speed");
+		tab.textDelay = Scenes.Label(tab.transform, "Reload");
+		tab.textSkill = Scenes.Label(tab.transform, "Skill");
+		tab.buttonTab_Active = Scenes.Sprite(tab.transform, "Active").gameObject;
+		tab.buttonTab_Active.GetComponent<UISprite>().spriteName = "tab_active";
+		tab.buttonTab_Repair = Scenes.Button(tab.transform, "Repair", tab, "Repair");
+		Scenes.Sprite(tab.buttonTab_Repair.transform, "Icon").spriteName = "btn_repair";
+		Scenes.Button(panel.transform, "Close", info, "Close");
 	}
 
 	/// <summary>Open at the start as the briefing (its close pops Briefing for Play); five tabs with their buttons.</summary>

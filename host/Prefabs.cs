@@ -57,7 +57,7 @@ public static class Prefabs
 			script.AvailableUpgrade[i] = new UnitUpgrade(i * 100);
 			script.AvailableUpgrade[i].HealthUpgrade = i * 20;
 			script.AvailableUpgrade[i].DamageUpgrade = i * 5;
-			script.AvailableUpgrade[i].ShieldPowerUpgrade = script.IsShieldUnit ? i * 10 : 0;
+			script.AvailableUpgrade[i].ShieldPowerUpgrade = script.IsShieldUnit ? (i + 1) * 10 : 0;
 		}
 		unit.AddComponent<MaterialSwap>();
 		return unit;
@@ -153,10 +153,18 @@ public static class Prefabs
 			bolt.AddComponent<LineRenderer>().material = new Material((Shader)null);
 			Tesla tesla = bolt.AddComponent<Tesla>();
 			tesla.lineRenderer = bolt.GetComponent<LineRenderer>();
-			tesla.explosion = new Transform[] { Effect("Impact") };
+			GameObject spark = EngineHost.CreatePrefab("Spark");
+			ParticleSystem particles = spark.AddComponent<ParticleSystem>();
+			particles.loop = false;
+			particles.startLifetime = 0.2f;
+			spark.AddComponent<EmitterDel>();
+			tesla.explosion = new Transform[] { spark.transform };
 			tesla.sectionsPerBranch = 4;
 			tesla.lightningFrequency = 20;
-			tesla.life = 0.5f;
+			tesla.lifeAfterOff = 0.1f;
+			// The bolt lives as long as its pooled shot: the effect destroys itself once its life runs out.
+			tesla.life = 1000;
+			projectile.Timeout = 0.5f;
 		}
 		return shot.transform;
 	}

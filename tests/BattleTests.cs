@@ -1,10 +1,13 @@
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class BattleTests
 {
-	/// <summary>Equips the units as the lobby does (PlayerPrefs and MainScene's own pooling) and loads the stage.</summary>
+	const string Bar = "HUD/Controls/AbilitySetR/Slot";
+
+	/// <summary>Equips the squad as the lobby does (MainScene's pooling) and loads the stage.</summary>
 	static void Enter(Play play, int nStage, params string[] units)
 	{
 		play.Do("wait 1");
@@ -13,7 +16,7 @@ public class BattleTests
 		PlayerPrefs.SetInt(GameData.SAVE_KEY_EQUIPEDUNITCOUNT, units.Length);
 		PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTSTAGE, nStage);
 		PlayerPrefs.SetInt(GameData.SAVE_KEY_ISPLAYERBUTTONPRESSED, 1);
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_UNITLEVEL_ + "Tanker_3_5", 3);
+		GameData.unitPool.Clear();
 		GameObject seed = new GameObject("Seed");
 		seed.AddComponent<MainScene>().InitUnitPool();
 		Object.DestroyImmediate(seed);
@@ -21,51 +24,377 @@ public class BattleTests
 		play.Do("wait 0.1");
 	}
 
-	static string Eval(string s)
+	static void Enter(Play play, int nStage)
 	{
-		GameObject g = GameObject.Find(s);
-		if (g == null) return "none";
-		BaseUnit b = g.GetComponent<BaseUnit>();
-		string r = g.name + " active " + g.activeInHierarchy + " layer " + g.layer + " pos " + g.transform.position;
-		if (b != null) r += " hp " + b.HP + " tm " + b.TargetMask.value + " center " + b.CenterPoint.position;
-		if (b != null)
-			foreach (string f in new string[] { "targetAvailable", "target", "currentAmmo", "lastFire", "currentReload", "stunAmount", "extraTarget" })
-				r += " " + f + "=" + typeof(BaseUnit).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b);
-		return r;
+		Enter(play, nStage, "Knight_1_5", "Tanker_3_5", "Dealer_7_5");
+	}
+
+	static Unit Squad(int i)
+	{
+		return PathNavigation.instance.GetUnit(i);
+	}
+
+	static GameObject StatBar(BaseUnit unit)
+	{
+		return ((Component)typeof(BaseUnit).GetField("unitStat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(unit)).gameObject;
 	}
 
 	[Fact]
-	public void Probe()
+	public void StageStartsInBriefingFromItsRowWithThePooledSquad()
 	{
 		using (Play play = new Play())
 		{
-			Enter(play, 1, "Knight_1_5", "Tanker_3_5", "Dealer_7_5");
-			System.Text.StringBuilder o = new System.Text.StringBuilder();
-			foreach (string line in System.IO.File.ReadAllLines("/tmp/battle/cmds.txt"))
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_UNITLEVEL_ + "Tanker_3_5", 3);
+			Enter(play, 1);
+			Assert.Equal(Objective.Destroy, GameManager.instance.LevelObjective);
+			Assert.Equal(200, GameManager.instance.TargetScore);
+			Assert.Equal(GameMode.Briefing, Global.currentMode);
+			Assert.Equal(330f, Squad(1).HP);
+			string screen = play.Do("screen");
+			Assert.Contains(Bar + "1/UnitIcon1/Robot [icon_knight_1]", screen);
+			Assert.Contains(Bar + "3/UnitIcon3/Skill [skillIcon_TARGET]", screen);
+
+			Vector3 start = Squad(0).transform.position;
+			play.Do("wait 1");
+			Assert.Equal(start, Squad(0).transform.position);
+			Assert.False(StatBar(Squad(2)).activeSelf);
+			play.Do("click HUD/HelpWindow/Close");
+			Assert.Equal(GameMode.Play, Global.currentMode);
+			play.Do("wait 3");
+			Assert.True(Squad(0).transform.position.z > start.z + 5);
+			Assert.True(Vector3.Distance(Squad(0).transform.position, GameObject.Find("CameraBase").transform.position) < 0.1f);
+			Assert.True(StatBar(Squad(2)).activeSelf);
+		}
+	}
+
+	[Fact]
+	public void SquadKeepsItsGapsAndTakesTheBranchTappedInTacticView()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 1);
+			play.Do("click HUD/HelpWindow/Close");
+			play.Do("wait 2");
+			play.Do("click HUD/Controls/TacticR");
+			Assert.Equal(GameMode.Tactic, Global.currentMode);
+			Assert.Contains("HUD/Controls/TacticR [TACT_ON]", play.Do("screen"));
+			Vector3 frozen = Squad(0).transform.position;
+			play.Do("tap Nodes/Junction");
+			Assert.Equal("West", PathManager.instance.StartNode.NextNode.NextNode.name);
+			play.Do("wait 1");
+			Assert.Equal(frozen, Squad(0).transform.position);
+			play.Do("click HUD/Controls/TacticR");
+			Assert.Equal(GameMode.Play, Global.currentMode);
+
+			for (int n = 0; n < 8; n++)
 			{
-				o.AppendLine("> " + line);
-				if (line == "pos")
-				{
-					o.AppendLine("mode " + Global.currentMode + " ts " + Time.timeScale + " t " + Time.time);
-					for (int i = 0; i < 3; i++)
-					{
-						Unit u = PathNavigation.instance.GetUnit(i);
-						o.AppendLine(u.name + " " + u.transform.position + " hp " + u.HP + "/" + u.TotalHP + " sp " + u.SP + " slot " + u.transform.parent.name + " rend " + u.GetComponentInChildren<MeshRenderer>().enabled + " target " + PathNavigation.instance.getNavAgents(i).TargetPosition + " slotrot " + u.transform.parent.eulerAngles.y);
-					}
-					o.AppendLine("cam " + Camera.main.transform.position + " junction next " + PathManager.instance.StartNode.NextNode.NextNode.name);
-				}
-				else if (line == "roots")
-				{
-					foreach (GameObject g in EngineHost.RootObjects())
-						if (g.activeInHierarchy) o.Append(g.name + (g.GetComponent<BaseUnit>() != null ? "(hp " + g.GetComponent<BaseUnit>().HP + ")" : "") + ", ");
-					o.AppendLine();
-				}
-				else if (line.StartsWith("eval "))
-					o.AppendLine(Eval(line.Substring(5)));
-				else
-					o.Append(play.Do(line));
+				play.Do("wait 0.5");
+				for (int i = 1; i < 3; i++)
+					Assert.InRange(Vector3.Distance(Squad(i - 1).transform.position, Squad(i).transform.position), 2.9f, 5.1f);
 			}
-			System.IO.File.WriteAllText("/tmp/battle/probe.txt", o + "\n----\n" + play.Log);
+			Assert.InRange(Vector3.Distance(Squad(0).transform.position, Squad(1).transform.position), 2.9f, 4.1f);
+			play.Do("click HUD/Controls/Stop");
+			frozen = Squad(0).transform.position;
+			play.Do("wait 1");
+			Assert.Equal(frozen, Squad(0).transform.position);
+			play.Do("click HUD/Controls/Go");
+			play.Do("wait 2");
+			Assert.True(Squad(0).transform.position.x < 12, "lead on the west branch: " + Squad(0).transform.position);
+		}
+	}
+
+	[Fact]
+	public void LeadStopsWhileSomethingBlocksTheWay()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 3);
+			GameObject block = new GameObject("Block");
+			block.layer = LayerMask.NameToLayer("Enemy");
+			block.AddComponent<BoxCollider>();
+			block.AddComponent<BaseUnit>().HP = 1;
+			block.transform.position = new Vector3(16, 0, 12);
+			play.Do("click HUD/HelpWindow/Close");
+			play.Do("wait 4");
+			float z = Squad(0).transform.position.z;
+			Assert.InRange(z, 7f, 8.6f);
+			Assert.True(Squad(0).bIsCollision);
+			Object.Destroy(block);
+			play.Do("wait 2");
+			Assert.True(Squad(0).transform.position.z > z + 1);
+		}
+	}
+
+	[Fact]
+	public void FastForwardBackKeyOptionsAndHelpTabs()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 1);
+			play.Do("click HUD/HelpWindow/Close");
+			play.Do("click HUD/Controls/FastFowardR");
+			Assert.Equal(2f, Time.timeScale);
+			Assert.Contains("FastFowardR/On [FF_ON]", play.Do("screen"));
+			play.Do("key escape");
+			Assert.Equal(0f, Time.timeScale);
+			Assert.DoesNotContain("HUD/Controls", play.Do("screen"));
+			play.Do("type HUD/OptionScreenR/Music -20");
+			play.Do("type HUD/OptionScreenR/Sound -30");
+			play.Do("type HUD/OptionScreenR/Vibration on");
+			play.Do("key escape");
+			Assert.Equal(2f, Time.timeScale);
+			Assert.Equal(-20f, PlayerPrefs.GetFloat(GameData.SAVE_KEY_MUSICVOL));
+			Assert.Equal(-30f, PlayerPrefs.GetFloat(GameData.SAVE_KEY_SOUNDVOL));
+			Assert.Equal("True", PlayerPrefs.GetString(GameData.SAVE_KEY_VIBRATION));
+			play.Do("click HUD/Controls/FastFowardR");
+			Assert.Equal(1f, Time.timeScale);
+
+			play.Do("click HUD/Controls/Help");
+			Assert.Equal(GameMode.Pause, Global.currentMode);
+			play.Do("click HUD/HelpWindow/ButtonTilt");
+			string screen = play.Do("screen");
+			Assert.Contains("HUD/HelpWindow/TabTilt/Text", screen);
+			Assert.DoesNotContain("HUD/HelpWindow/TabSkill", screen);
+			play.Do("click HUD/HelpWindow/ButtonZoomIn");
+			Assert.Contains("HUD/HelpWindow/Hilight [active_type_002]", play.Do("screen"));
+			play.Do("click HUD/HelpWindow/Close");
+			Assert.Equal(GameMode.Play, Global.currentMode);
+		}
+	}
+
+	[Fact]
+	public void ModesStackAndPopBackToTheModeBefore()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 1);
+			play.Do("click HUD/Controls/TacticR");
+			Assert.Equal(GameMode.Tactic, Global.currentMode);
+			play.Do("click HUD/Controls/TacticR");
+			Assert.Equal(GameMode.Briefing, Global.currentMode);
+			play.Do("click HUD/HelpWindow/Close");
+			Assert.Equal(GameMode.Play, Global.currentMode);
+			play.Do("click HUD/Controls/Help");
+			play.Do("click HUD/Controls/TacticR");
+			Assert.Equal(GameMode.Tactic, Global.currentMode);
+			play.Do("click HUD/Controls/TacticR");
+			Assert.Equal(GameMode.Pause, Global.currentMode);
+			play.Do("click HUD/HelpWindow/Close");
+			Assert.Equal(GameMode.Play, Global.currentMode);
+
+			PlayerPrefs.DeleteKey(GameData.SAVE_KEY_ISPLAYERBUTTONPRESSED);
+			play.Do("click HUD/Controls/TacticR");
+			Assert.Equal(GameMode.Play, Global.currentMode);
+		}
+	}
+
+	static T Find<T>(string name) where T : Component
+	{
+		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	[Fact]
+	public void StageOneIsFoughtToAWinItsPickupsCountOnceAndTheClearIsSaved()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 1);
+			play.Do("click HUD/HelpWindow/Close");
+			play.Do("wait 0.3");
+			string screen = play.Do("screen");
+			Assert.DoesNotContain("Crate7000000002", screen);
+			Assert.Contains("Impact(Clone)/Sprite [impact]", screen);
+			Assert.Contains("Gold(Clone)/Sprite [gold]", screen);
+			Assert.Equal(2, GameManager.instance.TotalObjectsToDestroy);
+			play.Do("wait 3.7");
+			play.Do("tap Gold(Clone)");
+			Assert.Contains("HUD/RewardToast/Amount = \"x100\"", play.Do("screen"));
+			play.Do("tap Fuel(Clone)");
+			Assert.Contains("HUD/Fuel = \"32\"", play.Do("screen"));
+			Assert.Equal(30, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
+			play.Do("wait 14");
+			Assert.Equal(GameMode.Win, Global.currentMode);
+			screen = play.Do("screen");
+			Assert.Contains("HUD/ResultScreenR/Title = \"Level Completed\"", screen);
+			Assert.Contains("HUD/ResultScreenR/Gold = \"400\"", screen);
+			Assert.Equal(32, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
+			Assert.Equal(2000 + 200 + 200, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
+			Assert.Equal(200, PlayerPrefs.GetInt(GameData.SAVE_KEY_SCORE));
+			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
+		}
+	}
+
+	[Fact]
+	public void APlayerGoesFromTheLobbyToStageOneWinsItAndGoesOn()
+	{
+		using (Play play = new Play())
+		{
+			GameData.unitPool.Clear();
+			foreach (string strClick in new string[] { "WorldMap/Back", "UIRoot/Lobby/Buttons/ToBattle", "WorldMap/Background/World1", "StageMap/Maps/World1/Stages/Stage1", "HUD/HelpWindow/Close" })
+			{
+				play.Do("wait 1");
+				play.Do("click " + strClick);
+			}
+			Assert.Same(GameData.unitPool["Knight_1_1"], Squad(0).gameObject);
+			play.Do("wait 44");
+			Assert.Equal(GameMode.Win, Global.currentMode);
+			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
+			Assert.Equal(29, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
+			play.Do("click HUD/ResultScreenR/Next");
+			play.Do("wait 0.1");
+			Assert.Equal("111002", SceneManager.GetActiveScene().name);
+			Assert.Equal(2, PlayerPrefs.GetInt(GameData.SAVE_KEY_CURRENTSTAGE));
+			Assert.Equal(28, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
+		}
+	}
+
+	[Fact]
+	public void DamageGoesThroughShieldThenDefenceAndDropsFollowTheirOdds()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 1);
+			EnemyUnit enemy = Find<EnemyUnit>("Enemy]mob01");
+			enemy.ApplyDamage(10);
+			Assert.Equal(60 - (10 - 1), enemy.HP);
+			Unit knight = Squad(0);
+			Assert.True(knight.HasShield);
+			float sp = knight.SP;
+			knight.ApplyDamage(70);
+			Assert.Equal(sp - 70 / 7, knight.SP);
+			Assert.Equal(220, knight.HP);
+			knight.ApplyDamage(7 * (sp - 10 + 50));
+			Assert.Equal(0, knight.SP);
+			Assert.Equal(220 - (50 - 7), knight.HP);
+
+			Find<DropBox>("Crate7000000001").dropProb = 0;
+			Find<DropBox>("Crate7000000001").ApplyDamage(100);
+			Find<DropBox>("Crate7000000002").ApplyDamage(100);
+			play.Do("wait 0.1");
+			string screen = play.Do("screen");
+			Assert.DoesNotContain("Fuel(Clone)", screen);
+			Assert.Contains("Gold(Clone)", screen);
+		}
+	}
+
+	[Fact]
+	public void DestroyStageEndsWithItsLastMarkedTargetAndEscortStageWithItsKeptUnit()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 1);
+			play.Do("click HUD/HelpWindow/Close");
+			Find<Tower>("Wreck80000001").ApplyDamage(100);
+			Assert.Equal(2, GameManager.instance.TotalObjectsToDestroy);
+			Find<EnemyUnit>("Enemy]mob01").ApplyDamage(100);
+			Assert.Equal(1, GameManager.instance.TotalObjectsToDestroy);
+			Find<Tower>("Turret90000001").ApplyDamage(1000);
+			play.Do("wait 0.1");
+			Assert.Equal(GameMode.Win, Global.currentMode);
+
+			Enter(play, 2);
+			Assert.Equal(Objective.Escort, GameManager.instance.LevelObjective);
+			Assert.Equal(0, GameManager.instance.TotalObjectsToDestroy);
+			play.Do("click HUD/HelpWindow/Close");
+			Find<EnemyUnit>("Enemy]mob01").ApplyDamage(100);
+			Squad(1).ApplyDamage(10000);
+			play.Do("wait 3");
+			Assert.Equal(GameMode.Lose, Global.currentMode);
+			string screen = play.Do("screen");
+			Assert.Contains("HUD/ResultScreenR/Title = \"Level Failed\"", screen);
+			Assert.Contains("HUD/ResultScreenR/Next/Label = \"Retry\"", screen);
+			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
+			play.Do("click HUD/ResultScreenR/Next");
+			play.Do("wait 0.1");
+			Assert.Equal("111002", SceneManager.GetActiveScene().name);
+
+			Enter(play, 3);
+			Assert.Equal(Objective.GetToDestination, GameManager.instance.LevelObjective);
+			play.Do("click HUD/HelpWindow/Close");
+			play.Do("wait 30");
+			Assert.Equal(GameMode.Win, Global.currentMode);
+		}
+	}
+
+	[Fact]
+	public void ReplayPaysTheSecondRewardAndNextLevelNeedsItsFuel()
+	{
+		using (Play play = new Play())
+		{
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_LASTCLEARSTAGE, 1);
+			Enter(play, 1);
+			Assert.Equal(50, GameManager.instance.TargetScore);
+			play.Do("click HUD/HelpWindow/Close");
+			Find<EnemyUnit>("Enemy]mob01").ApplyDamage(100);
+			Find<Tower>("Turret90000001").ApplyDamage(1000);
+			play.Do("wait 5");
+			Assert.Contains("HUD/ResultScreenR/Gold = \"120\"", play.Do("screen"));
+			Assert.Equal(2000 + 50 + 20 + 50, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
+			Assert.Equal(50, PlayerPrefs.GetInt(GameData.SAVE_KEY_SCORE));
+			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
+
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_FUEL, 0);
+			play.Do("click HUD/ResultScreenR/Next");
+			Assert.Contains("HUD/CommonText = \"" + GameData.getTranslatedString(GameData.LocaleText.NotEnoughFuel), play.Do("screen"));
+			play.Do("wait 1.2");
+			Assert.Equal("StageMap_Earth", SceneManager.GetActiveScene().name);
+		}
+	}
+
+	[Fact]
+	public void TenthClearUnlocksTheNextMapAndGivingUpGoesToTheStageWorld()
+	{
+		using (Play play = new Play())
+		{
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_LASTCLEARSTAGE, 9);
+			Enter(play, 10);
+			play.Do("click HUD/HelpWindow/Close");
+			Find<EnemyUnit>("Enemy]mob01").ApplyDamage(100);
+			Find<Tower>("Turret90000001").ApplyDamage(1000);
+			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARMAP));
+			Assert.Contains("ACHIEVEMENT_ID_MAP_1", play.Log.ToString());
+			Assert.Equal(10, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
+
+			Enter(play, 52);
+			Assert.Equal("StageMap_Mars", GameManager.instance.MainMenuScene);
+			play.Do("key escape");
+			play.Do("click HUD/OptionScreenR/GiveUp");
+			play.Do("wait 0.1");
+			Assert.Equal("StageMap_Mars", SceneManager.GetActiveScene().name);
+			Assert.Equal(6, PlayerPrefs.GetInt(GameData.SAVE_KEY_CURRENTWORLD));
+		}
+	}
+
+	[Fact]
+	public void SkillsWantTheirSpAndCooldownAndADestroyedUnitIsRepairedForGold()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 1, "Knight_1_5", "Tanker_3_5", "Dealer_7_4");
+			Assert.Equal(110f, Squad(2).TotalSP);
+			play.Do("click HUD/HelpWindow/Close");
+			play.Do("wait 2");
+			play.Do("click " + Bar + "3/UnitIcon3/Skill");
+			Assert.Contains("HUD/SkillPopup/Description = \"Units in the area a", play.Do("screen"));
+			play.Do("tap Units/Slot 1/Knight_1_5");
+			Assert.InRange(Squad(2).SP, 80f, 81f);
+			Assert.InRange(Squad(2).skill_Delay, 14.5f, 15f);
+			Assert.Contains("AddUnit other.gameObject.name=Knight_1_5", play.Log.ToString());
+			play.Do("click " + Bar + "3/UnitIcon3/Skill");
+			Squad(0).SP = 10;
+			play.Do("click " + Bar + "1/UnitIcon1/Skill");
+			Assert.Null(GameManager.instance.GetSelectedUIElement());
+
+			Squad(0).ApplyDamage(100000);
+			play.Do("wait 1");
+			Assert.Contains("Slot3/UnitIcon1/Destroyed [destroyed]", play.Do("screen"));
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 100);
+			play.Do("click " + Bar + "3/UnitIcon1");
+			Assert.Contains("HUD/CommonText = \"" + GameData.getTranslatedString(GameData.LocaleText.NotEnoughGold), play.Do("screen"));
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 300);
+			play.Do("click " + Bar + "3/UnitIcon1");
+			Assert.Equal(50, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
+			Assert.Equal(220f, PathNavigation.instance.GetUnit(2).HP);
 		}
 	}
 }

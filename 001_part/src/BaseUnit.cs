@@ -144,10 +144,10 @@ public class BaseUnit : MonoBehaviour
     }
 
     Dictionary<AbilityAttribute, int> activeAbilities;
-    float attackMultiplier;
-    float attackRangeMultiplier;
-    float fireRateMultiplier;
-    float defenceMultiplier;
+    float attackMultiplier = 1;
+    float attackRangeMultiplier = 1;
+    float fireRateMultiplier = 1;
+    float defenceMultiplier = 1;
     float avoidanceMultiplier;
 
     int currentUpgradeLevel;

@@ -180,8 +180,8 @@ public class GameManager : MonoBehaviour {
 		int lastClearStage = PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE, 0);
 		this.stageNum = PlayerPrefs.GetInt(GameData.SAVE_KEY_CURRENTSTAGE, 0);
 
-		if(this.stageNum < lastClearStage){
-			// The XML row index is stageNum - 1, so stage 1 reads row 0. A stage below the last
+		if(this.stageNum <= lastClearStage){
+			// The XML row index is stageNum - 1, so stage 1 reads row 0. A stage at or below the last
 			// cleared one is a replay and reads goldreward2. Any other stage reads goldreward1.
 			this.TargetScore = int.Parse(AutoXmlParser.Instance.getXmlAttributeIndexItem("stagesetup", (this.stageNum-1), "goldreward2"));
 		}else{
@@ -439,8 +439,8 @@ public class GameManager : MonoBehaviour {
 		Unit targetUnit = pathNavigation.GetUnit (orgIndex);
 		int nUpPrice = targetUnit.GetUpgradePrice ();
 	
-		// The upgrade is refused with no change when the price is above the stored gold value.
-		if(PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS) - nUpPrice < 0)
+		// The upgrade is refused with no change when the price is above the stored diamond value.
+		if(PlayerPrefs.GetInt(GameData.SAVE_KEY_DIAMONDS) - nUpPrice < 0)
 		{
 			return;	
 		}
@@ -477,7 +477,7 @@ public class GameManager : MonoBehaviour {
 		{
 			this.uiManager.CloseSubUI ();
 		}
-		else
+		else if (uiElement.GetComponent<IngameUnitIcon>() != null)
 		{
 			IngameUnitIcon docuIU = selectedUIElement.GetComponent<IngameUnitIcon>();
 			string skillIndex = AutoXmlParser.Instance.getAttributeFind(docuIU.unitObject.strUnitType, "index", docuIU.unitObject.name, "skillindex");
@@ -529,7 +529,6 @@ public class GameManager : MonoBehaviour {
 		this.DiaReward += amount;
 		this.nAddedDia += amount;
 		int nCurDia = PlayerPrefs.GetInt(GameData.SAVE_KEY_DIAMONDS, 0) + this.nAddedDia;
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_DIAMONDS, nCurDia);	
 		this.uiManager.SetDia(nCurDia);		
 		
 		ShowRewardToast(0, amount, 0);
@@ -544,7 +543,6 @@ public class GameManager : MonoBehaviour {
 		this.FuelReward += amount;
 		this.nAddedFuel += amount;
 		int nCurFuel = PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL, 0) + this.nAddedFuel;
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_FUEL, nCurFuel);	
 		this.uiManager.SetFuel(nCurFuel);		
 		
 		ShowRewardToast(0, 0, amount);

@@ -111,7 +111,7 @@ public class IngameUnitIcon : MonoBehaviour
 			return;
 		}
 
-		if(unitObject.AbilityAttribute.SPAmount > unitObject.CurrentSP)
+		if(unitObject.AbilityAttribute.skillConsume > unitObject.CurrentSP)
 		{
 			return;
 		}

@@ -430,7 +430,7 @@ public class PathNavigation : MonoBehaviour {
     }    
 
     /// <summary>
-    /// Swaps the first dead unit with the last living one behind it before the first empty slot,
+    /// Swaps the first dead unit with the first living one behind it,
     /// then puts the dead unit in the next empty slot. Only one dead unit is handled per call.
     /// </summary>
     public void SortUnits() {
@@ -456,6 +456,7 @@ public class PathNavigation : MonoBehaviour {
                         ((Unit)navAgents[i].unit).IsOffsetMove = true;
 
                         navAgents[j].unit = null;
+                        break;
                     }
                 }
 

@@ -115,6 +115,7 @@ public class Projectile : MonoBehaviour
 		{
 			case ProjecileType.Bullet:
 				break;
+			case ProjecileType.Bomb:
 			case ProjecileType.Missile:
 				if (TrailRender != null)
 				{

@@ -248,7 +248,7 @@ public class Unit : BaseUnit
                 this.AbilityAttribute.AffectedLayer = ability_hp.AbilityAttribute.AffectedLayer;
                 this.AbilityAttribute.ActiveAbilityUI = ability_hp.AbilityAttribute.ActiveAbilityUI;
                 this.AbilityAttribute.AbilityCollectable = ability_hp.AbilityAttribute.AbilityCollectable;
-                this.AbilityAttribute.AttackRangeMultiplier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
+                this.AbilityAttribute.FirerateMutilpier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
                 this.AbilityAttribute.iconName = "ATTSPEED";
                 break;
             case "stun":
