@@ -52,6 +52,7 @@ public static class Battle
 		destination.AddComponent<DestinationPoint>();
 
 		Targets();
+		BattleCombat.Build();
 		UIManager ui = BuildHud(camera.GetComponent<Camera>());
 		manager.GameSettings = ScriptableObject.CreateInstance<GameSettings>();
 		manager.GameSettings.Abilities = Prefabs.Abilities;
@@ -67,6 +68,7 @@ public static class Battle
 		manager.commonText = Scenes.Label(ui.transform, "CommonText");
 		manager.commonText.gameObject.AddComponent<CommonText>();
 		manager.commonText.gameObject.SetActive(false);
+		BattleCare.Build(manager, ui);
 	}
 
 	/// <summary>
@@ -214,6 +216,7 @@ public static class Battle
 		ui.helpWindow = HelpWindow(root.transform);
 		ui.OptionScreenR = OptionScreen(root.transform, ui);
 		ResultScreen(root.transform, ui);
+		BattleHud.Build(ui);
 		return ui;
 	}
 

@@ -84,7 +84,7 @@ public static class Prefabs
 		// The torso turn: the script keeps the clip's time within -1..1 (a full turn either way) and aims by it.
 		AnimationClip turn = animation["Rotate_L"].clip;
 		turn.length = 1;
-		turn.wrapMode = WrapMode.Loop;
+		turn.wrapMode = animation["Rotate_L"].wrapMode = WrapMode.Loop;
 		turn.SetCurve("Turret", typeof(Transform), "localEulerAngles.y", AnimationCurve.Linear(-1, -360, 1, 360));
 		GameObject body = Scenes.Child(mech.transform, "Body");
 		body.AddComponent<MeshRenderer>();
@@ -163,7 +163,10 @@ public static class Prefabs
 			tesla.lightningFrequency = 20;
 			tesla.lifeAfterOff = 0.1f;
 			// The bolt lives as long as its pooled shot: the effect destroys itself once its life runs out.
-			tesla.life = 1000;
+			tesla.life = Mathf.Infinity;
+			// Its end: 10 ahead, where Projectile's z scale (a tenth of the beam's length) puts it on the hit point.
+			tesla.tTarget = Scenes.Child(shot.transform, "End").transform;
+			tesla.tTarget.localPosition = new Vector3(0, 0, 10);
 			projectile.Timeout = 0.5f;
 		}
 		return shot.transform;

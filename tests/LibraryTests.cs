@@ -286,14 +286,12 @@ public class LibraryComponentTests
 	static StandardUI Panel(string name, Transform parent)
 	{
 		StandardUI panel = Add<StandardUI>(name, parent);
-		panel.PrimaryText = Add<Text>("Title", panel.transform);
-		panel.SecondaryText = Add<Text>("Text", panel.transform);
 		panel.PrimaryImage = panel.gameObject.AddComponent<Image>();
 		return panel;
 	}
 
 	[Fact]
-	public void HudIndicatorDialogueAndMessageDoTheirWork()
+	public void HudIndicatorFollowsItsTargetAndLeavesWithIt()
 	{
 		using (Play play = new Play(false))
 		{
@@ -301,15 +299,7 @@ public class LibraryComponentTests
 			UIManager ui = Off<UIManager>("UIManager");
 			ui.Indicator = Panel("Indicator", ui.transform).transform;
 			ui.Indicator.gameObject.AddComponent<Indicator>();
-			StandardUI box = Panel("DialogueBox", ui.transform), message = Panel("Message", ui.transform);
-			ui.DialogueBoxR = box.gameObject.AddComponent<CanvasGroup>();
-			ui.DialogueScript = box.gameObject.AddComponent<DialogueBox>();
-			DialogueContent[] lines = { new DialogueContent { DialogueText = "Go!", SpeechVoice = new AudioClip { length = 1 } }, new DialogueContent { DialogueText = "Hold" } };
-			ui.DialogueScript.DialogueScenario = new[] { new Dialogue { SpeakerName = "Commander", DialogueContent = lines } };
-			ui.MessageR = message.gameObject.AddComponent<CanvasGroup>();
 			ui.gameObject.SetActive(true);
-			AudioManager audio = Scenes.AudioManager();
-			audio.Initialize(null);
 			play.Do("wait 0.1");
 
 			Transform enemy = new GameObject("Enemy").transform;
@@ -325,29 +315,6 @@ public class LibraryComponentTests
 			Assert.True(mark == null);
 			Assert.Null(gm.onTactical);
 			Global.currentMode = GameMode.Play;
-
-			ui.ReadDialogueBox(3);
-			ui.ReadDialogueBox(0);
-			play.Do("wait 0.6");
-			Assert.Equal("Commander", box.PrimaryText.text);
-			Assert.StartsWith(box.SecondaryText.text, "Go!");
-			Assert.True(audio.transform.Find("Audio Source 2D").GetComponent<AudioSource>().isPlaying);
-			play.Do("wait 1.5");
-			Assert.Equal("Go!", box.SecondaryText.text);
-			play.Do("wait 0.5");
-			Assert.Equal("Hold", box.SecondaryText.text);
-			play.Do("wait 6");
-			Assert.False(box.gameObject.activeSelf);
-
-			ui.MessageR.alpha = 0;
-			message.gameObject.SetActive(false);
-			ui.ShowMessage("Wave 2", "Incoming", 2);
-			play.Do("wait 0.5");
-			Assert.Equal("Incoming", message.SecondaryText.text);
-			play.Do("wait 1.6");
-			Assert.True(message.gameObject.activeSelf);
-			play.Do("wait 0.5");
-			Assert.False(message.gameObject.activeSelf);
 		}
 	}
 

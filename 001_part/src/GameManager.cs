@@ -439,8 +439,9 @@ public class GameManager : MonoBehaviour {
 		Unit targetUnit = pathNavigation.GetUnit (orgIndex);
 		int nUpPrice = targetUnit.GetUpgradePrice ();
 	
-		// The upgrade is refused with no change when the price is above the stored diamond value.
-		if(PlayerPrefs.GetInt(GameData.SAVE_KEY_DIAMONDS) - nUpPrice < 0)
+		// The upgrade is refused with no change when the price is above the diamonds held: the stored
+		// value plus what this stage has earned or spent so far (saved at the level end).
+		if(PlayerPrefs.GetInt(GameData.SAVE_KEY_DIAMONDS) + this.nAddedDia - nUpPrice < 0)
 		{
 			return;	
 		}

@@ -56,6 +56,7 @@ public class Projectile : MonoBehaviour
 		hitPoint = _hitPoint;
 		layerMask = layer;
 		currentTimeout = Timeout;
+		bIsShaked = false;
 		CalculateDamage(damage);
 		switch (type)
 		{

@@ -43,6 +43,7 @@ public class Tower : BaseUnit
 		}
 		ReloadDuration = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "reloadduration"));
 		TotalAmmo = int.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "totalammo"));
+		currentAmmo = TotalAmmo;
 		int objectsToDestroy = int.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "destroyed"));
 		if (objectsToDestroy == 1 && !MustBeDestroyed)
 		{

@@ -187,6 +187,8 @@ public class UIManager : MonoBehaviour
             this.MessageR.gameObject.SetActive(false);
         }
         SetupUnitIcon(gameSettings);
+        SetupUnitShop(gameSettings);
+        RefreshUnitUISlot();
 		// Volumes default to -5 when no value is saved. The vibration flag is stored as the text
 		// "True" or "False"; bool.Parse throws on any other text.
 		if (this.OptionScreenR != null && instance.OptionScreenR.GetComponent<StandardUI> () != null) {
@@ -1393,6 +1395,7 @@ public class UIManager : MonoBehaviour
         {
             this.UnitUISlot[i].AltButtons[0].gameObject.SetActive(true);
             this.UnitUISlot[i].AltButtons[1].gameObject.SetActive(false);
+            this.UnitUISlot[i].AltButtons[0].GetComponent<UISlotClickEvent>().Initialize(i, true);
 
             unit = gameManager.GetUnitTransform(i);
 
@@ -1453,6 +1456,7 @@ public class UIManager : MonoBehaviour
             buyButton.gameObject.SetActive(true);
             buyButton.AltButtons[0].gameObject.SetActive(false);
             buyButton.AltButtons[1].gameObject.SetActive(true);
+            buyButton.AltButtons[1].GetComponent<UISlotClickEvent>().Initialize(i - 1, false);
         }
 
         // Disable the remaining unit slot

@@ -1,0 +1,221 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class CareTests
+{
+	const string Panel = "HUD/UnitSelectionR/";
+
+	/// <summary>Equips the squad as the lobby does, loads the stage and closes the briefing.</summary>
+	static void Enter(Play play, int nStage, params string[] units)
+	{
+		play.Do("wait 1");
+		for (int i = 0; i < units.Length; i++)
+			PlayerPrefs.SetString(GameData.SAVE_KEY_EQUIPEDUNIT + (i + 1), units[i]);
+		PlayerPrefs.SetInt(GameData.SAVE_KEY_EQUIPEDUNITCOUNT, units.Length);
+		PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTSTAGE, nStage);
+		PlayerPrefs.SetInt(GameData.SAVE_KEY_ISPLAYERBUTTONPRESSED, 1);
+		GameData.unitPool.Clear();
+		GameObject seed = new GameObject("Seed");
+		seed.AddComponent<MainScene>().InitUnitPool();
+		Object.DestroyImmediate(seed);
+		SceneManager.LoadScene("" + (111000 + nStage));
+		play.Do("wait 0.1");
+		play.Do("click HUD/HelpWindow/Close");
+	}
+
+	static Unit Squad(int i)
+	{
+		return PathNavigation.instance.GetUnit(i);
+	}
+
+	static float Field(BaseUnit unit, string name)
+	{
+		return (float)typeof(BaseUnit).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(unit);
+	}
+
+	[Fact]
+	public void SlotPanelSwapsUpgradesForDiamondsAndSellsOnlyASellableUnit()
+	{
+		using (Play play = new Play())
+		{
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_DIAMONDS, 50);
+			Enter(play, 1, "Knight_1_5", "Tanker_3_5", "Dealer_7_5");
+			Unit knight = Squad(0), tanker = Squad(1);
+			play.Do("click HUD/Controls/UnitSelect");
+			Assert.Equal(GameMode.UnitSelect, Global.currentMode);
+			string screen = play.Do("screen");
+			Assert.Contains(Panel + "Slot3/Unit [slot_unit]", screen);
+			Assert.Contains(Panel + "Slot4/Add [slot_add]", screen);
+			Assert.DoesNotContain(Panel + "Slot5", screen);
+
+			GameManager.instance.SwapUnitSlot(Shell.Find(Panel + "Slot1/Unit").transform, Shell.Find(Panel + "Slot2/Unit").transform);
+			Assert.Same(tanker, Squad(0));
+			Assert.Same(knight, Squad(1));
+
+			// Upgrade: 100 diamonds for level 2 (too few first), then 200 for level 3 against what is left.
+			play.Do("click " + Panel + "Slot1/Unit");
+			Assert.Same(Shell.Find(Panel + "Slot1/Unit").transform, GameManager.instance.GetSelectedUIElement());
+			play.Do("wait 0.3");
+			screen = play.Do("screen");
+			Assert.Contains(Panel + "UnitOptionR/Upgrade/Label", screen);
+			Assert.DoesNotContain("HUD/SkillPopup", screen);
+			play.Do("click " + Panel + "UnitOptionR/Upgrade");
+			Assert.Equal(1, tanker.UpgradeLevel);
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_DIAMONDS, 250);
+			float hp = tanker.TotalHP;
+			play.Do("click " + Panel + "UnitOptionR/Upgrade");
+			Assert.Equal(2, tanker.UpgradeLevel);
+			Assert.Equal(hp + 20, tanker.TotalHP);
+			Assert.Equal(-100, GameManager.instance.nAddedDia);
+			Assert.Equal(200, tanker.GetUpgradePrice());
+			play.Do("wait 0.3");
+			play.Do("click " + Panel + "UnitOptionR/Upgrade");
+			Assert.Equal(2, tanker.UpgradeLevel);
+			Assert.Contains("HUD/Dia = \"150\"", play.Do("screen"));
+
+			// Sell: the squad's units are not for sale; a sellable one refunds its value in diamonds.
+			play.Do("click " + Panel + "UnitOptionR/Sell");
+			Assert.Same(tanker, Squad(0));
+			Assert.Null(GameManager.instance.GetSelectedUIElement());
+			play.Do("wait 0.3");
+			tanker.IsSellable = true;
+			play.Do("click " + Panel + "Slot1/Unit");
+			play.Do("wait 0.3");
+			play.Do("click " + Panel + "UnitOptionR/Sell");
+			Assert.Same(knight, Squad(0));
+			Assert.Null(Squad(2));
+			Assert.Equal(2, GameManager.instance.GetTotalUnits());
+			// Its value at full health is its price: the 100 paid for its upgrade.
+			Assert.Equal(0, GameManager.instance.nAddedDia);
+			Assert.Contains(Panel + "Slot3/Add [slot_add]", play.Do("screen"));
+			play.Do("wait 0.3");
+			play.Do("click HUD/Controls/UnitSelect");
+			Assert.Equal(GameMode.Play, Global.currentMode);
+		}
+	}
+
+	[Fact]
+	public void InfoPanelRepairsADestroyedUnitForItsRepairPrice()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 1, "Knight_1_5", "Tanker_3_5");
+			Unit knight = Squad(0);
+			knight.ApplyDamage(100000);
+			play.Do("wait 1.2");
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 100);
+			play.Do("click HUD/UnitInfo/List/Tab(Clone)/Repair");
+			Assert.True(knight.HP <= 0);
+			Assert.Equal(100, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 300);
+			play.Do("click HUD/UnitInfo/List/Tab(Clone)/Repair");
+			Assert.Equal(knight.TotalHP, knight.HP);
+			Assert.Equal(50, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
+		}
+	}
+
+	[Fact]
+	public void ShieldUnitCoversItsNeighboursAndFollowsSwapsAndUpgrades()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 1, "Knight_1_5", "Tanker_3_5", "Dealer_7_5", "Healer_5_1");
+			Unit knight = Squad(0), tanker = Squad(1), dealer = Squad(2), healer = Squad(3);
+			Assert.True(knight.HasShield && tanker.HasShield && dealer.HasShield);
+			Assert.False(healer.HasShield);
+			Assert.Equal(10, knight.ExtraSP);
+			float sp = dealer.TotalSP;
+
+			PathNavigation.instance.SwapUnitT(1, 3);
+			Assert.False(knight.HasShield);
+			Assert.False(healer.HasShield);
+			Assert.True(dealer.HasShield);
+			Assert.Equal(sp, dealer.TotalSP);
+
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_DIAMONDS, 100);
+			play.Do("click HUD/Controls/UnitSelect");
+			play.Do("click " + Panel + "Slot4/Unit");
+			play.Do("wait 0.3");
+			play.Do("click " + Panel + "UnitOptionR/Upgrade");
+			Assert.Equal(30, dealer.ExtraSP);
+			Assert.Equal(sp + 20, dealer.TotalSP);
+		}
+	}
+
+	/// <summary>Waits until the camera's shake plays (a bomb reached the ground); returns the time waited.</summary>
+	static float Shake(Play play)
+	{
+		Animation shake = Camera.main.GetComponent<Animation>();
+		float fTime = 0;
+		while (!shake.IsPlaying("Shake"))
+		{
+			Assert.True(fTime < 2, "no shake");
+			play.Do("wait 0.1");
+			fTime += 0.1f;
+		}
+		return fTime;
+	}
+
+	[Fact]
+	public void AreasGiveTheirModifierToTheirLayerWhileInsideAndBombsShakeTheCamera()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 3, "Knight_1_1", "Knight_1_5", "Dealer_7_5");
+			play.Do("wait 1");
+			play.Do("click HUD/Controls/AbilitySetR/Slot1/UnitIcon1/Skill");
+			play.Do("tap Units/Slot 1/Knight_1_1");
+			play.Do("click HUD/Controls/AbilitySetR/Slot2/UnitIcon2/Skill");
+			play.Do("tap Enemy]mob01");
+			EnemyUnit enemy = GameObject.Find("Enemy]mob01").GetComponent<EnemyUnit>();
+			Assert.Equal(1.5f, Field(Squad(0), "attackMultiplier"));
+			Assert.Equal(0f, Field(Squad(0), "damageAmount"));
+			Assert.Equal(20f, Field(enemy, "damageAmount"));
+			Assert.Contains("Bomb(Clone)", play.Do("screen"));
+			float fTime = Shake(play);
+
+			// The lead walks out of the focus area and loses it; the last unit is still inside.
+			play.Do("wait " + (3.5f - fTime));
+			Assert.Equal(1f, Field(Squad(0), "attackMultiplier"));
+			Assert.Equal(1.5f, Field(Squad(2), "attackMultiplier"));
+			play.Do("click HUD/Controls/AbilitySetR/Slot3/UnitIcon3/Skill");
+			play.Do("tap Destination");
+			Assert.Equal(50f, Squad(2).TotalSP - Squad(2).SP, 0);
+			fTime = Shake(play);
+			play.Do("wait " + (6 - fTime));
+			Assert.Equal(1f, Field(Squad(2), "attackMultiplier"));
+		}
+	}
+
+	/// <summary>The shown indicators standing on the target.</summary>
+	static int Indicators(Transform target)
+	{
+		int nCount = 0;
+		foreach (Transform child in GameObject.Find("HUD").transform)
+		{
+			if (child.name == "Indicator(Clone)" && child.gameObject.activeSelf && Vector3.Distance(child.position, target.position) < 0.1f)
+				nCount++;
+		}
+		return nCount;
+	}
+
+	[Fact]
+	public void StatBarsFollowTheirUnitsAndIndicatorsShowInTacticView()
+	{
+		using (Play play = new Play())
+		{
+			Enter(play, 1, "Knight_1_5", "Tanker_3_5");
+			play.Do("wait 3");
+			Transform bar = ((Component)typeof(BaseUnit).GetField("unitStat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Squad(0))).transform;
+			Assert.True(Vector3.Distance(Squad(0).transform.position + new Vector3(0, 2, 1.5f), bar.position) < 0.5f);
+			Transform enemy = GameObject.Find("Enemy]mob01").transform;
+			Assert.Equal(0, Indicators(enemy));
+			play.Do("click HUD/Controls/TacticR");
+			Assert.Equal(1, Indicators(enemy));
+			play.Do("click HUD/Controls/TacticR");
+			Assert.Equal(0, Indicators(enemy));
+		}
+	}
+}
