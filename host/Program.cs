@@ -15,7 +15,15 @@ public static class Program
 		string line;
 		while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
 		{
-			Console.Write(Shell.Run(line));
+			// A mistyped command or path is told, and the game goes on.
+			try
+			{
+				Console.Write(Shell.Run(line));
+			}
+			catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+			{
+				Console.WriteLine("error: " + e.Message);
+			}
 		}
 		return 0;
 	}
