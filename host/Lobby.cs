@@ -103,7 +103,7 @@ public static class Lobby
 	{
 		GameObject slotObj = Scenes.Child(parent, "Slot" + (nSlot + 1));
 		MainScene_UnitSlot slot = slotObj.AddComponent<MainScene_UnitSlot>();
-		Bind(slotObj, slot, "OpenUnitListPopup");
+		Scenes.Bind(slotObj, slot, "OpenUnitListPopup");
 		slot.slotNum = nSlot;
 		slot.infoObj = Scenes.Child(slotObj.transform, "Info");
 		slot.robot_icon = Scenes.Sprite(slot.infoObj.transform, "Icon");
@@ -121,13 +121,6 @@ public static class Lobby
 			stars[i].spriteName = "Star";
 		}
 		return stars;
-	}
-
-	/// <summary>A collider and a UIButton bound to the method, on an object that already exists.</summary>
-	static void Bind(GameObject go, MonoBehaviour target, string strMethod)
-	{
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, strMethod));
 	}
 
 	/// <summary>The unit list: tabs, the template card, scroll bar, sort box, the eight slot shutters.</summary>
@@ -149,7 +142,7 @@ public static class Lobby
 			UITabButton tab = tabObjs[i].AddComponent<UITabButton>();
 			tab.buttonType = (UnitListPopup.UnitType)i;
 			tab.listPopup = popup;
-			Bind(tabObjs[i], tab, "OnTabClick");
+			Scenes.Bind(tabObjs[i], tab, "OnTabClick");
 		}
 		popup.tabKnight = tabObjs[0];
 		popup.tabTanker = tabObjs[1];
@@ -172,7 +165,7 @@ public static class Lobby
 		GameObject sortButton = Scenes.Child(t, "SortButton");
 		UnitListPopup_SortButton sort = sortButton.AddComponent<UnitListPopup_SortButton>();
 		sort.sortBox = sortBox;
-		Bind(sortButton, sort, "OnSortButtonClick");
+		Scenes.Bind(sortButton, sort, "OnSortButtonClick");
 
 		GameObject shutters = Scenes.Child(t, "Shutters");
 		for (int i = 1; i <= 8; i++)
@@ -184,7 +177,7 @@ public static class Lobby
 			shutter.lblPrice = Scenes.Label(shutterObj.transform, "Price");
 			shutter.unitListPopup = popup;
 			shutter.buyAndSpeech = mainScene.buyAndSpeech.GetComponent<BuyAndSpeech>();
-			Bind(shutterObj, shutter, "OpenBuyAndSpeech");
+			Scenes.Bind(shutterObj, shutter, "OpenBuyAndSpeech");
 		}
 
 		Scenes.Button(t, "Close", mainScene, "CloseUnitListPopup");
@@ -206,28 +199,22 @@ public static class Lobby
 		card.hpText = Scenes.Label(t, "HP");
 		card.hpText_Up = Scenes.Label(t, "HPUp");
 		card.spText = Scenes.Label(t, "SP");
-		card.spText_Up = Scenes.Label(t, "SPUp");
 		card.defText = Scenes.Label(t, "DEF");
 		card.defText_Up = Scenes.Label(t, "DEFUp");
 		card.attackText = Scenes.Label(t, "ATK");
 		card.attackText_Up = Scenes.Label(t, "ATKUp");
 		card.aspdText = Scenes.Label(t, "ATS");
-		card.aspdText_Up = Scenes.Label(t, "ATSUp");
 		card.rangeText = Scenes.Label(t, "ARG");
-		card.rangeText_Up = Scenes.Label(t, "ARGUp");
-		card.spText_Up.gameObject.SetActive(false);
-		card.aspdText_Up.gameObject.SetActive(false);
-		card.rangeText_Up.gameObject.SetActive(false);
 
 		UISprite sell = Scenes.Sprite(t, "Sell");
-		Bind(sell.gameObject, card, "SellUnit");
+		Scenes.Bind(sell.gameObject, card, "SellUnit");
 		card.sellPriceButton = sell.gameObject;
 		card.sellPriceText = Scenes.Label(sell.transform, "Price");
 
 		card.buttonEquip = Scenes.Child(t, "Equip");
 		EquipUnitButton equip = card.buttonEquip.AddComponent<EquipUnitButton>();
 		equip.popup = popup;
-		Bind(card.buttonEquip, equip, "OnClickButton");
+		Scenes.Bind(card.buttonEquip, equip, "OnClickButton");
 		card.buttonIsEquiped = Scenes.Sprite(t, "Equipped").gameObject;
 		card.equipedOder = Scenes.Child(t, "Order");
 		Scenes.Label(card.equipedOder.transform, "Text");
@@ -271,9 +258,7 @@ public static class Lobby
 
 		foreach (string strType in Prefabs.UnitTypes)
 		{
-			XmlDocument table = new XmlDocument();
-			table.Load(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", strType + ".xml"));
-			foreach (XmlElement row in table.DocumentElement.ChildNodes)
+			foreach (XmlElement row in Scenes.Rows(strType))
 			{
 				string strIndex = row.GetAttribute("index");
 				GameObject unit = Object.Instantiate(Resources.Load("Unit/" + strIndex) as GameObject, t);

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Xml;
 using UnityEngine;
 
@@ -33,12 +31,12 @@ public static class Options
 		Button(t, "ComingSoon", option, "ShowSaveCommingSoonText");
 		option.userID = Scenes.Label(t, "PlayerId");
 
-		GameObject archive = Button(t, "Achievements", null, null);
-		Bind(archive, archive.AddComponent<ButtonArchive>(), "viewArchive");
-		GameObject rank = Button(t, "Leaderboard", null, null);
+		GameObject archive = Sprite(t, "Achievements", "btn_achievements");
+		Scenes.Bind(archive, archive.AddComponent<ButtonArchive>(), "viewArchive");
+		GameObject rank = Sprite(t, "Leaderboard", "btn_leaderboard");
 		ButtonRank buttonRank = rank.AddComponent<ButtonRank>();
 		buttonRank.strLeaderBoardId = LeaderBoardId;
-		Bind(rank, buttonRank, "ViewRank");
+		Scenes.Bind(rank, buttonRank, "ViewRank");
 
 		option.menuText = Scenes.Label(t, "MenuText");
 		option.menuText.gameObject.SetActive(false);
@@ -75,8 +73,7 @@ public static class Options
 		toggle.strType = strType;
 		toggle.buttonOn = Sprite(go.transform, "On", "option_on");
 		toggle.buttonOff = Sprite(go.transform, "Off", "option_off");
-		go.AddComponent<BoxCollider>();
-		Bind(go, toggle, strMethod);
+		Scenes.Bind(go, toggle, strMethod);
 	}
 
 	/// <summary>The popup (inactive) with a LeafLngSelected per language column of the translation sheet.</summary>
@@ -84,9 +81,7 @@ public static class Options
 	{
 		GameObject popup = Scenes.Child(parent, "LanguagePopup");
 		UILanguage language = popup.AddComponent<UILanguage>();
-		XmlDocument doc = new XmlDocument();
-		doc.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "translation.xml"));
-		XmlAttributeCollection columns = doc.DocumentElement.FirstChild.Attributes;
+		XmlAttributeCollection columns = Scenes.Rows("translation")[0].Attributes;
 		language.languageButtons = new LeafLngSelected[columns.Count];
 		for (int i = 0; i < columns.Count; i++)
 		{
@@ -123,10 +118,5 @@ public static class Options
 		UISprite sprite = Scenes.Sprite(parent, strName);
 		sprite.spriteName = strSprite;
 		return sprite.gameObject;
-	}
-
-	static void Bind(GameObject go, MonoBehaviour target, string strMethod)
-	{
-		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, strMethod));
 	}
 }

@@ -30,9 +30,7 @@ public static class Prefabs
 		Collectables = new Collectable[] { Collectable("Fuel"), Collectable("Gold"), Collectable("Diamond") };
 		foreach (string strType in UnitTypes)
 		{
-			XmlDocument table = new XmlDocument();
-			table.Load(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", strType + ".xml"));
-			foreach (XmlElement row in table.DocumentElement.ChildNodes)
+			foreach (XmlElement row in Scenes.Rows(strType))
 				EngineHost.RegisterPrefab("Unit/" + row.GetAttribute("index"), Unit(strType, row.GetAttribute("index")));
 		}
 	}

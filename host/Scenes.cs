@@ -14,16 +14,22 @@ public static class Scenes
 		EngineHost.RegisterScene(First, BuildLogo);
 		EngineHost.RegisterScene("WorldMap", WorldMapScene.Build);
 		EngineHost.RegisterScene("MainMenu", Hangar.Build);
-		EngineHost.RegisterScene("StageMap_Earth", () => StageMapScene.Build(1));
-		EngineHost.RegisterScene("StageMap_Mars", () => StageMapScene.Build(2));
-		XmlDocument stages = new XmlDocument();
-		stages.Load(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "stagesetup.xml"));
-		foreach (XmlElement row in stages.DocumentElement.ChildNodes)
+		EngineHost.RegisterScene("StageMap_Earth", StageMapScene.Build);
+		EngineHost.RegisterScene("StageMap_Mars", StageMapScene.Build);
+		foreach (XmlElement row in Rows("stagesetup"))
 		{
 			string strStage = row.GetAttribute("stageindex");
 			EngineHost.RegisterScene(strStage, () => Battle.Build(strStage));
 		}
 		Prefabs.Register();
+	}
+
+	/// <summary>The rows of a data table (the XML file under the build output's Resources folder).</summary>
+	public static XmlNodeList Rows(string strTable)
+	{
+		XmlDocument doc = new XmlDocument();
+		doc.Load(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", strTable + ".xml"));
+		return doc.DocumentElement.ChildNodes;
 	}
 
 	/// <summary>The first scene: the persistent object with the game's services, and the logo.</summary>
@@ -33,7 +39,7 @@ public static class Scenes
 		data.AddComponent<GameData>();
 		data.AddComponent<SavedGames>();
 		data.AddComponent<Connect>();
-		data.AddComponent<PlayserviceSupport>().strLeaderBoardID = "LEADERBOARD_ID";
+		data.AddComponent<PlayserviceSupport>().strLeaderBoardID = Options.LeaderBoardId;
 		new GameObject("Logo").AddComponent<Logo>();
 	}
 
@@ -49,14 +55,22 @@ public static class Scenes
 		return audio;
 	}
 
-	/// <summary>A clickable NGUI button: a collider for the click and the bound method.</summary>
+	/// <summary>A clickable NGUI button: a collider for the click and, given a target, the bound method.</summary>
 	public static GameObject Button(Transform parent, string name, MonoBehaviour target, string method)
 	{
 		GameObject button = Child(parent, name);
-		button.AddComponent<BoxCollider>();
 		if (target != null)
-			button.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+			Bind(button, target, method);
+		else
+			button.AddComponent<BoxCollider>();
 		return button;
+	}
+
+	/// <summary>Makes an object that already exists a button: a collider and a UIButton bound to the method.</summary>
+	public static void Bind(GameObject go, MonoBehaviour target, string method)
+	{
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
 	}
 
 	public static GameObject Child(Transform parent, string name)

@@ -9,16 +9,13 @@ public static class StageMapScene
 {
 	public const int StagesPerWorld = 10;
 
-	public static void Build(int nWorld)
+	public static void Build()
 	{
 		Scenes.AudioManager();
 		GameObject root = new GameObject("StageMap");
 		StageMap stageMap = root.AddComponent<StageMap>();
 		Transform parent = root.transform;
 
-		Scenes.Sprite(parent, "Background").spriteName = nWorld == 1 ? "bg_earth" : "bg_mars";
-		stageMap.titleLabel = Scenes.Label(parent, "Title");
-		stageMap.titleLabel.text = nWorld == 1 ? "Earth" : "Mars";
 		stageMap.lblDia = Scenes.Label(parent, "Dia");
 		stageMap.lblGold = Scenes.Label(parent, "Gold");
 		stageMap.lblFuel = Scenes.Label(parent, "Fuel");
@@ -35,7 +32,7 @@ public static class StageMapScene
 		playButton.stageMap = stageMap;
 		playButton.strStage = "";
 		Scenes.Sprite(play.transform, "Icon").spriteName = "btn_play";
-		Bind(play, playButton, "OnPlay");
+		Scenes.Bind(play, playButton, "OnPlay");
 
 		// The one highlight, moved under the selected stage, carries the stage text.
 		GameObject highlight = Scenes.Child(parent, "Highlight");
@@ -56,20 +53,11 @@ public static class StageMapScene
 		}
 		stageMap.stageButtons = new StageSelectButton[StagesPerWorld];
 
-		// Icons of the squad; nothing in the game fills them yet.
+		// Icons of the squad (StageMapUnitIcon); nothing in the game reads or fills them yet.
 		Transform icons = Scenes.Child(parent, "UnitIcons").transform;
 		stageMap.unitIcons = new StageMapUnitIcon[5];
 		for (int i = 0; i < stageMap.unitIcons.Length; i++)
-		{
-			StageMapUnitIcon icon = Scenes.Child(icons, "Icon" + (i + 1)).AddComponent<StageMapUnitIcon>();
-			icon.Robot_Icon = Scenes.Sprite(icon.transform, "Robot");
-			icon.Robot_Icon.spriteName = "icon_empty";
-			icon.Skill_Icon = Scenes.Sprite(icon.transform, "Skill");
-			icon.Skill_Icon.spriteName = "icon_empty";
-			icon.HP_Guage = Scenes.Child(icon.transform, "HP");
-			icon.SP_Guage = Scenes.Child(icon.transform, "SP");
-			stageMap.unitIcons[i] = icon;
-		}
+			stageMap.unitIcons[i] = Scenes.Child(icons, "Icon" + (i + 1)).AddComponent<StageMapUnitIcon>();
 
 		GameObject back = Scenes.Button(parent, "BackButton", stageMap, "GoWorldMap");
 		GameObject option = Scenes.Button(parent, "OptionButton", stageMap, "showOptionScreenR");
@@ -102,7 +90,6 @@ public static class StageMapScene
 		stage.objHighlight = highlight;
 		stage.lblStageText = lblStageText;
 		stage.objPlayButton = playButton;
-		Scenes.Label(button.transform, "Number").text = "" + (nRow + 1);
 		stage.Light = Mark(button, "Light", "flag_light");
 		stage.courseLight = Mark(button, "CourseLight", "course_light");
 		stage.ClearMark = Mark(button, "ClearMark", "mark_clear");
@@ -112,7 +99,7 @@ public static class StageMapScene
 		clearText.text = "CLEAR";
 		clearText.gameObject.SetActive(false);
 		stage.clearText = clearText.gameObject;
-		Bind(button, stage, "OnButtonClick");
+		Scenes.Bind(button, stage, "OnButtonClick");
 	}
 
 	static GameObject Mark(GameObject button, string strName, string strSprite)
@@ -121,11 +108,5 @@ public static class StageMapScene
 		mark.spriteName = strSprite;
 		mark.gameObject.SetActive(false);
 		return mark.gameObject;
-	}
-
-	static void Bind(GameObject button, MonoBehaviour target, string strMethod)
-	{
-		button.AddComponent<BoxCollider>();
-		button.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, strMethod));
 	}
 }

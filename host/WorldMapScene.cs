@@ -13,9 +13,6 @@ public static class WorldMapScene
 		GameObject root = new GameObject("WorldMap");
 		Transform t = root.transform;
 		WorldMap worldMap = root.AddComponent<WorldMap>();
-		worldMap.Title = Scenes.Label(t, "Title");
-		worldMap.Title.text = "World Map";
-		worldMap.ArrowLock = Mark(t, "ArrowLock");
 		worldMap.fuelComsumeText = Scenes.Label(t, "FuelConsume");
 		worldMap.fuelText = Scenes.Label(t, "Fuel");
 		worldMap.goldText = Scenes.Label(t, "Gold");
@@ -44,13 +41,10 @@ public static class WorldMapScene
 		GameObject buttonObj = Scenes.Child(parent, "World" + nWorld);
 		buttonObj.transform.localPosition = new Vector3((nWorld - 1) * 300, 0, 0);
 		WorldMap_Button button = buttonObj.AddComponent<WorldMap_Button>();
-		buttonObj.AddComponent<BoxCollider>();
-		buttonObj.AddComponent<UIButton>().onClick.Add(new EventDelegate(button, "GoStageMap"));
+		Scenes.Bind(buttonObj, button, "GoStageMap");
 		button.stageNum = nWorld;
 		button.image = Scenes.Sprite(buttonObj.transform, "Image");
 		button.image.spriteName = "world_" + nWorld;
-		button.stageText = Scenes.Label(buttonObj.transform, "Name");
-		button.stageText.text = "World " + nWorld;
 		button.clearObj = Mark(buttonObj.transform, "Clear");
 		button.lockObj = Mark(buttonObj.transform, "Lock");
 		button.circleEffect = Mark(buttonObj.transform, "Circle");

@@ -8,11 +8,11 @@ public class BattleTests
 	const string Bar = "HUD/Controls/AbilitySetR/Slot";
 
 	/// <summary>Equips the squad as the lobby does (MainScene's pooling) and loads the stage.</summary>
-	static void Enter(Play play, int nStage, params string[] units)
+	internal static void Enter(Play play, int nStage, params string[] units)
 	{
 		play.Do("wait 1");
-		for (int i = 0; i < units.Length; i++)
-			PlayerPrefs.SetString(GameData.SAVE_KEY_EQUIPEDUNIT + (i + 1), units[i]);
+		for (int i = 0; i < 5; i++)
+			PlayerPrefs.SetString(GameData.SAVE_KEY_EQUIPEDUNIT + (i + 1), i < units.Length ? units[i] : "");
 		PlayerPrefs.SetInt(GameData.SAVE_KEY_EQUIPEDUNITCOUNT, units.Length);
 		PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTSTAGE, nStage);
 		PlayerPrefs.SetInt(GameData.SAVE_KEY_ISPLAYERBUTTONPRESSED, 1);
@@ -29,12 +29,19 @@ public class BattleTests
 		Enter(play, nStage, "Knight_1_5", "Tanker_3_5", "Dealer_7_5");
 	}
 
-	static Unit Squad(int i)
+	/// <summary>Enter, then the briefing closed.</summary>
+	internal static void Fight(Play play, int nStage, params string[] units)
+	{
+		Enter(play, nStage, units);
+		play.Do("click HUD/HelpWindow/Close");
+	}
+
+	internal static Unit Squad(int i)
 	{
 		return PathNavigation.instance.GetUnit(i);
 	}
 
-	static GameObject StatBar(BaseUnit unit)
+	internal static GameObject StatBar(BaseUnit unit)
 	{
 		return ((Component)typeof(BaseUnit).GetField("unitStat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(unit)).gameObject;
 	}
@@ -174,13 +181,6 @@ public class BattleTests
 			Assert.Equal(GameMode.Briefing, Global.currentMode);
 			play.Do("click HUD/HelpWindow/Close");
 			Assert.Equal(GameMode.Play, Global.currentMode);
-			play.Do("click HUD/Controls/Help");
-			play.Do("click HUD/Controls/TacticR");
-			Assert.Equal(GameMode.Tactic, Global.currentMode);
-			play.Do("click HUD/Controls/TacticR");
-			Assert.Equal(GameMode.Pause, Global.currentMode);
-			play.Do("click HUD/HelpWindow/Close");
-			Assert.Equal(GameMode.Play, Global.currentMode);
 
 			PlayerPrefs.DeleteKey(GameData.SAVE_KEY_ISPLAYERBUTTONPRESSED);
 			play.Do("click HUD/Controls/TacticR");
@@ -188,7 +188,7 @@ public class BattleTests
 		}
 	}
 
-	static T Find<T>(string name) where T : Component
+	internal static T Find<T>(string name) where T : Component
 	{
 		return GameObject.Find(name).GetComponent<T>();
 	}
@@ -254,9 +254,6 @@ public class BattleTests
 		using (Play play = new Play())
 		{
 			Enter(play, 1);
-			EnemyUnit enemy = Find<EnemyUnit>("Enemy]mob01");
-			enemy.ApplyDamage(10);
-			Assert.Equal(60 - (10 - 1), enemy.HP);
 			Unit knight = Squad(0);
 			Assert.True(knight.HasShield);
 			float sp = knight.SP;

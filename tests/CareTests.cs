@@ -1,34 +1,11 @@
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static BattleTests;
 
 public class CareTests
 {
 	const string Panel = "HUD/UnitSelectionR/";
-
-	/// <summary>Equips the squad as the lobby does, loads the stage and closes the briefing.</summary>
-	static void Enter(Play play, int nStage, params string[] units)
-	{
-		play.Do("wait 1");
-		for (int i = 0; i < units.Length; i++)
-			PlayerPrefs.SetString(GameData.SAVE_KEY_EQUIPEDUNIT + (i + 1), units[i]);
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_EQUIPEDUNITCOUNT, units.Length);
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTSTAGE, nStage);
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_ISPLAYERBUTTONPRESSED, 1);
-		GameData.unitPool.Clear();
-		GameObject seed = new GameObject("Seed");
-		seed.AddComponent<MainScene>().InitUnitPool();
-		Object.DestroyImmediate(seed);
-		SceneManager.LoadScene("" + (111000 + nStage));
-		play.Do("wait 0.1");
-		play.Do("click HUD/HelpWindow/Close");
-	}
-
-	static Unit Squad(int i)
-	{
-		return PathNavigation.instance.GetUnit(i);
-	}
 
 	static float Field(BaseUnit unit, string name)
 	{
@@ -41,7 +18,7 @@ public class CareTests
 		using (Play play = new Play())
 		{
 			PlayerPrefs.SetInt(GameData.SAVE_KEY_DIAMONDS, 50);
-			Enter(play, 1, "Knight_1_5", "Tanker_3_5", "Dealer_7_5");
+			Fight(play, 1, "Knight_1_5", "Tanker_3_5", "Dealer_7_5");
 			Unit knight = Squad(0), tanker = Squad(1);
 			play.Do("click HUD/Controls/UnitSelect");
 			Assert.Equal(GameMode.UnitSelect, Global.currentMode);
@@ -101,7 +78,7 @@ public class CareTests
 	{
 		using (Play play = new Play())
 		{
-			Enter(play, 1, "Knight_1_5", "Tanker_3_5");
+			Fight(play, 1, "Knight_1_5", "Tanker_3_5");
 			Unit knight = Squad(0);
 			knight.ApplyDamage(100000);
 			play.Do("wait 1.2");
@@ -121,7 +98,7 @@ public class CareTests
 	{
 		using (Play play = new Play())
 		{
-			Enter(play, 1, "Knight_1_5", "Tanker_3_5", "Dealer_7_5", "Healer_5_1");
+			Fight(play, 1, "Knight_1_5", "Tanker_3_5", "Dealer_7_5", "Healer_5_1");
 			Unit knight = Squad(0), tanker = Squad(1), dealer = Squad(2), healer = Squad(3);
 			Assert.True(knight.HasShield && tanker.HasShield && dealer.HasShield);
 			Assert.False(healer.HasShield);
@@ -163,7 +140,7 @@ public class CareTests
 	{
 		using (Play play = new Play())
 		{
-			Enter(play, 3, "Knight_1_1", "Knight_1_5", "Dealer_7_5");
+			Fight(play, 3, "Knight_1_1", "Knight_1_5", "Dealer_7_5");
 			play.Do("wait 1");
 			play.Do("click HUD/Controls/AbilitySetR/Slot1/UnitIcon1/Skill");
 			play.Do("tap Units/Slot 1/Knight_1_1");
@@ -206,9 +183,9 @@ public class CareTests
 	{
 		using (Play play = new Play())
 		{
-			Enter(play, 1, "Knight_1_5", "Tanker_3_5");
+			Fight(play, 1, "Knight_1_5", "Tanker_3_5");
 			play.Do("wait 3");
-			Transform bar = ((Component)typeof(BaseUnit).GetField("unitStat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Squad(0))).transform;
+			Transform bar = StatBar(Squad(0)).transform;
 			Assert.True(Vector3.Distance(Squad(0).transform.position + new Vector3(0, 2, 1.5f), bar.position) < 0.5f);
 			Transform enemy = GameObject.Find("Enemy]mob01").transform;
 			Assert.Equal(0, Indicators(enemy));

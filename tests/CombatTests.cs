@@ -1,33 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static BattleTests;
 
 public class CombatTests
 {
-	/// <summary>Equips the squad as the lobby does (MainScene's pooling), loads the stage and closes the briefing.</summary>
-	static void Fight(Play play, int nStage, params string[] units)
-	{
-		play.Do("wait 1");
-		for (int i = 0; i < 5; i++)
-			PlayerPrefs.SetString(GameData.SAVE_KEY_EQUIPEDUNIT + (i + 1), i < units.Length ? units[i] : "");
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_EQUIPEDUNITCOUNT, units.Length);
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTSTAGE, nStage);
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_ISPLAYERBUTTONPRESSED, 1);
-		GameData.unitPool.Clear();
-		GameObject seed = new GameObject("Seed");
-		seed.AddComponent<MainScene>().InitUnitPool();
-		Object.DestroyImmediate(seed);
-		SceneManager.LoadScene("" + (111000 + nStage));
-		play.Do("wait 0.1");
-		play.Do("click HUD/HelpWindow/Close");
-	}
-
-	static T Find<T>(string name) where T : Component
-	{
-		return GameObject.Find(name).GetComponent<T>();
-	}
-
 	/// <summary>Active pooled objects of that name within 4 of a point.</summary>
 	static int Near(string name, Vector3 at)
 	{

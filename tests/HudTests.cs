@@ -1,34 +1,15 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static BattleTests;
 
 public class HudTests
 {
-	/// <summary>Equips a squad as the lobby does (MainScene's pooling), loads stage 1 and closes the briefing.</summary>
-	static void Enter(Play play)
-	{
-		play.Do("wait 1");
-		string[] units = { "Knight_1_5", "Tanker_3_5" };
-		for (int i = 0; i < units.Length; i++)
-			PlayerPrefs.SetString(GameData.SAVE_KEY_EQUIPEDUNIT + (i + 1), units[i]);
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_EQUIPEDUNITCOUNT, units.Length);
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTSTAGE, 1);
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_ISPLAYERBUTTONPRESSED, 1);
-		GameData.unitPool.Clear();
-		GameObject seed = new GameObject("Seed");
-		seed.AddComponent<MainScene>().InitUnitPool();
-		Object.DestroyImmediate(seed);
-		SceneManager.LoadScene("111001");
-		play.Do("wait 0.1");
-		play.Do("click HUD/HelpWindow/Close");
-	}
-
 	[Fact]
 	public void DialogueTypesItsLinesWithTheirVoicesThenFades()
 	{
 		using (Play play = new Play())
 		{
-			Enter(play);
+			Fight(play, 1, "Knight_1_5", "Tanker_3_5");
 			Assert.DoesNotContain("HUD/DialogueBoxR", play.Do("screen"));
 			UIManager.instance.ReadDialogueBox(2);
 			play.Do("wait 1");
@@ -67,7 +48,7 @@ public class HudTests
 	{
 		using (Play play = new Play())
 		{
-			Enter(play);
+			Fight(play, 1, "Knight_1_5", "Tanker_3_5");
 			CanvasGroup banner = UIManager.instance.MessageR;
 			Assert.False(banner.gameObject.activeSelf);
 			UIManager.instance.ShowMessage("Wave 2", "Incoming", 2);

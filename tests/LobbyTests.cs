@@ -75,8 +75,6 @@ public class LobbyTests
 
 			play.Log.Clear();
 			EngineHost.Reset();
-			EngineHost.PlayerPrefsPath = System.IO.Path.Combine(play.Folder, "playerprefs.txt");
-			EngineHost.Log = line => play.Log.AppendLine(line);
 			Shell.Boot();
 			play.Do("wait 1.5");
 			Assert.DoesNotContain("ChechSavedGames", play.Log.ToString());
@@ -202,54 +200,46 @@ public class LobbyTests
 	public void GachaPaysRollsTheGradeAndLevelsUpADuplicate()
 	{
 		FieldInfo rng = typeof(UnityEngine.Random).GetField("rng", BindingFlags.Static | BindingFlags.NonPublic);
-		object saved = rng.GetValue(null);
 		FixedRandom random = new FixedRandom();
-		try
+		using (Play play = Start())
 		{
-			using (Play play = Start())
+			rng.SetValue(null, random);
+			UnitDetailPopup popup = Lobby().unitPopup;
+			void Draw(string strBox, double fRoll)
 			{
-				rng.SetValue(null, random);
-				UnitDetailPopup popup = Lobby().unitPopup;
-				void Draw(string strBox, double fRoll)
-				{
-					play.Do("click Lobby/UnitDetailPopup/Close");
-					random.fValue = fRoll;
-					play.Do("click Lobby/Buttons/" + strBox);
-					play.Do("wait 1.5");
-				}
-				PlayerPrefs.SetInt("Golds", 3000);
-				// goldbox: a roll (+0.01) up to 0.03 is grade 5, above 0.5 grade 1 (the owned Knight_1_1); diabox: up to 0.25 grade 4.
-				Draw("GoldGacha", 0.95);
-				Assert.Equal(2000, PlayerPrefs.GetInt("Golds"));
-				Assert.Equal(1, PlayerPrefs.GetInt("UnitLevel_Knight_1_1"));
-				Assert.Equal(2, PlayerPrefs.GetInt("HaveUnitCount"));
-				Assert.Equal("Lancer Mk.1(LV.2)", popup.UnitName.text);
-				Assert.Equal("14", popup.valeuNodes[2].value.text);
-				Assert.Equal("16", popup.valeuNodes[2].upValue.text);
-				Assert.True(popup.valeuNodes[2].upArrow.gameObject.activeSelf);
-
-				Draw("GoldGacha", 0.01);
-				Assert.Equal("Knight_1_5", PlayerPrefs.GetString("HaveUnit3"));
-				Assert.Equal("220", popup.valeuNodes[0].value.text);
-				Assert.False(popup.valeuNodes[2].upArrow.gameObject.activeSelf);
-
-				PlayerPrefs.SetInt("Diamonds", 10);
-				Draw("DiaGacha", 0.2);
-				Assert.Equal(0, PlayerPrefs.GetInt("Diamonds"));
-				Assert.Equal("Knight_1_4", PlayerPrefs.GetString("HaveUnit4"));
-
-				Draw("DiaGacha", 0.2);
-				Assert.Equal("Not enough diamonds.", Text("Lobby/CommonText"));
-				Assert.True(Lobby().cashShopPopup.activeSelf);
-				PlayerPrefs.SetInt("Golds", 999);
-				Draw("GoldGacha", 0.2);
-				Assert.Equal("Not enough gold.", Text("Lobby/CommonText"));
-				Assert.Equal(4, PlayerPrefs.GetInt("HaveUnitCount"));
+				play.Do("click Lobby/UnitDetailPopup/Close");
+				random.fValue = fRoll;
+				play.Do("click Lobby/Buttons/" + strBox);
+				play.Do("wait 1.5");
 			}
-		}
-		finally
-		{
-			rng.SetValue(null, saved);
+			PlayerPrefs.SetInt("Golds", 3000);
+			// goldbox: a roll (+0.01) up to 0.03 is grade 5, above 0.5 grade 1 (the owned Knight_1_1); diabox: up to 0.25 grade 4.
+			Draw("GoldGacha", 0.95);
+			Assert.Equal(2000, PlayerPrefs.GetInt("Golds"));
+			Assert.Equal(1, PlayerPrefs.GetInt("UnitLevel_Knight_1_1"));
+			Assert.Equal(2, PlayerPrefs.GetInt("HaveUnitCount"));
+			Assert.Equal("Lancer Mk.1(LV.2)", popup.UnitName.text);
+			Assert.Equal("14", popup.valeuNodes[2].value.text);
+			Assert.Equal("16", popup.valeuNodes[2].upValue.text);
+			Assert.True(popup.valeuNodes[2].upArrow.gameObject.activeSelf);
+
+			Draw("GoldGacha", 0.01);
+			Assert.Equal("Knight_1_5", PlayerPrefs.GetString("HaveUnit3"));
+			Assert.Equal("220", popup.valeuNodes[0].value.text);
+			Assert.False(popup.valeuNodes[2].upArrow.gameObject.activeSelf);
+
+			PlayerPrefs.SetInt("Diamonds", 10);
+			Draw("DiaGacha", 0.2);
+			Assert.Equal(0, PlayerPrefs.GetInt("Diamonds"));
+			Assert.Equal("Knight_1_4", PlayerPrefs.GetString("HaveUnit4"));
+
+			Draw("DiaGacha", 0.2);
+			Assert.Equal("Not enough diamonds.", Text("Lobby/CommonText"));
+			Assert.True(Lobby().cashShopPopup.activeSelf);
+			PlayerPrefs.SetInt("Golds", 999);
+			Draw("GoldGacha", 0.2);
+			Assert.Equal("Not enough gold.", Text("Lobby/CommonText"));
+			Assert.Equal(4, PlayerPrefs.GetInt("HaveUnitCount"));
 		}
 	}
 

@@ -46,6 +46,14 @@ public class OptionsTests
 		play.Do("answer " + strAnswer);
 	}
 
+	/// <summary>A confirmed cloud save from the open options screen, answered through to its success message.</summary>
+	static void CloudSave(Play play)
+	{
+		play.Do("click " + Screen + "CloudSave");
+		AnswerWhenAsked(play, GameData.LocaleText.CloudSaveConfirm, "yes");
+		AnswerWhenAsked(play, GameData.LocaleText.SaveSuccess, "ok");
+	}
+
 	static readonly string[] Units = { "Knight_1_1", "Tanker_4_1", "Healer_2_3" };
 
 	/// <summary>Every int PlayerPrefs key a snapshot carries (SaveGameData), for three owned units.</summary>
@@ -280,9 +288,7 @@ public class OptionsTests
 			play.Do("click WorldMap/Option");
 			play.Do("click " + Screen + "CloudLoad");
 			AnswerWhenAsked(play, GameData.LocaleText.NoSavedData, "ok");
-			play.Do("click " + Screen + "CloudSave");
-			AnswerWhenAsked(play, GameData.LocaleText.CloudSaveConfirm, "yes");
-			AnswerWhenAsked(play, GameData.LocaleText.SaveSuccess, "ok");
+			CloudSave(play);
 			play.Do("click " + Screen + "CloudLoad");
 			AnswerWhenAsked(play, GameData.LocaleText.Wait10MinuteAfterLastSave, "ok");
 			Assert.Equal(SavedGames.ProcessState.Process_None, Saves().GetIsInProcessed());
@@ -343,9 +349,7 @@ public class OptionsTests
 		using (Play play = Start(true))
 		{
 			play.Do("click WorldMap/Option");
-			play.Do("click " + Screen + "CloudSave");
-			AnswerWhenAsked(play, GameData.LocaleText.CloudSaveConfirm, "yes");
-			AnswerWhenAsked(play, GameData.LocaleText.SaveSuccess, "ok");
+			CloudSave(play);
 			SaveGameData other = JsonUtility.FromJson<SaveGameData>(JsonUtility.ToJson(GameData.Instance.saveGameData));
 			other.save_key_golds = 777;
 			GooglePlaySavedGamesManager.SimulateConflict(JsonUtility.ToJson(other));
@@ -365,9 +369,7 @@ public class OptionsTests
 		{
 			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 4321);
 			play.Do("click WorldMap/Option");
-			play.Do("click " + Screen + "CloudSave");
-			AnswerWhenAsked(play, GameData.LocaleText.CloudSaveConfirm, "yes");
-			AnswerWhenAsked(play, GameData.LocaleText.SaveSuccess, "ok");
+			CloudSave(play);
 			EngineHost.Reset();
 			File.Delete(EngineHost.PlayerPrefsPath);
 			Shell.Boot();

@@ -15,7 +15,7 @@ using Xunit;
 public class Play : IDisposable
 {
 	public readonly StringBuilder Log = new StringBuilder();
-	public readonly string Folder = Path.Combine(Path.GetTempPath(), "mech-test-" + Guid.NewGuid().ToString("N"));
+	readonly string Folder = Path.Combine(Path.GetTempPath(), "mech-test-" + Guid.NewGuid().ToString("N"));
 
 	/// <summary>The machine's network as WWW sees it: the HTTP proxy setting points at a listener here that
 	/// answers 200 while Online and 502 (offline) otherwise. Each test starts offline.</summary>

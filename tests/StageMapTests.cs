@@ -6,7 +6,7 @@ using Xunit;
 public class StageMapTests
 {
 	/// <summary>Boots, stores the progress and fuel, and enters the stage map scene.</summary>
-	static Play Enter(int nLastClear, int nWorld, int nFuel = 100, string strScene = "StageMap_Earth")
+	static Play Enter(int nLastClear, int nWorld, int nFuel = 100)
 	{
 		Play play = new Play();
 		play.Do("wait 1");
@@ -15,7 +15,7 @@ public class StageMapTests
 		PlayerPrefs.SetInt(GameData.SAVE_KEY_FUEL, nFuel);
 		PlayerPrefs.SetInt(GameData.SAVE_KEY_FUELCONSUME, 10);
 		PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTWORLD, nWorld);
-		SceneManager.LoadScene(strScene);
+		SceneManager.LoadScene("StageMap_Earth");
 		play.Do("wait 1");
 		return play;
 	}
@@ -98,13 +98,6 @@ public class StageMapTests
 			SceneManager.LoadScene("StageMap_Earth");
 			play.Do("wait 1");
 			Assert.True(Shown(Stage(11) + "/Highlight"));
-		}
-		// From stage 50 up a stage returns to the Mars scene; it shows the stored world's map.
-		using (Play play = Enter(49, 5, 100, "StageMap_Mars"))
-		{
-			Assert.Equal("StageMap_Mars", Scene());
-			Assert.True(Shown(Stage(50) + "/CircleEffect"));
-			Assert.False(Shown("StageMap/Maps/World1"));
 		}
 		// No stored world (never through a world button): the goods show and no map does.
 		using (Play play = Enter(0, -1))

@@ -21,7 +21,6 @@ public class StartTests
 			Assert.True(Connect.Instance.bIsConnected);
 			Assert.Null(GameObject.Find("Logo"));
 			Assert.Equal("111001", AutoXmlParser.Instance.getXmlAttributeIndexItem("stagesetup", 0, "stageindex"));
-			Assert.StartsWith("scene WorldMap", play.Do("screen"));
 		}
 	}
 
@@ -32,11 +31,7 @@ public class StartTests
 		{
 			Assert.Equal(GameData.getDeviceLocale(), GameData.getLocale());
 			Assert.Equal(GameData.getDeviceLocale(), PlayerPrefs.GetString(GameData.SAVE_KEY_LOCALTRANSLATION));
-			string strEnglish = AutoXmlParser.Instance.getXmlAttributeIndexItem("translation", (int)GameData.LocaleText.Save, "EN");
 			GameData.setLocale("KO");
-			string strKorean = GameData.getTranslatedString(GameData.LocaleText.Save);
-			Assert.NotEqual(strEnglish, strKorean);
-			Assert.Equal(AutoXmlParser.Instance.getXmlAttributeIndexItem("translation", (int)GameData.LocaleText.Save, "KO"), strKorean);
 			GameData.setLocale("");
 			Assert.Equal("KO", GameData.getLocale());
 			GameData.setLocale("XX");

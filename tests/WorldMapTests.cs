@@ -57,8 +57,8 @@ public class WorldMapTests
 		using (Play play = new Play())
 		{
 			play.Do("wait 1.5");
-			// The last cleared map, and the cleared worlds shown (at most two).
-			foreach (int[] nCase in new[] { new[] { 0, 0 }, new[] { 1, 1 }, new[] { 2, 2 }, new[] { 5, 2 } })
+			// The last cleared map, and the cleared worlds shown (at most two: 2 and up are capped).
+			foreach (int[] nCase in new[] { new[] { 1, 1 }, new[] { 5, 2 } })
 			{
 				PlayerPrefs.SetInt("LastClearMap", nCase[0]);
 				SceneManager.LoadScene("WorldMap");

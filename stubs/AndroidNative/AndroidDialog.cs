@@ -6,9 +6,7 @@ using UnityEngine;
 public enum AndroidDialogResult
 {
 	YES,
-	NO,
-	NEUTRAL,
-	CLOSED
+	NO
 }
 
 public abstract class BaseAndroidPopup

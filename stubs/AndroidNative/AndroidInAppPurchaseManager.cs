@@ -12,7 +12,6 @@ public static class AndroidInAppPurchaseManager
 	public static readonly AN_InAppClient Client = new AN_InAppClient();
 
 	static readonly List<string> paid = new List<string>();
-	static int orders = 0;
 
 	/// <summary>Test hook: the next purchase of this SKU is paid (all others are cancelled by the player).</summary>
 	public static void SetPaidForTest(string sku)
@@ -34,11 +33,8 @@ public static class AndroidInAppPurchaseManager
 			BillingResult result;
 			if (paid.Remove(SKU))
 			{
-				orders++;
 				GooglePurchaseTemplate purchase = new GooglePurchaseTemplate();
 				purchase.SKU = SKU;
-				purchase.OrderId = "GPA.0000-" + orders;
-				purchase.Token = "token-" + SKU + "-" + orders;
 				Inventory.Purchases.Add(purchase);
 				result = new BillingResult(BillingResult.OK, "Purchase successful.", purchase);
 			}
@@ -96,8 +92,6 @@ public class BillingResult
 public class GooglePurchaseTemplate
 {
 	public string SKU;
-	public string OrderId;
-	public string Token;
 }
 
 public class GoogleProductTemplate

@@ -14,20 +14,17 @@ public class AndroidNativeUtility : SA_Singleton<AndroidNativeUtility>
 			lang = Environment.GetEnvironmentVariable("LANG");
 		if (string.IsNullOrEmpty(lang) || lang.IndexOf('_') < 0)
 			lang = "en_US";
-		string[] parts = lang.Split('.')[0].Split('_');
-		AN_Locale locale = new AN_Locale(parts[0], parts[1]);
+		AN_Locale locale = new AN_Locale(lang.Split('.')[0].Split('_')[1]);
 		AndroidNativeRunner.Later(() => LocaleInfoLoaded(locale));
 	}
 }
 
 public class AN_Locale
 {
-	public readonly string LanguageCode;
 	public readonly string CountryCode;
 
-	public AN_Locale(string languageCode, string countryCode)
+	public AN_Locale(string countryCode)
 	{
-		LanguageCode = languageCode;
 		CountryCode = countryCode;
 	}
 }

@@ -8,9 +8,6 @@ public class GP_Snapshot
 public class GP_SnapshotMeta
 {
 	public string Title;
-	public string Description;
-	public long LastModifiedTimestamp;
-	public long TotalPlayedTime;
 }
 
 public class GP_SnapshotConflict

@@ -24,7 +24,7 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 		{
 			connecting = false;
 			connected = true;
-			GooglePlayManager.Instance.player = new GooglePlayerTemplate("g0001", "Player");
+			GooglePlayManager.Instance.player = new GooglePlayerTemplate("g0001");
 			Debug.Log("Google Play: signed in as Player (g0001)");
 			ActionConnectionResultReceived(new GooglePlayConnectionResult(true));
 		});

@@ -41,11 +41,9 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 public class GooglePlayerTemplate
 {
 	public readonly string playerId;
-	public readonly string name;
 
-	public GooglePlayerTemplate(string playerId, string name)
+	public GooglePlayerTemplate(string playerId)
 	{
 		this.playerId = playerId;
-		this.name = name;
 	}
 }

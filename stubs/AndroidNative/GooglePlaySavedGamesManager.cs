@@ -27,9 +27,6 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 		GP_Snapshot snapshot = new GP_Snapshot();
 		snapshot.meta = new GP_SnapshotMeta();
 		snapshot.meta.Title = name;
-		snapshot.meta.Description = description;
-		snapshot.meta.LastModifiedTimestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-		snapshot.meta.TotalPlayedTime = PlayedTime;
 		snapshot.stringData = spanshotData;
 		Write(snapshot);
 		Debug.Log("Google Play: snapshot " + name + " saved (" + description + ")");
@@ -72,8 +69,6 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 	{
 		GP_Snapshot snapshot = new GP_Snapshot();
 		snapshot.meta = new GP_SnapshotMeta();
-		snapshot.meta.Description = "Saved on another device";
-		snapshot.meta.LastModifiedTimestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 		snapshot.stringData = conflictingData;
 		Instance.conflicting = snapshot;
 	}

@@ -6,12 +6,11 @@ public class TweenPosition : MonoBehaviour
 	public Vector3 from;
 	public Vector3 to;
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
 	float mFactor;
 
 	void Update()
 	{
-		mFactor += (ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime) / duration;
+		mFactor += Time.unscaledDeltaTime / duration;
 		if (mFactor >= 1f)
 		{
 			mFactor = 1f;

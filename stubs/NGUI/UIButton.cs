@@ -8,7 +8,6 @@ public class UIButton : MonoBehaviour
 
 	void OnClick()
 	{
-		if (enabled)
-			EventDelegate.Execute(onClick);
+		EventDelegate.Execute(onClick);
 	}
 }

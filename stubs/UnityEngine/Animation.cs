@@ -6,11 +6,7 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
-		Clamp = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
+		Loop = 2
 	}
 
 	// A method the clip calls on its object (SendMessage) when its time passes `time`.
@@ -20,41 +16,19 @@ namespace UnityEngine
 		public float time;
 	}
 
-	public struct Keyframe
-	{
-		public float time;
-		public float value;
-
-		public Keyframe(float time, float value)
-		{
-			this.time = time;
-			this.value = value;
-		}
-	}
-
-	// A curve of keys, evaluated linearly between them and held beyond the ends.
+	// A straight curve between two keys, held beyond them.
 	public class AnimationCurve
 	{
-		public Keyframe[] keys;
-
-		public AnimationCurve(params Keyframe[] keys)
-		{
-			this.keys = keys;
-		}
+		float timeStart, valueStart, timeEnd, valueEnd;
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+			return new AnimationCurve { timeStart = timeStart, valueStart = valueStart, timeEnd = timeEnd, valueEnd = valueEnd };
 		}
 
 		public float Evaluate(float time)
 		{
-			if (time <= keys[0].time)
-				return keys[0].value;
-			for (int i = 1; i < keys.Length; i++)
-				if (time <= keys[i].time)
-					return Mathf.Lerp(keys[i - 1].value, keys[i].value, (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
-			return keys[keys.Length - 1].value;
+			return Mathf.Lerp(valueStart, valueEnd, (time - timeStart) / (timeEnd - timeStart));
 		}
 	}
 
@@ -65,14 +39,12 @@ namespace UnityEngine
 		public float length;
 		public WrapMode wrapMode;
 		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
-		internal List<KeyValuePair<string, AnimationCurve>> m_Curves = new List<KeyValuePair<string, AnimationCurve>>();
+		internal List<(string path, string property, AnimationCurve curve)> m_Curves = new List<(string, string, AnimationCurve)>();
 
 		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
 		{
-			m_Curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + ":" + propertyName, curve));
+			m_Curves.Add((relativePath, propertyName, curve));
 		}
-
-		public AnimationEvent[] events { get { return m_Events.ToArray(); } set { m_Events = new List<AnimationEvent>(value); } }
 
 		public void AddEvent(AnimationEvent evt)
 		{
@@ -96,11 +68,10 @@ namespace UnityEngine
 		{
 			this.owner = owner;
 			this.clip = clip;
-			wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode;
+			wrapMode = clip.wrapMode;
 			stamp = Time.time;
 		}
 
-		public string name { get { return clip.name; } }
 		public float length { get { return clip.length; } }
 		public bool enabled { get { Sync(); return m_Enabled; } set { Sync(); m_Enabled = value; } }
 		public float time { get { Sync(); return m_Time; } set { Sync(); m_Time = value; } }
@@ -111,7 +82,7 @@ namespace UnityEngine
 		{
 		}
 
-		// Brings the time up to Time.time; a Once clip stops and rewinds when it runs off either end.
+		// Brings the time up to Time.time; a clip that does not loop stops and rewinds when it runs off either end.
 		internal void Sync()
 		{
 			float now = Time.time;
@@ -122,8 +93,7 @@ namespace UnityEngine
 				foreach (AnimationEvent e in clip.m_Events)
 					if (e.time > from && e.time <= m_Time)
 						owner.passed.Add(e);
-				bool once = wrapMode == WrapMode.Once || wrapMode == WrapMode.Default;
-				if (once && (m_Time > length || m_Time < 0f))
+				if (wrapMode != WrapMode.Loop && (m_Time > length || m_Time < 0f))
 				{
 					m_Enabled = false;
 					m_Time = 0f;
@@ -138,7 +108,6 @@ namespace UnityEngine
 		[SerializeField] AnimationClip m_Clip;
 		[SerializeField] AnimationClip[] m_Clips = new AnimationClip[0];
 		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 
 		Dictionary<string, AnimationState> states;
 		internal bool paused;
@@ -245,23 +214,22 @@ namespace UnityEngine
 			state.time = 0f;
 		}
 
-		// The events whose time the playing clips passed since the last frame.
-		// Playing clips move the transforms their curves name.
+		// Playing clips move the transforms their curves name; the events whose time they passed since the
+		// last frame are sent.
 		void Update()
 		{
 			foreach (AnimationState state in States().Values)
 			{
 				state.Sync();
 				if (state.enabled)
-					foreach (KeyValuePair<string, AnimationCurve> c in state.clip.m_Curves)
+					foreach ((string path, string property, AnimationCurve curve) in state.clip.m_Curves)
 					{
-						string[] target = c.Key.Split(':');
-						Transform t = target[0].Length == 0 ? transform : transform.Find(target[0]);
+						Transform t = path.Length == 0 ? transform : transform.Find(path);
 						Vector3 angles = t.localEulerAngles;
-						float value = c.Value.Evaluate(state.time);
-						if (target[1].EndsWith(".x"))
+						float value = curve.Evaluate(state.time);
+						if (property.EndsWith(".x"))
 							angles.x = value;
-						else if (target[1].EndsWith(".y"))
+						else if (property.EndsWith(".y"))
 							angles.y = value;
 						else
 							angles.z = value;

@@ -5,27 +5,21 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13
+		Android = 11
 	}
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-		Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
-		Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-		Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
-		ChineseTraditional, Unknown
+		English, French, German, Indonesian, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Thai,
+		Turkish, Vietnamese, ChineseSimplified, ChineseTraditional
 	}
 
 	public static class Application
 	{
-		public static string version = "1.0";
+		public static string version
+		{
+			get { return "1.0"; }
+		}
 
 		public static RuntimePlatform platform
 		{
@@ -52,7 +46,6 @@ namespace UnityEngine
 					case "it": return SystemLanguage.Italian;
 					case "pt": return SystemLanguage.Portuguese;
 					case "ru": return SystemLanguage.Russian;
-					case "nl": return SystemLanguage.Dutch;
 					case "th": return SystemLanguage.Thai;
 					case "tr": return SystemLanguage.Turkish;
 					case "vi": return SystemLanguage.Vietnamese;

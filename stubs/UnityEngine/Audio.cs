@@ -15,9 +15,6 @@ namespace UnityEngine
 		public Audio.AudioMixerGroup outputAudioMixerGroup;
 		public bool playOnAwake = true;
 		public bool loop;
-		public bool mute;
-		public float volume = 1f;
-		public float pitch = 1f;
 		public float spatialBlend;
 		bool playing;
 		float startTime;
@@ -43,11 +40,6 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip)
 		{
 			oneShotEnd = Mathf.Max(oneShotEnd, Time.time + clip.length);
-		}
-
-		public void Stop()
-		{
-			playing = false;
 		}
 
 		void OnEnable()

@@ -3,11 +3,10 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
-		public bool orthographic;
-		public float orthographicSize = 5f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
+		// The engine's default view: 60 degrees high, the near plane 0.3 in front.
+		const float fieldOfView = 60f;
+		const float nearClipPlane = 0.3f;
+
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
 		// The first active, enabled camera tagged "MainCamera".
@@ -17,17 +16,17 @@ namespace UnityEngine
 			{
 				foreach (Camera camera in FindObjectsOfType<Camera>())
 				{
-					if (camera.isActiveAndEnabled && camera.CompareTag("MainCamera"))
+					if (camera.isActiveAndEnabled && camera.tag == "MainCamera")
 						return camera;
 				}
 				return null;
 			}
 		}
 
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		float aspect { get { return (float)Screen.width / Screen.height; } }
 
-		// Half the view's height and width at distance 1 (perspective) or in world units (orthographic).
-		float HalfHeight { get { return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
+		// Half the view's height at distance 1.
+		float HalfHeight { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
 
 		// A screen point in pixels as x, y from -1 to 1 across the view.
 		Vector3 Centred(Vector3 screen)
@@ -39,10 +38,7 @@ namespace UnityEngine
 		{
 			Vector3 p = Centred(position);
 			float h = HalfHeight;
-			Quaternion rotation = transform.rotation;
-			if (orthographic)
-				return new Ray(transform.position + rotation * new Vector3(p.x * h * aspect, p.y * h, nearClipPlane), rotation * Vector3.forward);
-			Vector3 direction = rotation * new Vector3(p.x * h * aspect, p.y * h, 1f);
+			Vector3 direction = transform.rotation * new Vector3(p.x * h * aspect, p.y * h, 1f);
 			return new Ray(transform.position + direction * nearClipPlane, direction);
 		}
 
@@ -51,9 +47,8 @@ namespace UnityEngine
 		{
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
 			float h = HalfHeight;
-			float depth = orthographic ? 1f : local.z;
-			float x = local.x / (depth * h * aspect);
-			float y = local.y / (depth * h);
+			float x = local.x / (local.z * h * aspect);
+			float y = local.y / (local.z * h);
 			return new Vector3((x + 1f) * 0.5f * Screen.width, (y + 1f) * 0.5f * Screen.height, local.z);
 		}
 
@@ -62,8 +57,7 @@ namespace UnityEngine
 		{
 			Vector3 p = Centred(position);
 			float h = HalfHeight;
-			float depth = orthographic ? 1f : p.z;
-			Vector3 local = new Vector3(p.x * h * aspect * depth, p.y * h * depth, p.z);
+			Vector3 local = new Vector3(p.x * h * aspect * p.z, p.y * h * p.z, p.z);
 			return transform.position + transform.rotation * local;
 		}
 	}

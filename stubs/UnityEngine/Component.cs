@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Component, Behaviour and MonoBehaviour (engine stand-in).
-using System;
 using System.Collections;
 using System.Reflection;
 
@@ -34,9 +33,19 @@ namespace UnityEngine
 			set { m_gameObject.tag = value; }
 		}
 
-		public bool CompareTag(string tag)
+		// Awake the first time, then OnEnable when it is enabled on an active object.
+		internal void Wake()
 		{
-			return m_gameObject.tag == tag;
+			if (!m_awoken)
+			{
+				m_awoken = true;
+				EngineHost.Call(this, "Awake");
+			}
+			if (!m_onEnabled && !m_destroyed && (!(this is Behaviour) || ((Behaviour)this).m_enabled) && m_gameObject.activeInHierarchy)
+			{
+				m_onEnabled = true;
+				EngineHost.Call(this, "OnEnable");
+			}
 		}
 
 		internal void Disable()
@@ -48,18 +57,12 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
+		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 	}
 
 	public class Behaviour : Component
@@ -76,11 +79,8 @@ namespace UnityEngine
 				m_enabled = value;
 				if (!value)
 					Disable();
-				else if (m_awoken && !m_gameObject.m_asset && m_gameObject.activeInHierarchy)
-				{
-					m_onEnabled = true;
-					EngineHost.Call(this, "OnEnable");
-				}
+				else if (m_awoken && !m_gameObject.m_asset)
+					Wake();
 			}
 		}
 
@@ -106,11 +106,6 @@ namespace UnityEngine
 				return;
 			}
 			EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, name = methodName, method = m, due = EngineHost.time + time, rate = repeatRate });
-		}
-
-		public void CancelInvoke()
-		{
-			EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
 		}
 
 		public void CancelInvoke(string methodName)

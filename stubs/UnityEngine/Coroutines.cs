@@ -23,23 +23,9 @@ namespace UnityEngine
 	{
 	}
 
-	public abstract class CustomYieldInstruction : IEnumerator
+	public abstract class CustomYieldInstruction
 	{
 		public abstract bool keepWaiting { get; }
-
-		public object Current
-		{
-			get { return null; }
-		}
-
-		public bool MoveNext()
-		{
-			return keepWaiting;
-		}
-
-		public void Reset()
-		{
-		}
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -85,12 +71,12 @@ namespace UnityEngine
 					continue;
 				}
 				wait = top.Current;
-				if (wait is IEnumerator && !(wait is CustomYieldInstruction))
+				if (wait is IEnumerator)
 				{
 					stack.Add((IEnumerator)wait);
 					continue;
 				}
-				waitFrame = Time.frameCount;
+				waitFrame = EngineHost.frameCount;
 				if (wait is WaitForSeconds)
 					waitUntil = EngineHost.time + ((WaitForSeconds)wait).seconds - 1e-5;
 				return;
@@ -102,7 +88,7 @@ namespace UnityEngine
 		{
 			if (wait is WaitForEndOfFrame)
 				return endOfFrame;
-			if (endOfFrame || waitFrame == Time.frameCount)
+			if (endOfFrame || waitFrame == EngineHost.frameCount)
 				return false;
 			if (wait is WaitForSeconds)
 				return EngineHost.time >= waitUntil;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -13,8 +12,6 @@ namespace UnityEngine
 		public static Action<string> Log = Console.WriteLine;
 		public static string PlayerPrefsPath = Path.Combine(Directory.GetCurrentDirectory(), "playerprefs.txt");
 		public static bool QuitRequested;
-		internal static Action AfterFixedUpdate;
-		internal static Action OnReset;
 
 		internal class Invocation
 		{
@@ -29,7 +26,7 @@ namespace UnityEngine
 		internal static List<Component> components = new List<Component>();
 		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
-		internal static List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
+		internal static List<Object> destroyQueue = new List<Object>();
 		internal static List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		internal static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		internal static int pendingScene = -1;
@@ -37,7 +34,6 @@ namespace UnityEngine
 		internal static bool loading;
 		internal static bool inFixedUpdate;
 		internal static double time;
-		internal static double unscaledTime;
 		internal static double fixedAccumulator;
 		internal static int frameCount;
 
@@ -48,8 +44,7 @@ namespace UnityEngine
 
 		public static void RegisterPrefab(string path, GameObject prefab)
 		{
-			if ((object)prefab.transform.m_parent != null)
-				prefab.transform.SetParent(null, false);
+			prefab.transform.SetParent(null, false);
 			prefab.SetAsset(true);
 			prefabs[path] = prefab;
 		}
@@ -62,11 +57,6 @@ namespace UnityEngine
 		public static List<GameObject> RootObjects()
 		{
 			return objects.FindAll(go => !go.m_asset && !go.m_destroyed && (object)go.transform.m_parent == null);
-		}
-
-		public static string ActiveSceneName
-		{
-			get { return activeScene < 0 ? "" : scenes[activeScene].Key; }
 		}
 
 		public static void PressKey(KeyCode key)
@@ -90,7 +80,6 @@ namespace UnityEngine
 		{
 			frameCount++;
 			time += FrameTime * Time.timeScale;
-			unscaledTime += FrameTime;
 			if (pendingScene >= 0)
 				LoadNow();
 			components.RemoveAll(c => c.m_destroyed);
@@ -114,8 +103,7 @@ namespace UnityEngine
 				inFixedUpdate = true;
 				CallAll("FixedUpdate");
 				inFixedUpdate = false;
-				if (AfterFixedUpdate != null)
-					AfterFixedUpdate();
+				Physics.Step();
 			}
 
 			CallAll("Update");
@@ -146,10 +134,10 @@ namespace UnityEngine
 			CallAll("LateUpdate");
 			RunCoroutines(true);
 
-			List<KeyValuePair<Object, double>> due = destroyQueue.FindAll(d => d.Value <= time + 1e-6);
-			destroyQueue.RemoveAll(d => d.Value <= time + 1e-6);
-			foreach (KeyValuePair<Object, double> d in due)
-				Object.DestroyNow(d.Key);
+			Object[] due = destroyQueue.ToArray();
+			destroyQueue.Clear();
+			foreach (Object o in due)
+				Object.DestroyNow(o);
 			Input.EndFrame();
 		}
 
@@ -223,18 +211,15 @@ namespace UnityEngine
 			prefabs.Clear();
 			pendingScene = activeScene = -1;
 			loading = inFixedUpdate = QuitRequested = false;
-			time = unscaledTime = fixedAccumulator = 0;
+			time = fixedAccumulator = 0;
 			frameCount = 0;
 			Time.timeScale = 1f;
-			Time.fixedDeltaTime = 0.02f;
 			Input.Clear();
 			PlayerPrefs.prefs = null;
 			Screen.width = 1280;
 			Screen.height = 720;
-			Application.version = "1.0";
 			Random.rng = new System.Random(0);
-			if (OnReset != null)
-				OnReset();
+			Physics.touching.Clear();
 		}
 
 		// ---- messages by reflection ----

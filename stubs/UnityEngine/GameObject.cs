@@ -22,18 +22,8 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, typeof(Transform), false)
 		{
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
 		}
 
 		internal GameObject(string name, Type transformType, bool asset)
@@ -70,11 +60,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		public void SetActive(bool value)
 		{
 			if (value == m_activeSelf)
@@ -97,18 +82,8 @@ namespace UnityEngine
 				return;
 			foreach (Component c in m_components.ToArray())
 			{
-				if (c.m_destroyed || !activeInHierarchy)
-					continue;
-				if (!c.m_awoken)
-				{
-					c.m_awoken = true;
-					EngineHost.Call(c, "Awake");
-				}
-				if (!c.m_onEnabled && (!(c is Behaviour) || ((Behaviour)c).m_enabled) && !c.m_destroyed && activeInHierarchy)
-				{
-					c.m_onEnabled = true;
-					EngineHost.Call(c, "OnEnable");
-				}
+				if (!c.m_destroyed && activeInHierarchy)
+					c.Wake();
 			}
 			foreach (Transform child in m_transform.m_children.ToArray())
 				child.gameObject.Activate();
@@ -183,15 +158,7 @@ namespace UnityEngine
 			m_components.Add(c);
 			EngineHost.components.Add(c);
 			if (!m_asset && !EngineHost.loading && activeInHierarchy)
-			{
-				c.m_awoken = true;
-				EngineHost.Call(c, "Awake");
-				if (!c.m_destroyed && (!(c is Behaviour) || ((Behaviour)c).m_enabled) && activeInHierarchy)
-				{
-					c.m_onEnabled = true;
-					EngineHost.Call(c, "OnEnable");
-				}
-			}
+				c.Wake();
 			return c;
 		}
 
@@ -206,23 +173,6 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(c))
 					return c;
 			return null;
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-				if (c.GetType().Name == type)
-					return c;
-			return null;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in m_components)
-				if (c is T)
-					list.Add((T)(object)c);
-			return list.ToArray();
 		}
 
 		public T GetComponentInChildren<T>()

@@ -5,14 +5,8 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		Mouse0 = 323,
-		Mouse1 = 324,
-		Mouse2 = 325
+		Mouse0 = 323
 	}
 
 	public static class Input
@@ -27,7 +21,7 @@ namespace UnityEngine
 			down.Add(key);
 		}
 
-		// A key pressed this frame is released at the end of the next one.
+		// A key pressed before a frame is down during it and up during the next.
 		internal static void EndFrame()
 		{
 			up = down;
@@ -51,17 +45,7 @@ namespace UnityEngine
 			return down.Contains(key);
 		}
 
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return up.Contains(key);
-		}
-
 		public static bool GetMouseButtonDown(int button)
-		{
-			return down.Contains(KeyCode.Mouse0 + button);
-		}
-
-		public static bool GetMouseButton(int button)
 		{
 			return down.Contains(KeyCode.Mouse0 + button);
 		}

@@ -66,7 +66,6 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		volatile bool done;
 		string m_Error;
-		byte[] m_Bytes = new byte[0];
 
 		public WWW(string url)
 		{
@@ -75,7 +74,6 @@ namespace UnityEngine
 				try
 				{
 					HttpResponseMessage response = await client.GetAsync(url);
-					m_Bytes = await response.Content.ReadAsByteArrayAsync();
 					if (!response.IsSuccessStatusCode)
 						m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
@@ -87,10 +85,7 @@ namespace UnityEngine
 			});
 		}
 
-		public bool isDone { get { return done; } }
 		public string error { get { return done ? m_Error : null; } }
-		public byte[] bytes { get { return done ? m_Bytes : new byte[0]; } }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public override bool keepWaiting { get { return !done; } }
 	}
 
@@ -98,7 +93,7 @@ namespace UnityEngine
 	public static class Gizmos
 	{
 		public static Color color;
-		public static Matrix4x4 matrix = Matrix4x4.identity;
+		public static Matrix4x4 matrix;
 
 		public static void DrawLine(Vector3 from, Vector3 to)
 		{

@@ -69,21 +69,6 @@ namespace UnityEngine
 			return Clone(original, false, Vector3.zero, Quaternion.identity, null);
 		}
 
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Clone(original, false, Vector3.zero, Quaternion.identity, parent);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Clone(original, true, position, rotation, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Clone(original, true, position, rotation, parent);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Clone(original, false, Vector3.zero, Quaternion.identity, null);
@@ -97,11 +82,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Clone(original, true, position, rotation, null);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Clone(original, true, position, rotation, parent);
 		}
 
 		// Copies the whole hierarchy; references into it are remapped to the copies, then Awake/OnEnable run.
@@ -257,16 +237,12 @@ namespace UnityEngine
 
 		// ---- Destroy ----
 
+		// At the end of the frame.
 		public static void Destroy(Object obj)
-		{
-			Destroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t)
 		{
 			if (obj == null)
 				return;
-			EngineHost.destroyQueue.Add(new KeyValuePair<Object, double>(obj, EngineHost.time + t));
+			EngineHost.destroyQueue.Add(obj);
 		}
 
 		public static void DestroyImmediate(Object obj)
@@ -318,35 +294,22 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
+			T[] all = FindObjectsOfType<T>();
 			return all.Length > 0 ? all[0] : null;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			Object[] all = FindObjectsOfType(typeof(T));
-			T[] res = new T[all.Length];
-			Array.Copy(all, res, all.Length);
-			return res;
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> res = new List<Object>();
+			List<T> res = new List<T>();
 			foreach (GameObject go in EngineHost.objects)
 			{
 				if (go.m_asset || go.m_destroyed || !go.activeInHierarchy)
 					continue;
-				if (type.IsInstanceOfType(go))
-					res.Add(go);
+				if (go is T)
+					res.Add(go as T);
 				foreach (Component c in go.m_components)
-					if (type.IsInstanceOfType(c))
-						res.Add(c);
+					if (c is T)
+						res.Add(c as T);
 			}
 			return res.ToArray();
 		}

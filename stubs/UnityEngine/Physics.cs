@@ -14,7 +14,7 @@ namespace UnityEngine
 			extents = size * 0.5f;
 		}
 
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
+		public Vector3 size { get { return extents * 2f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 
@@ -61,10 +61,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public Vector3 point;
-		public Vector3 normal;
-		public float distance;
-
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 
 		// Like the engine: the transform of the attached Rigidbody when there is one, else the collider's.
 		public Transform transform
@@ -141,7 +137,6 @@ namespace UnityEngine
 		public Collider collider;
 
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public class Rigidbody : Component
@@ -171,8 +166,8 @@ namespace UnityEngine
 			return new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
 		}
 
-		// Distance along the ray to the entry point and the normal there; a ray starting inside misses.
-		internal abstract bool Cast(Ray ray, out float distance, out Vector3 normal);
+		// Distance along the ray to the entry point; a ray starting inside misses.
+		internal abstract bool Cast(Ray ray, out float distance);
 
 		internal abstract float DistanceTo(Vector3 point);
 
@@ -209,15 +204,13 @@ namespace UnityEngine
 			return Vector3.Distance(bounds.ClosestPoint(point), point);
 		}
 
-		internal override bool Cast(Ray ray, out float distance, out Vector3 normal)
+		internal override bool Cast(Ray ray, out float distance)
 		{
 			Bounds b = bounds;
 			Vector3 bmin = b.min, bmax = b.max;
 			float[] lo = { bmin.x, bmin.y, bmin.z }, hi = { bmax.x, bmax.y, bmax.z };
 			float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
-			int nearAxis = 0;
-			normal = Vector3.zero;
 			distance = 0f;
 			for (int axis = 0; axis < 3; axis++)
 			{
@@ -228,18 +221,11 @@ namespace UnityEngine
 					continue;
 				}
 				float t1 = (lo[axis] - o[axis]) / d[axis], t2 = (hi[axis] - o[axis]) / d[axis];
-				if (Mathf.Min(t1, t2) > near)
-				{
-					near = Mathf.Min(t1, t2);
-					nearAxis = axis;
-				}
+				near = Mathf.Max(near, Mathf.Min(t1, t2));
 				far = Mathf.Min(far, Mathf.Max(t1, t2));
 			}
 			if (near > far || near < 0f)
 				return false;
-			float[] n = new float[3];
-			n[nearAxis] = d[nearAxis] > 0f ? -1f : 1f;
-			normal = new Vector3(n[0], n[1], n[2]);
 			distance = near;
 			return true;
 		}
@@ -274,20 +260,17 @@ namespace UnityEngine
 			return Mathf.Max(0f, Vector3.Distance(WorldCenter, point) - WorldRadius);
 		}
 
-		internal override bool Cast(Ray ray, out float distance, out Vector3 normal)
+		internal override bool Cast(Ray ray, out float distance)
 		{
-			Vector3 c = WorldCenter;
+			Vector3 oc = ray.origin - WorldCenter;
 			float r = WorldRadius;
-			Vector3 oc = ray.origin - c;
 			float b = Vector3.Dot(oc, ray.direction);
 			float q = Vector3.Dot(oc, oc) - r * r;
 			float disc = b * b - q;
 			distance = 0f;
-			normal = Vector3.zero;
 			if (q < 0f || disc < 0f || b > 0f)
 				return false;
 			distance = -b - Mathf.Sqrt(disc);
-			normal = (ray.GetPoint(distance) - c).normalized;
 			return true;
 		}
 	}
@@ -315,18 +298,17 @@ namespace UnityEngine
 			if (ray.direction == Vector3.zero)
 				return false;
 			bool found = false;
+			float nearest = 0f;
 			foreach (Collider c in LiveColliders())
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0)
 					continue;
 				float distance;
-				Vector3 normal;
-				if (c.Cast(ray, out distance, out normal) && distance <= maxDistance && (!found || distance < hitInfo.distance))
+				if (c.Cast(ray, out distance) && distance <= maxDistance && (!found || distance < nearest))
 				{
 					found = true;
+					nearest = distance;
 					hitInfo.collider = c;
-					hitInfo.distance = distance;
-					hitInfo.normal = normal;
 					hitInfo.point = ray.GetPoint(distance);
 				}
 			}
@@ -335,12 +317,6 @@ namespace UnityEngine
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
-			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hitInfo;
 			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 		}
 
@@ -356,17 +332,11 @@ namespace UnityEngine
 		}
 
 		// Contact messages: the pairs touching after the last fixed step.
-		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		internal static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		[System.Runtime.CompilerServices.ModuleInitializer]
-		internal static void Hook()
-		{
-			EngineHost.AfterFixedUpdate += Step;
-			EngineHost.OnReset += touching.Clear;
-		}
-
-		// Like the engine, a pair that stops touching because one side was disabled or destroyed sends no exit.
-		static void Step()
+		// Run after each fixed step. Like the engine, a pair that stops touching because one side was disabled
+		// or destroyed sends no exit.
+		internal static void Step()
 		{
 			List<Collider> live = LiveColliders();
 			Rigidbody[] bodies = live.ConvertAll(c => c.attachedRigidbody).ToArray();

@@ -86,25 +86,9 @@ namespace UnityEngine
 		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 
-		public static bool HasKey(string key)
-		{
-			return Prefs.ContainsKey(key);
-		}
-
 		public static void DeleteKey(string key)
 		{
 			Prefs.Remove(key);
-			Write();
-		}
-
-		public static void DeleteAll()
-		{
-			Prefs.Clear();
-			Write();
-		}
-
-		public static void Save()
-		{
 			Write();
 		}
 	}

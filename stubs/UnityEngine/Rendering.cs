@@ -6,17 +6,14 @@ namespace UnityEngine
 	public enum TextureFormat
 	{
 		RGB24 = 3,
-		RGBA32 = 4,
 		ARGB32 = 5
 	}
 
 	public class Texture : Object
 	{
 		[SerializeField] internal int m_Width;
-		[SerializeField] internal int m_Height;
 
 		public int width { get { return m_Width; } }
-		public int height { get { return m_Height; } }
 	}
 
 	public class Texture2D : Texture
@@ -24,7 +21,6 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
 		{
 			m_Width = width;
-			m_Height = height;
 		}
 
 		// The host draws no screen, so there are no pixels to read back.
@@ -43,12 +39,6 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
-		public static Shader Find(string name)
-		{
-			Shader shader = new Shader();
-			shader.name = name;
-			return shader;
-		}
 	}
 
 	public class Material : Object
@@ -57,7 +47,7 @@ namespace UnityEngine
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
-		public Shader shader;
+		readonly Shader shader;
 
 		public Material(Shader shader)
 		{
@@ -240,10 +230,10 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		readonly List<Vector3> positions = new List<Vector3>();
-		public Color startColor = Color.white;
-		public Color endColor = Color.white;
-		public float startWidth = 1f;
-		public float endWidth = 1f;
+		Color startColor = Color.white;
+		Color endColor = Color.white;
+		float startWidth = 1f;
+		float endWidth = 1f;
 
 		public void SetPosition(int index, Vector3 position)
 		{
@@ -270,17 +260,15 @@ namespace UnityEngine
 		public float time = 5f;
 	}
 
-	// Particles are not simulated: the system emits from Play until Stop (or, when not looping, for its
-	// duration) and its last particles live startLifetime seconds longer.
+	// Particles are not simulated: the system emits while enabled (when not looping, for its duration) until
+	// its emission is turned off, and its last particles live startLifetime seconds longer.
 	public class ParticleSystem : Component
 	{
 		[SerializeField] float m_Duration = 5f;
 		[SerializeField] bool m_Loop = true;
 		[SerializeField] float m_StartLifetime = 5f;
 		[SerializeField] float m_StartSize = 1f;
-		[SerializeField] bool m_PlayOnAwake = true;
 		[SerializeField] bool m_Emission = true;
-		bool playing;
 		float startTime;
 		float emitEnd = float.NegativeInfinity;
 
@@ -303,17 +291,14 @@ namespace UnityEngine
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
 		public float startSize { get { return m_StartSize; } set { m_StartSize = value; } }
-		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 		public EmissionModule emission { get { return new EmissionModule { system = this }; } }
 
-		public bool isPlaying { get { return playing && (m_Loop || Time.time < startTime + m_Duration); } }
-
-		bool Emitting { get { return isPlaying && m_Emission; } }
+		bool Emitting { get { return m_onEnabled && (m_Loop || Time.time < startTime + m_Duration) && m_Emission; } }
 
 		// Moves the end of emission up to now (or to the end of a one-shot run) while emitting.
 		void EndEmission()
 		{
-			if (playing && m_Emission)
+			if (m_onEnabled && m_Emission)
 				emitEnd = Mathf.Max(emitEnd, m_Loop ? Time.time : Mathf.Min(Time.time, startTime + m_Duration));
 		}
 
@@ -332,28 +317,13 @@ namespace UnityEngine
 			return particleCount > 0;
 		}
 
-		public void Play()
-		{
-			if (!isPlaying)
-				startTime = Time.time;
-			playing = true;
-		}
-
-		public void Stop()
-		{
-			EndEmission();
-			playing = false;
-		}
-
 		void OnEnable()
 		{
-			if (m_PlayOnAwake)
-				Play();
+			startTime = Time.time;
 		}
 
 		void OnDisable()
 		{
-			playing = false;
 			emitEnd = float.NegativeInfinity;
 		}
 	}

@@ -4,7 +4,11 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
+
+		public static float fixedDeltaTime
+		{
+			get { return 0.02f; }
+		}
 
 		public static float deltaTime
 		{
@@ -19,16 +23,6 @@ namespace UnityEngine
 		public static float time
 		{
 			get { return (float)EngineHost.time; }
-		}
-
-		public static float unscaledTime
-		{
-			get { return (float)EngineHost.unscaledTime; }
-		}
-
-		public static int frameCount
-		{
-			get { return EngineHost.frameCount; }
 		}
 	}
 }

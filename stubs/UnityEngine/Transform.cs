@@ -74,16 +74,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.forward; }
 		}
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-		}
-
 		public Matrix4x4 localToWorldMatrix
 		{
 			get
@@ -106,62 +96,22 @@ namespace UnityEngine
 			return new Vector3(v.x / m_localScale.x, v.y / m_localScale.y, v.z / m_localScale.z);
 		}
 
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+			position += relativeTo == Space.Self ? rotation * translation : translation;
 		}
 
-		public void Rotate(Vector3 eulers)
-		{
-			Rotate(eulers, Space.Self);
-		}
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-				m_localRotation = m_localRotation * Quaternion.Euler(eulers);
-			else
-				rotation = Quaternion.Euler(eulers) * rotation;
-		}
-
+		// About the axis in the transform's own space.
 		public void Rotate(Vector3 axis, float angle)
 		{
-			Rotate(axis, angle, Space.Self);
-		}
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-				m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
-			else
-				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
+			m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
 		}
 
 		public void LookAt(Vector3 worldPosition)
 		{
-			LookAt(worldPosition, Vector3.up);
-		}
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
 			Vector3 d = worldPosition - position;
 			if (d != Vector3.zero)
-				rotation = Quaternion.LookRotation(d, worldUp);
+				rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
 
 		// ---- hierarchy ----

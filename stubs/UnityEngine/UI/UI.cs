@@ -1,7 +1,7 @@
 // Stand-in for the engine's uGUI: RectTransform, Canvas, CanvasGroup and UnityEngine.UI's widgets; they hold values, nothing is drawn (engine stand-in).
 namespace UnityEngine
 {
-	// Added with AddComponent<RectTransform>() (or new GameObject(name, typeof(RectTransform))), it replaces the plain Transform.
+	// Added with AddComponent<RectTransform>(), it replaces the plain Transform.
 	public class RectTransform : Transform
 	{
 		[SerializeField] Vector2 m_SizeDelta = new Vector2(100f, 100f);
@@ -17,8 +17,6 @@ namespace UnityEngine
 	public class CanvasGroup : Behaviour
 	{
 		[SerializeField] float m_Alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
 
 		public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp(value, 0f, 1f); } }
 	}
