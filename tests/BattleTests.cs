@@ -314,6 +314,25 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void RestartFromThePauseScreenReloadsTheStageWithItsSquad()
+	{
+		using (Play play = new Play())
+		{
+			Fight(play, 1, "Knight_1_5", "Tanker_3_5");
+			play.Do("wait 3");
+			play.Do("key escape");
+			Assert.Equal(0f, Time.timeScale);
+			play.Do("click HUD/OptionScreenR/Restart");
+			play.Do("wait 0.1");
+			Assert.Equal("111001", SceneManager.GetActiveScene().name);
+			Assert.Equal(GameMode.Briefing, Global.currentMode);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal("Knight_1_5", Squad(0).name);
+			Assert.Equal("Tanker_3_5", Squad(1).name);
+		}
+	}
+
+	[Fact]
 	public void ReplayPaysTheSecondRewardAndNextLevelNeedsItsFuel()
 	{
 		using (Play play = new Play())
