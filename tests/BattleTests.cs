@@ -7,21 +7,33 @@ public class BattleTests
 {
 	const string Bar = "HUD/Controls/AbilitySetR/Slot";
 
-	/// <summary>Equips the squad as the lobby does (MainScene's pooling) and loads the stage.</summary>
+	/// <summary>Equips the squad in the save and enters the stage as a player does: from a battle, give up, and from a
+	/// stage map go back to the world map; there the stage's world button (which pools the squad), then the stage and play.</summary>
 	internal static void Enter(Play play, int nStage, params string[] units)
 	{
 		play.Do("wait 1");
+		if (SceneManager.GetActiveScene().name.StartsWith("111"))
+		{
+			UIManager.instance.GiveUp();
+			play.Do("wait 1");
+		}
+		if (SceneManager.GetActiveScene().name.StartsWith("StageMap"))
+		{
+			play.Do("click StageMap/BackButton");
+			play.Do("wait 1");
+		}
 		for (int i = 0; i < 5; i++)
 			PlayerPrefs.SetString(GameData.SAVE_KEY_EQUIPEDUNIT + (i + 1), i < units.Length ? units[i] : "");
 		PlayerPrefs.SetInt(GameData.SAVE_KEY_EQUIPEDUNITCOUNT, units.Length);
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTSTAGE, nStage);
-		PlayerPrefs.SetInt(GameData.SAVE_KEY_ISPLAYERBUTTONPRESSED, 1);
-		GameData.unitPool.Clear();
-		GameObject seed = new GameObject("Seed");
-		seed.AddComponent<MainScene>().InitUnitPool();
-		Object.DestroyImmediate(seed);
-		SceneManager.LoadScene("" + (111000 + nStage));
+		PlayerPrefs.SetInt(GameData.SAVE_KEY_LASTCLEARSTAGE, Mathf.Max(nStage - 1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE)));
+		string strWorld = "World" + ((nStage - 1) / 10 + 1);
+		play.Do("click WorldMap/Background/" + strWorld);
+		play.Do("wait 1");
+		if (Object.FindObjectOfType<WorldMapPlayButton>().strStage != "" + (111000 + nStage))
+			play.Do("click StageMap/Maps/" + strWorld + "/Stages/Stage" + nStage);
+		play.Do("click StageMap/PlayButton");
 		play.Do("wait 0.1");
+		Assert.Equal("" + (111000 + nStage), SceneManager.GetActiveScene().name);
 	}
 
 	static void Enter(Play play, int nStage)
@@ -194,11 +206,13 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void StageOneIsFoughtToAWinItsPickupsCountOnceAndTheClearIsSaved()
+	public void StageOneIsFoughtToAWinItsPickupsCountOnceTheClearIsSavedAndNextGoesOn()
 	{
 		using (Play play = new Play())
 		{
 			Enter(play, 1);
+			Assert.Same(GameData.unitPool["Knight_1_5"], Squad(0).gameObject);
+			int nFuel = PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL);
 			play.Do("click HUD/HelpWindow/Close");
 			play.Do("wait 0.3");
 			string screen = play.Do("screen");
@@ -210,41 +224,23 @@ public class BattleTests
 			play.Do("tap Gold(Clone)");
 			Assert.Contains("HUD/RewardToast/Amount = \"x100\"", play.Do("screen"));
 			play.Do("tap Fuel(Clone)");
-			Assert.Contains("HUD/Fuel = \"32\"", play.Do("screen"));
-			Assert.Equal(30, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
+			Assert.Contains("HUD/Fuel = \"" + (nFuel + 2) + "\"", play.Do("screen"));
+			Assert.Equal(nFuel, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
 			play.Do("wait 14");
 			Assert.Equal(GameMode.Win, Global.currentMode);
 			screen = play.Do("screen");
 			Assert.Contains("HUD/ResultScreenR/Title = \"Level Completed\"", screen);
 			Assert.Contains("HUD/ResultScreenR/Gold = \"400\"", screen);
-			Assert.Equal(32, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
+			Assert.Equal(nFuel + 2, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
 			Assert.Equal(2000 + 200 + 200, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
 			Assert.Equal(200, PlayerPrefs.GetInt(GameData.SAVE_KEY_SCORE));
 			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
-		}
-	}
 
-	[Fact]
-	public void APlayerGoesFromTheLobbyToStageOneWinsItAndGoesOn()
-	{
-		using (Play play = new Play())
-		{
-			GameData.unitPool.Clear();
-			foreach (string strClick in new string[] { "WorldMap/Back", "UIRoot/Lobby/Buttons/ToBattle", "WorldMap/Background/World1", "StageMap/Maps/World1/Stages/Stage1", "HUD/HelpWindow/Close" })
-			{
-				play.Do("wait 1");
-				play.Do("click " + strClick);
-			}
-			Assert.Same(GameData.unitPool["Knight_1_1"], Squad(0).gameObject);
-			play.Do("wait 44");
-			Assert.Equal(GameMode.Win, Global.currentMode);
-			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
-			Assert.Equal(29, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
 			play.Do("click HUD/ResultScreenR/Next");
 			play.Do("wait 0.1");
 			Assert.Equal("111002", SceneManager.GetActiveScene().name);
 			Assert.Equal(2, PlayerPrefs.GetInt(GameData.SAVE_KEY_CURRENTSTAGE));
-			Assert.Equal(28, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
+			Assert.Equal(nFuel + 2 - PlayerPrefs.GetInt(GameData.SAVE_KEY_FUELCONSUME), PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
 		}
 	}
 
@@ -275,7 +271,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void DestroyStageEndsWithItsLastMarkedTargetAndEscortStageWithItsKeptUnit()
+	public void EachObjectiveEndsItsStageAReplayPaysTheSecondRewardAndTheTenthClearUnlocksAMap()
 	{
 		using (Play play = new Play())
 		{
@@ -310,6 +306,35 @@ public class BattleTests
 			play.Do("click HUD/HelpWindow/Close");
 			play.Do("wait 30");
 			Assert.Equal(GameMode.Win, Global.currentMode);
+			Assert.Equal(3, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
+
+			// A replay pays the second reward and keeps the last clear; Next then wants its fuel.
+			Enter(play, 1);
+			Assert.Equal(50, GameManager.instance.TargetScore);
+			int nGolds = PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS), nScore = PlayerPrefs.GetInt(GameData.SAVE_KEY_SCORE);
+			play.Do("click HUD/HelpWindow/Close");
+			Find<EnemyUnit>("Enemy]mob01").ApplyDamage(100);
+			Find<Tower>("Turret90000001").ApplyDamage(1000);
+			play.Do("wait 5");
+			Assert.Contains("HUD/ResultScreenR/Gold = \"120\"", play.Do("screen"));
+			Assert.Equal(nGolds + 50 + 20 + 50, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
+			Assert.Equal(nScore + 50, PlayerPrefs.GetInt(GameData.SAVE_KEY_SCORE));
+			Assert.Equal(3, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_FUEL, 0);
+			play.Do("click HUD/ResultScreenR/Next");
+			Assert.Contains("HUD/CommonText = \"" + GameData.getTranslatedString(GameData.LocaleText.NotEnoughFuel), play.Do("screen"));
+			play.Do("wait 1.2");
+			Assert.Equal("StageMap_Earth", SceneManager.GetActiveScene().name);
+
+			// The tenth clear unlocks the next map and its achievement.
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_FUEL, 30);
+			Enter(play, 10);
+			play.Do("click HUD/HelpWindow/Close");
+			Find<EnemyUnit>("Enemy]mob01").ApplyDamage(100);
+			Find<Tower>("Turret90000001").ApplyDamage(1000);
+			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARMAP));
+			Assert.Contains("ACHIEVEMENT_ID_MAP_1", play.Log.ToString());
+			Assert.Equal(10, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
 		}
 	}
 
@@ -329,55 +354,6 @@ public class BattleTests
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal("Knight_1_5", Squad(0).name);
 			Assert.Equal("Tanker_3_5", Squad(1).name);
-		}
-	}
-
-	[Fact]
-	public void ReplayPaysTheSecondRewardAndNextLevelNeedsItsFuel()
-	{
-		using (Play play = new Play())
-		{
-			PlayerPrefs.SetInt(GameData.SAVE_KEY_LASTCLEARSTAGE, 1);
-			Enter(play, 1);
-			Assert.Equal(50, GameManager.instance.TargetScore);
-			play.Do("click HUD/HelpWindow/Close");
-			Find<EnemyUnit>("Enemy]mob01").ApplyDamage(100);
-			Find<Tower>("Turret90000001").ApplyDamage(1000);
-			play.Do("wait 5");
-			Assert.Contains("HUD/ResultScreenR/Gold = \"120\"", play.Do("screen"));
-			Assert.Equal(2000 + 50 + 20 + 50, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
-			Assert.Equal(50, PlayerPrefs.GetInt(GameData.SAVE_KEY_SCORE));
-			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
-
-			PlayerPrefs.SetInt(GameData.SAVE_KEY_FUEL, 0);
-			play.Do("click HUD/ResultScreenR/Next");
-			Assert.Contains("HUD/CommonText = \"" + GameData.getTranslatedString(GameData.LocaleText.NotEnoughFuel), play.Do("screen"));
-			play.Do("wait 1.2");
-			Assert.Equal("StageMap_Earth", SceneManager.GetActiveScene().name);
-		}
-	}
-
-	[Fact]
-	public void TenthClearUnlocksTheNextMapAndGivingUpGoesToTheStageWorld()
-	{
-		using (Play play = new Play())
-		{
-			PlayerPrefs.SetInt(GameData.SAVE_KEY_LASTCLEARSTAGE, 9);
-			Enter(play, 10);
-			play.Do("click HUD/HelpWindow/Close");
-			Find<EnemyUnit>("Enemy]mob01").ApplyDamage(100);
-			Find<Tower>("Turret90000001").ApplyDamage(1000);
-			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARMAP));
-			Assert.Contains("ACHIEVEMENT_ID_MAP_1", play.Log.ToString());
-			Assert.Equal(10, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
-
-			Enter(play, 52);
-			Assert.Equal("StageMap_Mars", GameManager.instance.MainMenuScene);
-			play.Do("key escape");
-			play.Do("click HUD/OptionScreenR/GiveUp");
-			play.Do("wait 0.1");
-			Assert.Equal("StageMap_Mars", SceneManager.GetActiveScene().name);
-			Assert.Equal(6, PlayerPrefs.GetInt(GameData.SAVE_KEY_CURRENTWORLD));
 		}
 	}
 

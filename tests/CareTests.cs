@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -74,7 +75,7 @@ public class CareTests
 	}
 
 	[Fact]
-	public void InfoPanelRepairsADestroyedUnitForItsRepairPrice()
+	public void InfoPanelRepairsADestroyedUnitWhileGoldIsPositive()
 	{
 		using (Play play = new Play())
 		{
@@ -82,14 +83,13 @@ public class CareTests
 			Unit knight = Squad(0);
 			knight.ApplyDamage(100000);
 			play.Do("wait 1.2");
-			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 100);
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 0);
 			play.Do("click HUD/UnitInfo/List/Tab(Clone)/Repair");
 			Assert.True(knight.HP <= 0);
-			Assert.Equal(100, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
-			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 300);
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 100);
 			play.Do("click HUD/UnitInfo/List/Tab(Clone)/Repair");
 			Assert.Equal(knight.TotalHP, knight.HP);
-			Assert.Equal(50, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
+			Assert.Equal(100, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
 		}
 	}
 
@@ -167,15 +167,15 @@ public class CareTests
 	}
 
 	/// <summary>The shown indicators standing on the target.</summary>
-	static int Indicators(Transform target)
+	static List<GameObject> Indicators(Transform target)
 	{
-		int nCount = 0;
+		List<GameObject> marks = new List<GameObject>();
 		foreach (Transform child in GameObject.Find("HUD").transform)
 		{
 			if (child.name == "Indicator(Clone)" && child.gameObject.activeSelf && Vector3.Distance(child.position, target.position) < 0.1f)
-				nCount++;
+				marks.Add(child.gameObject);
 		}
-		return nCount;
+		return marks;
 	}
 
 	[Fact]
@@ -188,11 +188,18 @@ public class CareTests
 			Transform bar = StatBar(Squad(0)).transform;
 			Assert.True(Vector3.Distance(Squad(0).transform.position + new Vector3(0, 2, 1.5f), bar.position) < 0.5f);
 			Transform enemy = GameObject.Find("Enemy]mob01").transform;
-			Assert.Equal(0, Indicators(enemy));
+			Assert.Empty(Indicators(enemy));
 			play.Do("click HUD/Controls/TacticR");
-			Assert.Equal(1, Indicators(enemy));
+			GameObject mark = Assert.Single(Indicators(enemy));
+			Assert.Equal(Color.red, mark.GetComponent<StandardUI>().PrimaryImage.color);
 			play.Do("click HUD/Controls/TacticR");
-			Assert.Equal(0, Indicators(enemy));
+			Assert.Empty(Indicators(enemy));
+
+			// An indicator leaves with its target.
+			play.Do("click HUD/Controls/TacticR");
+			Object.Destroy(enemy.gameObject);
+			play.Do("wait 0.1");
+			Assert.True(mark == null);
 		}
 	}
 }

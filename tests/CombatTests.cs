@@ -82,6 +82,8 @@ public class CombatTests
 				Assert.Equal(0, Near("Impact(Clone)", at));
 				enemy.HP = enemy.TotalHP;
 			}
+			// The tesla's sparks (EmitterDel) are gone once their particles are.
+			Assert.Null(GameObject.Find("Spark(Clone)"));
 		}
 	}
 

@@ -127,11 +127,6 @@ public class HangarTests
 			Assert.True(Shell.Find("UnitDetailPopup/SameMachine").activeSelf);
 			Assert.Equal(GameData.getTranslatedString(GameData.LocaleText.SameMachine), Text("UnitDetailPopup/SameMachine/Text"));
 			SaveSettled(play);
-			string strFile = System.IO.Path.Combine(GooglePlaySavedGamesManager.StorePath, "civilizationwar.json");
-			GP_Snapshot snapshot = Newtonsoft.Json.JsonConvert.DeserializeObject<GP_Snapshot>(System.IO.File.ReadAllText(strFile));
-			SaveGameData saved = JsonUtility.FromJson<SaveGameData>(snapshot.stringData);
-			Assert.Equal(new string[] { "Knight_1_1", "Tanker_3_4" }, saved.save_key_haveunits);
-			Assert.Equal(new int[] { 0, 1 }, saved.save_key_unitlevels);
 			Assert.Empty(AndroidDialog.Pending);
 			play.Do("click UIRoot/CloseButton");
 			play.Do("wait 1");

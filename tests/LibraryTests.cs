@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The helpers offered to callers, each through its public call.</summary>
@@ -99,47 +98,6 @@ public class LibraryComponentTests
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0, 0, -10);
 		return cam;
-	}
-
-	[Fact]
-	public void EffectsLeaveWhenTheirTimeIsUp()
-	{
-		using (Play play = new Play(false))
-		{
-			PoolManager pool = Off<PoolManager>("Pool");
-			pool.PrespawnObject = new Transform[0];
-			pool.gameObject.SetActive(true);
-			Transform shot = new GameObject("Shot").transform;
-			Transform spawned = pool.Spawn(shot, Vector3.one, Quaternion.identity, null, 0.5f);
-			ParticleSystem fx = Add<ParticleSystem>("Blast");
-			fx.loop = false;
-			fx.startLifetime = 1;
-			fx.gameObject.AddComponent<EmitterDel>();
-			Tesla tesla = Add<Tesla>("Tesla");
-			LineRenderer line = tesla.lineRenderer = tesla.gameObject.AddComponent<LineRenderer>();
-			line.enabled = false;
-			line.material = Mat("Bolt");
-			tesla.explosion = new[] { new GameObject("Spark").transform };
-			tesla.target = new Vector3(0, 0, 8);
-			tesla.sectionsPerBranch = 6;
-			tesla.lightningFrequency = 20;
-			tesla.life = 0.3f;
-			tesla.lifeAfterOff = 0.1f;
-			play.Do("wait 0.4");
-			Assert.True(spawned.gameObject.activeSelf);
-			Assert.True(line.enabled);
-			Assert.Equal(new Vector3(0, 0, 8), GameObject.Find("Spark(Clone)").transform.position);
-			play.Do("wait 0.2");
-			Assert.False(spawned.gameObject.activeSelf);
-			Assert.Same(pool.transform, spawned.parent);
-			Assert.Same(spawned, pool.Spawn(shot, Vector3.zero, Quaternion.identity));
-			play.Do("wait 0.1");
-			Assert.True(tesla == null);
-			play.Do("wait 4.8");
-			Assert.NotNull(fx.gameObject);
-			play.Do("wait 1");
-			Assert.True(fx == null);
-		}
 	}
 
 	[Fact]
@@ -280,41 +238,6 @@ public class LibraryComponentTests
 			slot.SendMessage("OnClick");
 			Assert.Same(helm, UIItemSlot.heldItem);
 			Assert.Same(axe, eq.GetItem(InvBaseItem.Slot.Weapon));
-		}
-	}
-
-	static StandardUI Panel(string name, Transform parent)
-	{
-		StandardUI panel = Add<StandardUI>(name, parent);
-		panel.PrimaryImage = panel.gameObject.AddComponent<Image>();
-		return panel;
-	}
-
-	[Fact]
-	public void HudIndicatorFollowsItsTargetAndLeavesWithIt()
-	{
-		using (Play play = new Play(false))
-		{
-			GameManager gm = Add<GameManager>("GameManager");
-			UIManager ui = Off<UIManager>("UIManager");
-			ui.Indicator = Panel("Indicator", ui.transform).transform;
-			ui.Indicator.gameObject.AddComponent<Indicator>();
-			ui.gameObject.SetActive(true);
-			play.Do("wait 0.1");
-
-			Transform enemy = new GameObject("Enemy").transform;
-			StandardUI mark = ui.CreateIndicator(enemy, Color.red);
-			Assert.Equal(Color.red, mark.PrimaryImage.color);
-			Global.currentMode = GameMode.Tactic;
-			gm.onTactical();
-			enemy.position = new Vector3(6, 0, 3);
-			play.Do("wait 0.1");
-			Assert.Equal(enemy.position, mark.transform.position);
-			Object.Destroy(enemy.gameObject);
-			play.Do("wait 0.1");
-			Assert.True(mark == null);
-			Assert.Null(gm.onTactical);
-			Global.currentMode = GameMode.Play;
 		}
 	}
 

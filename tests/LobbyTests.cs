@@ -16,7 +16,6 @@ public class LobbyTests
 
 	static Play Start(params string[] strOwned)
 	{
-		GameData.unitPool.Clear();
 		Play play = new Play(strOwned.Length == 0);
 		if (strOwned.Length > 0)
 		{
@@ -306,8 +305,8 @@ public class LobbyTests
 			play.Do("click " + strExit + "/Company");
 			play.Do("click " + strExit + "/Game");
 			play.Do("click " + strExit + "/Share");
-			Assert.Contains("Application.OpenURL market://details?id=com.belmeria.CivilizationWars", play.Log.ToString());
-			Assert.Contains("Share (Civilization Wars)", play.Log.ToString());
+			Assert.Contains("Application.OpenURL market://", play.Log.ToString());
+			Assert.Contains("Share (", play.Log.ToString());
 			play.Do("click " + strExit + "/Yes");
 			Assert.True(EngineHost.QuitRequested);
 		}

@@ -46,6 +46,8 @@ public class Play : IDisposable
 		Online = false;
 		Directory.CreateDirectory(Folder);
 		EngineHost.Reset();
+		// A fresh start, as a new process: no squad units pooled yet.
+		GameData.unitPool.Clear();
 		EngineHost.PlayerPrefsPath = Path.Combine(Folder, "playerprefs.txt");
 		EngineHost.Log = line => Log.AppendLine(line);
 		if (bBoot)

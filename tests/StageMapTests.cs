@@ -73,6 +73,16 @@ public class StageMapTests
 			Assert.Equal(3, PlayerPrefs.GetInt(GameData.SAVE_KEY_CURRENTSTAGE));
 			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_ISPLAYERBUTTONPRESSED));
 			Assert.Equal("Loading the first battle...", lblLoading.text);
+
+			// A later play in the same launch, from the play button: fuel spent, no loading text.
+			SceneManager.LoadScene("StageMap_Earth");
+			play.Do("wait 1");
+			lblLoading = Object.FindObjectOfType<StageMap>().lblFirstBattleLoading;
+			play.Do("click " + Stage(2));
+			play.Do("click StageMap/PlayButton");
+			Assert.Equal("111002", Scene());
+			Assert.Equal(98, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
+			Assert.Equal("", lblLoading.text);
 		}
 	}
 
@@ -99,63 +109,44 @@ public class StageMapTests
 			play.Do("wait 1");
 			Assert.True(Shown(Stage(11) + "/Highlight"));
 		}
-		// No stored world (never through a world button): the goods show and no map does.
+		// No stored world (never through a world button): the goods show and refresh, and no map does.
 		using (Play play = Enter(0, -1))
 		{
 			Assert.Equal("100", Object.FindObjectOfType<StageMap>().lblFuel.text);
-			Assert.DoesNotContain("IndexOutOfRange", play.Log.ToString());
+			Assert.False(Shown("StageMap/Maps/World1"));
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 1234);
+			play.Do("wait 1.1");
+			Assert.Equal("1,234", Object.FindObjectOfType<StageMap>().lblGold.text);
 		}
 	}
 
 	[Fact]
 	public void PlayRefusesTooLittleFuelAComingSoonStageAndALockedStage()
 	{
-		using (Play play = Enter(2, 1, 9))
+		using (Play play = Enter(53, 6, 9))
 		{
-			play.Do("click " + Stage(3));
-			play.Do("click " + Stage(3));
+			play.Do("click " + Stage(54));
+			play.Do("click " + Stage(54));
 			Assert.Equal("StageMap_Earth", Scene());
 			Assert.Equal("Not enough fuel.", Common().text);
 			Assert.True(Common().gameObject.activeSelf);
 			Assert.Equal(9, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
-		}
-		// Stages 56 on have an empty stageopen.
-		using (Play play = Enter(55, 6))
-		{
+
+			// Stages 56 on have an empty stageopen: the play button tells so before the lock is checked.
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_FUEL, 100);
 			play.Do("click " + Stage(56));
-			play.Do("click " + Stage(56));
-			Assert.Equal("StageMap_Earth", Scene());
+			play.Do("click StageMap/PlayButton");
 			Assert.Equal("This stage is coming soon.", Common().text);
-			Assert.Equal(100, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
-		}
-		// A stage past the next one: neither its second click nor the play button starts it (no message).
-		using (Play play = Enter(2, 1))
-		{
-			play.Do("click " + Stage(5));
-			play.Do("click " + Stage(5));
+
+			// A stage past the next one: neither its second click nor the play button starts it (no new message).
+			play.Do("wait 3");
+			play.Do("click " + Stage(55));
+			play.Do("click " + Stage(55));
 			play.Do("click StageMap/PlayButton");
 			Assert.Equal("StageMap_Earth", Scene());
 			Assert.False(Common().gameObject.activeSelf);
 			Assert.Equal(100, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
 			Assert.Equal(-1, PlayerPrefs.GetInt(GameData.SAVE_KEY_CURRENTSTAGE, -1));
-		}
-	}
-
-	[Fact]
-	public void ALaterPlayInTheSameLaunchSpendsFuelWithoutTheLoadingText()
-	{
-		using (Play play = Enter(2, 1))
-		{
-			play.Do("click StageMap/PlayButton");
-			Assert.Equal("111001", Scene());
-			SceneManager.LoadScene("StageMap_Earth");
-			play.Do("wait 1");
-			UILabel lblLoading = Object.FindObjectOfType<StageMap>().lblFirstBattleLoading;
-			play.Do("click " + Stage(2));
-			play.Do("click StageMap/PlayButton");
-			Assert.Equal("111002", Scene());
-			Assert.Equal(80, PlayerPrefs.GetInt(GameData.SAVE_KEY_FUEL));
-			Assert.Equal("", lblLoading.text);
 		}
 	}
 
@@ -167,9 +158,10 @@ public class StageMapTests
 			play.Do("click StageMap/BackButton");
 			play.Do("wait 0.1");
 			Assert.Equal("WorldMap", Scene());
-		}
-		using (Play play = Enter(2, 1))
-		{
+			play.Do("wait 1");
+			play.Do("click WorldMap/Background/World1");
+			play.Do("wait 1");
+			Assert.Equal("StageMap_Earth", Scene());
 			play.Do("key escape");
 			play.Do("wait 0.1");
 			Assert.Equal("WorldMap", Scene());
@@ -182,24 +174,26 @@ public class StageMapTests
 		using (Play play = Enter(2, 1))
 		{
 			Assert.False(Shown("StageMap/ReviewPopup"));
-		}
-		using (Play play = Enter(3, 1))
-		{
-			Assert.Contains("StageMap/ReviewPopup/Text = \"Enjoying the game? Please leave a review.\"", play.Do("screen"));
-			play.Do("click StageMap/ReviewPopup/YesButton");
-			Assert.Contains("Application.OpenURL market://details?id=com.dorrira.tank", play.Log.ToString());
-			Assert.False(Shown("StageMap/ReviewPopup"));
-			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_REVIEWCONFIRMED));
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_LASTCLEARSTAGE, 3);
 			SceneManager.LoadScene("StageMap_Earth");
 			play.Do("wait 1");
-			Assert.False(Shown("StageMap/ReviewPopup"));
-		}
-		using (Play play = Enter(4, 1))
-		{
+			Assert.Contains("StageMap/ReviewPopup/Text = \"Enjoying the game? Please leave a review.\"", play.Do("screen"));
 			play.Do("click StageMap/ReviewPopup/NoButton");
 			Assert.False(Shown("StageMap/ReviewPopup"));
 			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_REVIEWCONFIRMED));
 			Assert.DoesNotContain("OpenURL", play.Log.ToString());
+			SceneManager.LoadScene("StageMap_Earth");
+			play.Do("wait 1");
+			Assert.False(Shown("StageMap/ReviewPopup"));
+
+			// Asked again (the flag cleared), Yes opens the store page.
+			PlayerPrefs.DeleteKey(GameData.SAVE_KEY_REVIEWCONFIRMED);
+			SceneManager.LoadScene("StageMap_Earth");
+			play.Do("wait 1");
+			play.Do("click StageMap/ReviewPopup/YesButton");
+			Assert.Contains("Application.OpenURL market://", play.Log.ToString());
+			Assert.False(Shown("StageMap/ReviewPopup"));
+			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_REVIEWCONFIRMED));
 		}
 	}
 }

@@ -17,7 +17,6 @@ public class WorldMapTests
 	[Fact]
 	public void AnOpenWorldPoolsTheSquadAndOpensItsStageMap()
 	{
-		GameData.unitPool.Clear();
 		using (Play play = new Play())
 		{
 			play.Do("wait 1.5");

@@ -95,11 +95,9 @@ public class IngameUnitInfo_Tab : MonoBehaviour
 			return;
 		}
 
-		// Like the portrait's repair: only a destroyed unit, for its repair price in gold.
-		int nPrice = int.Parse(AutoXmlParser.Instance.getAttributeFind(((Unit)agent.unit).strUnitType, "index", agent.unit.name, "repairprice"));
-		if(agent.unit.HP <= 0 && PlayerPrefs.GetInt (GameData.SAVE_KEY_GOLDS) >= nPrice)
+		//수리버튼은 유닛이 없고 우리가 돈이 양수 일때만 활성화
+		if(agent.unit.HP <= 0 && PlayerPrefs.GetInt (GameData.SAVE_KEY_GOLDS) > 0)
 		{
-			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS) - nPrice);
 			((Unit)agent.unit).Reverse();
 		}
 	}

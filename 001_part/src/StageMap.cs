@@ -69,68 +69,71 @@ public class StageMap : MonoBehaviour {
 				// 1 show as cleared, 2 is the next to play, and 3 and up are locked.
 				int clearstage = PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE, 0) ;
 				int world = PlayerPrefs.GetInt(GameData.SAVE_KEY_CURRENTWORLD, -1);
-				if(world == -1) return;
-				GameObject mapStage = mapStages[world - 1];
-				StageSelectButton[] buttons = mapStage.transform.GetChild(0).GetComponentsInChildren<StageSelectButton>();
+				// With no stored world there is no map to read the stage buttons from.
+				if(world != -1)
+				{
+					GameObject mapStage = mapStages[world - 1];
+					StageSelectButton[] buttons = mapStage.transform.GetChild(0).GetComponentsInChildren<StageSelectButton>();
 				
-				for( int i = 0; i < stageButtons.Length; i++ ){
-					// Assumes the world's map holds at least as many buttons as stageButtons has
-					// slots.
-					stageButtons[i] = buttons[i];
-				}
+					for( int i = 0; i < stageButtons.Length; i++ ){
+						// Assumes the world's map holds at least as many buttons as stageButtons has
+						// slots.
+						stageButtons[i] = buttons[i];
+					}
 
-				//unlock button
-				for( int i = 0; i < stageButtons.Length; i++ ) {
-					GameObject iconStage = stageButtons[i].gameObject;
-					// Comparing stageIndex + 1 with clearstage + 1 is the same as stageIndex <=
-					// clearstage.
-					if (stageButtons[i].stageIndex + 1 <= clearstage+1) {	
-						//밝은 flag
-						iconStage.GetComponent<StageSelectButton>().Light.SetActive(true);
+					//unlock button
+					for( int i = 0; i < stageButtons.Length; i++ ) {
+						GameObject iconStage = stageButtons[i].gameObject;
+						// Comparing stageIndex + 1 with clearstage + 1 is the same as stageIndex <=
+						// clearstage.
+						if (stageButtons[i].stageIndex + 1 <= clearstage+1) {	
+							//밝은 flag
+							iconStage.GetComponent<StageSelectButton>().Light.SetActive(true);
 
-						if( stageButtons[i].stageIndex+1 <= clearstage) {	//클리어된 스테이지 이전
-							iconStage.GetComponent<StageSelectButton>().clearText.gameObject.SetActive(true);
-							iconStage.GetComponent<StageSelectButton>().ClearMark.SetActive(true);
-							iconStage.GetComponent<StageSelectButton>().LockMark.SetActive(false);
-							if(iconStage.GetComponent<StageSelectButton>().courseLight != null)
-							{
-								iconStage.GetComponent<StageSelectButton>().courseLight.SetActive(true);
+							if( stageButtons[i].stageIndex+1 <= clearstage) {	//클리어된 스테이지 이전
+								iconStage.GetComponent<StageSelectButton>().clearText.gameObject.SetActive(true);
+								iconStage.GetComponent<StageSelectButton>().ClearMark.SetActive(true);
+								iconStage.GetComponent<StageSelectButton>().LockMark.SetActive(false);
+								if(iconStage.GetComponent<StageSelectButton>().courseLight != null)
+								{
+									iconStage.GetComponent<StageSelectButton>().courseLight.SetActive(true);
+								}
+							}
+							else{	//클리어되지 않은 다음 스테이지
+								iconStage.GetComponent<StageSelectButton>().clearText.gameObject.SetActive(false);
+								iconStage.GetComponent<StageSelectButton>().ClearMark.SetActive(false);
+								iconStage.GetComponent<StageSelectButton>().LockMark.SetActive(false);
+								if(iconStage.GetComponent<StageSelectButton>().courseLight != null)
+								{
+									iconStage.GetComponent<StageSelectButton>().courseLight.SetActive(true);
+								}
+							}
+
+							if( stageButtons[i].stageIndex+1 == clearstage+1) {	//다음 클리어해야할 스테이지
+								iconStage.GetComponent<StageSelectButton>().clearText.gameObject.SetActive(false);
+								iconStage.GetComponent<StageSelectButton>().circleEffect.SetActive(true);
+								iconStage.GetComponent<StageSelectButton>().ClearMark.SetActive(false);
+								iconStage.GetComponent<StageSelectButton>().LockMark.SetActive(false);
+								if(iconStage.GetComponent<StageSelectButton>().courseLight != null)
+								{
+									iconStage.GetComponent<StageSelectButton>().courseLight.SetActive(true);
+								}
 							}
 						}
-						else{	//클리어되지 않은 다음 스테이지
-							iconStage.GetComponent<StageSelectButton>().clearText.gameObject.SetActive(false);
-							iconStage.GetComponent<StageSelectButton>().ClearMark.SetActive(false);
-							iconStage.GetComponent<StageSelectButton>().LockMark.SetActive(false);
+						else{	//다음 클리어 스테이지보다 높은 스테이지
+							//어두운 flag
+							iconStage.GetComponent<StageSelectButton>().Light.SetActive(false);
 							if(iconStage.GetComponent<StageSelectButton>().courseLight != null)
 							{
-								iconStage.GetComponent<StageSelectButton>().courseLight.SetActive(true);
+								iconStage.GetComponent<StageSelectButton>().courseLight.SetActive(false);
 							}
-						}
-
-						if( stageButtons[i].stageIndex+1 == clearstage+1) {	//다음 클리어해야할 스테이지
-							iconStage.GetComponent<StageSelectButton>().clearText.gameObject.SetActive(false);
-							iconStage.GetComponent<StageSelectButton>().circleEffect.SetActive(true);
-							iconStage.GetComponent<StageSelectButton>().ClearMark.SetActive(false);
-							iconStage.GetComponent<StageSelectButton>().LockMark.SetActive(false);
-							if(iconStage.GetComponent<StageSelectButton>().courseLight != null)
-							{
-								iconStage.GetComponent<StageSelectButton>().courseLight.SetActive(true);
-							}
+							iconStage.GetComponent<StageSelectButton>().LockMark.SetActive(true);
 						}
 					}
-					else{	//다음 클리어 스테이지보다 높은 스테이지
-						//어두운 flag
-						iconStage.GetComponent<StageSelectButton>().Light.SetActive(false);
-						if(iconStage.GetComponent<StageSelectButton>().courseLight != null)
-						{
-							iconStage.GetComponent<StageSelectButton>().courseLight.SetActive(false);
-						}
-						iconStage.GetComponent<StageSelectButton>().LockMark.SetActive(true);
-					}
-				}
 
-				if(stageButtons.Length > 0)
-					SetButtonHighLight();
+					if(stageButtons.Length > 0)
+						SetButtonHighLight();
+				}
 
 				// Currency labels refresh every second, so purchases made in the shop appear
 				// without reloading.
