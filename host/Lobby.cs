@@ -123,7 +123,7 @@ public static class Lobby
 		return stars;
 	}
 
-	/// <summary>The unit list: tabs, the template card, scroll bar, sort box, the eight slot shutters.</summary>
+	/// <summary>The unit list: tabs, the template card, scroll bar, sort box, the shutters of lobby slots 3 to 5.</summary>
 	static GameObject UnitList(Transform parent, MainScene mainScene, GameObject[] mainButtons)
 	{
 		GameObject popupObj = Scenes.Child(parent, "UnitListPopup");
@@ -168,7 +168,7 @@ public static class Lobby
 		Scenes.Bind(sortButton, sort, "OnSortButtonClick");
 
 		GameObject shutters = Scenes.Child(t, "Shutters");
-		for (int i = 1; i <= 8; i++)
+		for (int i = 1; i <= 3; i++)
 		{
 			GameObject shutterObj = Scenes.Child(shutters.transform, "Shutter" + i);
 			Shutter shutter = shutterObj.AddComponent<Shutter>();

@@ -137,12 +137,12 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void AShutterSellsItsSlotForGoldOrDiamonds()
+	public void AShutterSellsItsSlotForGoldOrDiamondsAndOpensItsLobbySlot()
 	{
 		using (Play play = Start())
 		{
 			OpenList(play);
-			play.Do("click Lobby/UnitListPopup/Shutters/Shutter5");
+			play.Do("click Lobby/UnitListPopup/Shutters/Shutter3");
 			Assert.Equal("10", Text("Lobby/BuyAndSpeech/Price"));
 			play.Do("click Lobby/BuyAndSpeech/Buy");
 			Assert.Equal("Not enough diamonds.", Text("Lobby/CommonText"));
@@ -154,6 +154,17 @@ public class LobbyTests
 			Assert.Equal(1, PlayerPrefs.GetInt("IsIn_1"));
 			Assert.False(Shell.Find("Lobby/UnitListPopup/Shutters/Shutter1").activeSelf);
 			Assert.True(Shell.Find("Lobby/UnitListPopup").activeSelf);
+
+			// Shutter 1 opens lobby slot 3: a third owned unit goes into it and the squad takes three.
+			PlayerPrefs.SetInt("HaveUnitCount", 3);
+			PlayerPrefs.SetString("HaveUnit3", "Knight_1_5");
+			play.Do("click Lobby/UnitListPopup/Close");
+			play.Do("click Lobby/Invent/Slot3");
+			play.Do("click Lobby/UnitListPopup/List/UnitListNode/Equip");
+			Assert.Equal("Knight_1_5", PlayerPrefs.GetString("EquipedUnit3"));
+			play.Do("click Lobby/UnitListPopup/Close");
+			play.Do("click Lobby/Buttons/ToBattle");
+			Assert.Equal(new[] { "Knight_1_1", "Knight_1_5", "Tanker_4_1" }, GameData.unitPool.Keys.OrderBy(strKey => strKey));
 		}
 	}
 

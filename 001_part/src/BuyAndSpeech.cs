@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Slot purchase popup opened by a touched Shutter. It shows the shutter's price; on confirm it
 /// pays in gold or diamonds and stores the slot under the key Shutter reads (IsIn_ + slot index).
+/// Lobby slots 1 and 2 are open from the first launch, so shutter n opens lobby slot n + 2.
 /// </summary>
 public class BuyAndSpeech : MonoBehaviour
 {
@@ -54,6 +55,7 @@ public class BuyAndSpeech : MonoBehaviour
 		}
 
 		PlayerPrefs.SetInt(GameData.SAVE_KEY_ISIN_ + shutter.strSlotIndex, 1);
+		PlayerPrefs.SetInt(GameData.SAVE_KEY_ISIN_CHARACTER_ + (int.Parse(shutter.strSlotIndex) + 2), 1);
 		shutter.gameObject.SetActive(false);
 
 		mainScene.CloseBuyAndSpeech();
