@@ -13,6 +13,7 @@ public static class Hangar
 		GameObject root = new GameObject("Hangar");
 		HangerAni hangerAni = root.AddComponent<HangerAni>();
 		hangerAni.mainScene = mainScene;
+		mainScene.couponPopup.GetComponent<CouponInput>().hangerAni = hangerAni;
 		hangerAni.anis = new Animation[] { Animated(root.transform, "Camera", 2f, 0f), Animated(root.transform, "Door", 2.5f, 1f), Animated(root.transform, "Lift", 2.5f, 1f) };
 		Animation mainAni = Animated(root.transform, "MainAni", 5f, 0f);
 		mainAni["play"].wrapMode = WrapMode.Loop;

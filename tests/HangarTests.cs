@@ -98,27 +98,29 @@ public class HangarTests
 	}
 
 	[Fact]
-	public void CouponDrawGivesTheCouponsUnitAndADuplicateLevelsUpWithItsPreview()
+	public void ACouponRunsTheHangarDrawOnceAndItsDuplicateLevelsUpWithItsPreview()
 	{
 		using (Play play = Hangar(100, 0, "Knight_1_1", 0))
 		{
 			Play.Online = true;
 			HangerAni hangar = Object.FindObjectOfType<HangerAni>();
-			hangar.StartGachaAniCoupon("HERMTF01");
+			void Coupon()
+			{
+				play.Do("click UIRoot/Lobby/Buttons/Coupon");
+				play.Do("type UIRoot/Lobby/CouponPopup HERM-0000-TF01");
+				play.Do("click UIRoot/Lobby/CouponPopup/Ok");
+			}
+			// The coupon's unit, already owned at level 0, runs the hangar's draw for free (not the lobby's popup): one
+			// more level, no new entry, the preview from the old to the new level's hp (table 280, +10 a level), the
+			// "same machine" text, and a silent save once the popup is open.
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_HAVEUNITCOUNT, 2);
+			PlayerPrefs.SetString(GameData.SAVE_KEY_HAVEUNIT + 2, "Tanker_3_4");
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_UNITLEVEL_ + "Tanker_3_4", 0);
+			Coupon();
+			Assert.True(hangar.anis[0].IsPlaying("play"));
 			play.Do("wait 12");
-			Assert.Equal("Tanker_3_4", PlayerPrefs.GetString(GameData.SAVE_KEY_HAVEUNIT + 2));
-			Assert.Equal(0, PlayerPrefs.GetInt(GameData.SAVE_KEY_UNITLEVEL_ + "Tanker_3_4", -1));
-			Assert.Equal("Bulwark Mk.4(LV.1)", Text("UnitDetailPopup/UnitName"));
-			Assert.False(Shell.Find("UnitDetailPopup/HP/UpValue").activeSelf);
+			Assert.False(hangar.mainScene.unitPopup.gameObject.activeSelf);
 			Assert.Equal(100, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
-			play.Do("click UIRoot/CloseButton");
-			play.Do("wait 1");
-			SaveSettled(play);
-
-			// The same unit again, with the door still open: one more level, no new entry, the preview from the old to
-			// the new level's hp (table 280, +10 a level), the "same machine" text, and a silent save once the popup is open.
-			hangar.StartGachaAniCoupon("HERMTF01");
-			play.Do("wait 9");
 			Assert.Equal(2, PlayerPrefs.GetInt(GameData.SAVE_KEY_HAVEUNITCOUNT));
 			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_UNITLEVEL_ + "Tanker_3_4"));
 			Assert.Equal("Bulwark Mk.4(LV.2)", Text("UnitDetailPopup/UnitName"));
@@ -131,6 +133,12 @@ public class HangarTests
 			play.Do("click UIRoot/CloseButton");
 			play.Do("wait 1");
 			Assert.True(Clickable("Hangar/GachaOutButton"));
+
+			// The same coupon again is refused.
+			Coupon();
+			Assert.Equal(GameData.getTranslatedString(GameData.LocaleText.WrongCouponNumber), hangar.mainScene.commonText.text);
+			Assert.True(hangar.GachaBox.activeSelf);
+			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_UNITLEVEL_ + "Tanker_3_4"));
 		}
 	}
 

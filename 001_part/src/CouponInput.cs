@@ -9,6 +9,7 @@ public class CouponInput : MonoBehaviour
 	public UILabel titleText;
 
 	public MainScene mainScene;
+	public HangerAni hangerAni;			// the hangar's draw, wired in scene "MainMenu" only
 
 	// Use this for initialization
 	void Start()
@@ -139,12 +140,19 @@ public class CouponInput : MonoBehaviour
 		}
 		else	// 유닛.
 		{
-			// Any other kind is a unit name and is handed to the gacha as is.
-			mainScene.CreateGachaItem(strCouponKind);
+			// Hidden before the draw: the hangar's draw switches off the colliders of the active UI,
+			// and its close switches on only those still active.
+			this.gameObject.SetActive(false);	// 쿠폰 통과했으면 끈다.
+
+			// Any other kind is a unit name. The hangar runs its coupon draw on the head and tail; the
+			// lobby hands the name to the gacha as is.
+			if (hangerAni != null)
+				hangerAni.StartGachaAniCoupon(strTextHead + strTextTail);
+			else
+				mainScene.CreateGachaItem(strCouponKind);
 	
 			//보상 처리
 			PlayerPrefs.SetInt("UsedCoupon_" + strTextHead + strTextTail, 1);
-			this.gameObject.SetActive(false);	// 쿠폰 통과했으면 끈다.
 		}
 	}
 
