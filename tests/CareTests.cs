@@ -121,6 +121,57 @@ public class CareTests
 		}
 	}
 
+	/// <summary>
+	/// The squad is pooled, so Restart brings the same units back, and each battle starts as the first: the tanker at
+	/// level 1 (its shield bonus on the knight beside it, no price), the Long Range skill at its table value; a STRIKE
+	/// area's ticks (below the turret's defence) never heal it.
+	/// </summary>
+	[Fact]
+	public void EachBattleStartsAsTheFirstAndAStrikeAreaNeverHeals()
+	{
+		using (Play play = new Play())
+		{
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_DIAMONDS, 100);
+			Fight(play, 1, "Knight_1_5", "Tanker_3_5", "Dealer_7_1");
+			for (int n = 0; n < 2; n++)
+			{
+				Unit knight = Squad(0), tanker = Squad(1);
+				Assert.Equal(1, tanker.UpgradeLevel);
+				Assert.Equal(300f, tanker.TotalHP);
+				Assert.Equal(0, tanker.Price);
+				Assert.Equal(110f, knight.TotalSP);
+				Assert.Equal(110f, knight.SP);
+				Assert.Equal(1.5f, Squad(2).AbilityAttribute.AttackRangeMultiplier);
+				if (n == 1)
+					break;
+
+				BaseUnit turret = Find<Tower>("Turret90000001");
+				turret.HP = 50;
+				play.Do("wait 1");
+				play.Do("click HUD/Controls/AbilitySetR/Slot1/UnitIcon1/Skill");
+				play.Do("tap Turret90000001");
+				Assert.Equal(20f, Field(turret, "damageAmount"));
+				for (int i = 0; i < 25; i++)
+				{
+					float hp = turret.HP;
+					play.Do("wait 0.02");
+					Assert.True(turret.HP <= hp, "healed from " + hp + " to " + turret.HP);
+				}
+
+				play.Do("click HUD/Controls/UnitSelect");
+				play.Do("click " + Panel + "Slot2/Unit");
+				play.Do("wait 0.3");
+				play.Do("click " + Panel + "UnitOptionR/Upgrade");
+				Assert.Equal(2, tanker.UpgradeLevel);
+				play.Do("key escape");
+				play.Do("click HUD/OptionScreenR/Restart");
+				play.Do("wait 0.1");
+				Assert.Same(tanker, Squad(1));
+				play.Do("click HUD/HelpWindow/Close");
+			}
+		}
+	}
+
 	/// <summary>Waits until the camera's shake plays (a bomb reached the ground); returns the time waited.</summary>
 	static float Shake(Play play)
 	{

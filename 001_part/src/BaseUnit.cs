@@ -282,7 +282,12 @@ public class BaseUnit : MonoBehaviour
         {
             unitStat.AltImages[index].enabled = false;
         }
-        // Starting from level 0, the starting level applies every upgrade below it in order.
+        // A pooled squad unit is initialised again for each battle: the last battle's upgrades, with their price
+        // and shield bonus, are undone, so from level 0 the starting level applies every upgrade below it in order.
+        for (int index = 0; index < currentUpgradeLevel && index < unitStat.AltImages.Length && index < AvailableUpgrade.Length; index++)
+            Price -= AvailableUpgrade[index].UpgradePrice;
+        currentUpgradeLevel = 0;
+        extraSP = 0;
         UpgradeLevel = StartingUpgradeLevel;
 
         // Per-ability counts are kept only when abilities do not stack; AddModifier and
@@ -598,9 +603,8 @@ public class BaseUnit : MonoBehaviour
             damage = Mathf.Abs(spval);
         }
         
-        // Defence is subtracted from HP damage; damage below defence gives a negative value and
-        // heals the unit.
-        HP -= damage - defenceX;
+        // Defence is subtracted from HP damage; damage below defence does nothing, it never heals.
+        HP -= Mathf.Max(0, damage - defenceX);
 
         // The destroyed flag makes rewards, effects and sounds happen only once.
         if (HP <= 0 && !destroyed)

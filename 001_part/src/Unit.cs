@@ -239,8 +239,7 @@ public class Unit : BaseUnit
                 this.AbilityAttribute.AffectedLayer = ability_rang.AbilityAttribute.AffectedLayer;
                 this.AbilityAttribute.ActiveAbilityUI = ability_rang.AbilityAttribute.ActiveAbilityUI;
                 this.AbilityAttribute.AbilityCollectable = ability_rang.AbilityAttribute.AbilityCollectable;
-                // This adds to the existing multiplier instead of replacing it.
-                this.AbilityAttribute.AttackRangeMultiplier = this.AbilityAttribute.AttackRangeMultiplier + float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
+                this.AbilityAttribute.AttackRangeMultiplier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
                 this.AbilityAttribute.iconName = "RANGE";
                 break;
             case "attspeed":
