@@ -4,9 +4,9 @@ using UnityEngine.UI;
 using BitBenderGames;
 
 /// <summary>
-/// Every stage scene (named by stagesetup.stageindex), built by one builder: the managers, the grid and ground, the
-/// node path (a start, a junction with two branches meeting again at the end), the start gate and the destination,
-/// the camera and the HUD the scripts look up or bind.
+/// Every stage scene (named by stagesetup.stageindex), built by one builder: the managers, the grid and ground, MapInit
+/// (it instantiates the map art), the node path (a start, a junction with two branches meeting again at the end), the
+/// start gate and the destination, the camera and the HUD the scripts look up or bind.
 /// </summary>
 public static class Battle
 {
@@ -36,6 +36,7 @@ public static class Battle
 		ground.layer = LayerMask.NameToLayer("Ground");
 		ground.transform.position = new Vector3(20, -0.5f, 15);
 		ground.AddComponent<BoxCollider>().size = new Vector3(40, 1, 60);
+		new GameObject("MapInit").AddComponent<MapInit>();
 
 		BuildPath();
 		GameObject gate = new GameObject("StartGate");

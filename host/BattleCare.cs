@@ -10,7 +10,7 @@ public static class BattleCare
 {
 	public static void Build(GameManager manager, UIManager ui)
 	{
-		manager.GameSettings.Units = new Unit[] { Shop("Knight_1_1"), Shop("Healer_5_1") };
+		manager.GameSettings.Units = Prefabs.ShopUnits;
 		Animation shake = ui.MainCamera.gameObject.AddComponent<Animation>();
 		shake.playAutomatically = false;
 		AnimationClip clip = new AnimationClip();
@@ -28,12 +28,6 @@ public static class BattleCare
 		for (int i = 0; i < 5; i++)
 			ui.UnitUISlot[i] = Slot(ui.UnitSelectionR.transform, i + 1);
 		ui.UnitOptionR = OptionPanel(ui.UnitSelectionR.transform);
-	}
-
-	/// <summary>A unit the shop lists: its prefab.</summary>
-	static Unit Shop(string strIndex)
-	{
-		return ((GameObject)Resources.Load("Unit/" + strIndex)).GetComponent<Unit>();
 	}
 
 	/// <summary>

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The prefabs the game loads from Resources ("Unit/&lt;index&gt;" for every unit row of the four unit tables),
-/// and the ones the battle scene refers to: projectiles, the shield effect, the skills' areas and the pickups.
+/// and the ones the battle scene refers to: projectiles, the shield effect, the skills' areas, the pickups,
+/// the units the shop lists and the map art ("Map/111001").
 /// </summary>
 public static class Prefabs
 {
@@ -16,6 +17,7 @@ public static class Prefabs
 	public static Transform ShieldEffect;
 	public static Ability[] Abilities;
 	public static Collectable[] Collectables;
+	public static Unit[] ShopUnits;
 
 	public static void Register()
 	{
@@ -33,6 +35,31 @@ public static class Prefabs
 			foreach (XmlElement row in Scenes.Rows(strType))
 				EngineHost.RegisterPrefab("Unit/" + row.GetAttribute("index"), Unit(strType, row.GetAttribute("index")));
 		}
+		ShopUnits = new Unit[] { ShopUnit("knight", "Knight_1_1"), ShopUnit("healer", "Healer_5_1") };
+		// The stage's map art, which MapInit instantiates: a blank placeholder.
+		EngineHost.RegisterPrefab("Map/111001", EngineHost.CreatePrefab("111001"));
+	}
+
+	/// <summary>
+	/// A unit the battle's shop lists (GameSettings.Units): built as the others, carrying its row's name (iname), icon,
+	/// price (sellprice) and the stats the shop shows.
+	/// </summary>
+	static Unit ShopUnit(string strType, string strIndex)
+	{
+		Unit unit = Unit(strType, strIndex).GetComponent<Unit>();
+		foreach (XmlElement row in Scenes.Rows(strType))
+		{
+			if (row.GetAttribute("index") != strIndex)
+				continue;
+			unit.Name = row.GetAttribute("iname");
+			unit.Icon = new Sprite();
+			unit.Icon.name = row.GetAttribute("icon");
+			unit.Price = int.Parse(row.GetAttribute("sellprice"));
+			unit.TotalHP = float.Parse(row.GetAttribute("totalhp"));
+			unit.Damage = float.Parse(row.GetAttribute("damage"));
+			unit.AttackRange = float.Parse(row.GetAttribute("attackrange"));
+		}
+		return unit;
 	}
 
 	/// <summary>

@@ -65,6 +65,7 @@ public class BattleTests
 		{
 			PlayerPrefs.SetInt(GameData.SAVE_KEY_UNITLEVEL_ + "Tanker_3_5", 3);
 			Enter(play, 1);
+			Assert.NotNull(GameObject.Find("111001(Clone)"));
 			Assert.Equal(Objective.Destroy, GameManager.instance.LevelObjective);
 			Assert.Equal(200, GameManager.instance.TargetScore);
 			Assert.Equal(GameMode.Briefing, Global.currentMode);

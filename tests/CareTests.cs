@@ -27,6 +27,13 @@ public class CareTests
 			Assert.Contains(Panel + "Slot3/Unit [slot_unit]", screen);
 			Assert.Contains(Panel + "Slot4/Add [slot_add]", screen);
 			Assert.DoesNotContain(Panel + "Slot5", screen);
+			// The empty slot opens the shop: its units with their names, prices and stats.
+			play.Do("click " + Panel + "Slot4/Add");
+			screen = play.Do("screen");
+			Assert.Contains(Panel + "UnitOptionR/Shop/Item(Clone)/Name = \"Lancer Mk.1\"", screen);
+			Assert.Contains(Panel + "UnitOptionR/Shop/Item(Clone)/Price = \"100$\"", screen);
+			Assert.Contains(Panel + "UnitOptionR/Shop/Item(Clone)/HP = \"140\"", screen);
+			play.Do("wait 0.3");
 
 			GameManager.instance.SwapUnitSlot(Shell.Find(Panel + "Slot1/Unit").transform, Shell.Find(Panel + "Slot2/Unit").transform);
 			Assert.Same(tanker, Squad(0));
