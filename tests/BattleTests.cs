@@ -336,6 +336,17 @@ public class BattleTests
 			Assert.Equal(1, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARMAP));
 			Assert.Contains("ACHIEVEMENT_ID_MAP_1", play.Log.ToString());
 			Assert.Equal(10, PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE));
+
+			// The service keeps them over a restart, as the prefs keep the clear.
+			EngineHost.Reset();
+			Shell.Boot();
+			play.Log.Clear();
+			play.Do("wait 1");
+			play.Do("click WorldMap/Option");
+			play.Do("click WorldMap/OptionScreenR/Leaderboard");
+			play.Do("click WorldMap/OptionScreenR/Achievements");
+			Assert.Contains("Google Play leaderboard LEADERBOARD_ID: best score " + PlayerPrefs.GetInt(GameData.SAVE_KEY_SCORE), play.Log.ToString());
+			Assert.Contains("Google Play achievements: ACHIEVEMENT_ID_MAP_1", play.Log.ToString());
 		}
 	}
 
