@@ -15,6 +15,7 @@ public static class Battle
 		Scenes.AudioManager();
 		// First, so that its Start sets the stage's objective before the targets' Start count themselves.
 		GameManager manager = new GameObject("GameManager").AddComponent<GameManager>();
+		manager.BackgroundMusic = Scenes.Clip("battleBGM");
 		new GameObject("EventSystem").AddComponent<EventSystem>();
 		new GameObject("PoolManager").AddComponent<PoolManager>().PrespawnObject = new Transform[0];
 

@@ -34,10 +34,10 @@ public static class Hangar
 		hangerAni.PointLight.SetActive(false);
 		hangerAni.BlueSwirlyAura.SetActive(false);
 		hangerAni.AuraEffect.SetActive(false);
-		hangerAni.railArrivalSound = Clip("railArrival");
-		hangerAni.cameraRotateSound = Clip("cameraRotate");
-		hangerAni.dooropenSound = Clip("doorOpen");
-		hangerAni.gachaSound = Clip("gacha");
+		hangerAni.railArrivalSound = Scenes.Clip("railArrival");
+		hangerAni.cameraRotateSound = Scenes.Clip("cameraRotate");
+		hangerAni.dooropenSound = Scenes.Clip("doorOpen");
+		hangerAni.gachaSound = Scenes.Clip("gacha");
 
 		// The NGUI root: the lobby, the draw buttons (GachaBox) and the result popup's close button.
 		GameObject uiRoot = new GameObject("UIRoot");
@@ -94,11 +94,6 @@ public static class Hangar
 		if (fIdle > 0f)
 			ani.AddClip(new AnimationClip { length = fIdle }, "idle");
 		return ani;
-	}
-
-	static AudioClip Clip(string name)
-	{
-		return new AudioClip { name = name, length = 1f };
 	}
 
 	static Text Text(Transform parent, string name)

@@ -9,6 +9,7 @@ public static class Lobby
 	{
 		GameObject root = new GameObject("Lobby");
 		MainScene mainScene = root.AddComponent<MainScene>();
+		mainScene.BackgroundMusic = Scenes.Clip("lobbyBGM");
 		Transform t = root.transform;
 
 		mainScene.fuelText = Scenes.Label(t, "Fuel");

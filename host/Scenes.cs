@@ -36,7 +36,9 @@ public static class Scenes
 	static void BuildLogo()
 	{
 		GameObject data = new GameObject("GameData");
-		data.AddComponent<GameData>();
+		GameData gameData = data.AddComponent<GameData>();
+		gameData.menuBGM = Clip("menuBGM");
+		gameData.clickSoundClip = Clip("click");
 		data.AddComponent<SavedGames>();
 		data.AddComponent<Connect>();
 		data.AddComponent<PlayserviceSupport>().strLeaderBoardID = Options.LeaderBoardId;
@@ -53,6 +55,12 @@ public static class Scenes
 		audio.MixGroup2D = new AudioMixerGroup();
 		audio.MixGroupExplosive = new AudioMixerGroup();
 		return audio;
+	}
+
+	/// <summary>A blank placeholder sound of one second.</summary>
+	public static AudioClip Clip(string name)
+	{
+		return new AudioClip { name = name, length = 1f };
 	}
 
 	/// <summary>A clickable NGUI button: a collider for the click and, given a target, the bound method.</summary>

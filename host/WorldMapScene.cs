@@ -13,6 +13,7 @@ public static class WorldMapScene
 		GameObject root = new GameObject("WorldMap");
 		Transform t = root.transform;
 		WorldMap worldMap = root.AddComponent<WorldMap>();
+		worldMap.BackgroundMusic = Scenes.Clip("worldMapBGM");
 		worldMap.fuelComsumeText = Scenes.Label(t, "FuelConsume");
 		worldMap.fuelText = Scenes.Label(t, "Fuel");
 		worldMap.goldText = Scenes.Label(t, "Gold");

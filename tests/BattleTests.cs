@@ -70,6 +70,7 @@ public class BattleTests
 			Assert.Equal(200, GameManager.instance.TargetScore);
 			Assert.Equal(GameMode.Briefing, Global.currentMode);
 			Assert.Equal(330f, Squad(1).HP);
+			Assert.True(GameObject.Find("Background Audio Source").GetComponent<AudioSource>().isPlaying);
 			string screen = play.Do("screen");
 			Assert.Contains(Bar + "1/UnitIcon1/Robot [icon_knight_1]", screen);
 			Assert.Contains(Bar + "3/UnitIcon3/Skill [skillIcon_TARGET]", screen);

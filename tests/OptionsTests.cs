@@ -88,6 +88,9 @@ public class OptionsTests
 		{
 			play.Do("click WorldMap/Option");
 			Assert.Equal(Application.version, Find(Screen + "Version").GetComponent<UILabel>().text);
+			AudioSource music = Find("AudioManager/Background Audio Source").GetComponent<AudioSource>();
+			Assert.True(music.isPlaying);
+			Assert.Same(GameData.Instance.menuBGM, music.clip);
 			play.Do("click " + Screen + "BGM");
 			play.Do("click " + Screen + "SFX");
 			play.Do("click " + Screen + "VIBRATE");
@@ -101,6 +104,9 @@ public class OptionsTests
 			Assert.Equal("True", PlayerPrefs.GetString("Vibration"));
 			Assert.True(Find(Screen + "BGM/Off").activeSelf);
 			Assert.False(Find(Screen + "BGM/On").activeSelf);
+			play.Do("click Lobby/Buttons/Inventory");
+			play.Do("click Lobby/Invent/Slot1");
+			Assert.False(Find("AudioManager/Audio Source 2D").GetComponent<AudioSource>().isPlaying);
 			AudioManager.instance.Vibrate();
 			Assert.Contains("Vibrate", play.Log.ToString());
 
@@ -124,6 +130,12 @@ public class OptionsTests
 			play.Do("click " + Screen + "BGM");
 			Assert.Equal(0f, PlayerPrefs.GetFloat("MusicVol"));
 			Assert.True(Find(Screen + "BGM/On").activeSelf);
+			play.Do("click Lobby/Buttons/Inventory");
+			play.Do("click Lobby/Invent/Slot1");
+			Assert.False(Find("AudioManager/Audio Source 2D").GetComponent<AudioSource>().isPlaying);
+			play.Do("click " + Screen + "SFX");
+			play.Do("click Lobby/Invent/Slot1");
+			Assert.True(Find("AudioManager/Audio Source 2D").GetComponent<AudioSource>().isPlaying);
 		}
 	}
 

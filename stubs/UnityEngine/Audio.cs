@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's audio (AudioClip, AudioSource) and UnityEngine.Audio's mixer: values are kept, nothing is heard (engine stand-in).
+// Stand-in for UnityEngine's audio (AudioClip, AudioSource) and UnityEngine.Audio's mixer: values are kept, nothing is heard,
+// a sound started prints a line (engine stand-in).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,11 +36,13 @@ namespace UnityEngine
 		{
 			startTime = Time.time;
 			playing = true;
+			EngineHost.Log("Sound: " + gameObject.name + " plays " + clip.name + (loop ? " in a loop" : ""));
 		}
 
 		public void PlayOneShot(AudioClip clip)
 		{
 			oneShotEnd = Mathf.Max(oneShotEnd, Time.time + clip.length);
+			EngineHost.Log("Sound: " + gameObject.name + " plays " + clip.name + " once");
 		}
 
 		void OnEnable()
