@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
 
@@ -76,12 +77,22 @@ public static class Options
 		Scenes.Bind(go, toggle, strMethod);
 	}
 
-	/// <summary>The popup (inactive) with a LeafLngSelected per language column of the translation sheet.</summary>
+	/// <summary>Each language's own name, by the translation sheet's column code (CS and CT as GameData.getDeviceLocale
+	/// returns them: CS for Traditional, CT for Simplified Chinese).</summary>
+	static readonly Dictionary<string, string> LanguageNames = new Dictionary<string, string>
+	{
+		{ "EN", "English" }, { "KO", "한국어" }, { "JA", "日本語" }, { "CS", "繁體中文" }, { "CT", "简体中文" },
+		{ "DE", "Deutsch" }, { "IT", "Italiano" }, { "ES", "Español" }, { "FR", "Français" }, { "ID", "Bahasa Indonesia" },
+		{ "PT-BR", "Português (Brasil)" }, { "VI", "Tiếng Việt" }, { "TR", "Türkçe" }, { "TH", "ไทย" }, { "RU", "Русский" }
+	};
+
+	/// <summary>The popup (inactive) with a LeafLngSelected per language column of the translation sheet (as its rows
+	/// that the game reads hold them).</summary>
 	static GameObject LanguagePopup(Transform parent)
 	{
 		GameObject popup = Scenes.Child(parent, "LanguagePopup");
 		UILanguage language = popup.AddComponent<UILanguage>();
-		XmlAttributeCollection columns = Scenes.Rows("translation")[0].Attributes;
+		XmlAttributeCollection columns = Scenes.Rows("translation")[(int)GameData.LocaleText.Save].Attributes;
 		language.languageButtons = new LeafLngSelected[columns.Count];
 		for (int i = 0; i < columns.Count; i++)
 		{
@@ -89,7 +100,7 @@ public static class Options
 			GameObject go = Button(popup.transform, strCode, null, null);
 			LeafLngSelected leaf = go.AddComponent<LeafLngSelected>();
 			leaf.lng = strCode;
-			Scenes.Label(go.transform, "Name").text = strCode == "EN" ? "English" : strCode == "KO" ? "한국어" : strCode;
+			Scenes.Label(go.transform, "Name").text = LanguageNames[strCode];
 			leaf.selectedMark = Sprite(go.transform, "Selected", "check");
 			language.languageButtons[i] = leaf;
 		}

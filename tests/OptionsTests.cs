@@ -382,4 +382,42 @@ public class OptionsTests
 			Assert.Equal(4321, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
 		}
 	}
+
+	[Fact]
+	public void AJapaneseDeviceStartsInJapaneseAndEveryDeviceLanguageHasItsTexts()
+	{
+		string strLang = Environment.GetEnvironmentVariable("LC_ALL");
+		try
+		{
+			Environment.SetEnvironmentVariable("LC_ALL", "ja_JP.UTF-8");
+			using (Play play = Start(false))
+			{
+				Assert.Equal("ゴールドボックス", Find("Lobby/Buttons/GoldGacha/Title").GetComponent<UILabel>().text);
+				play.Do("click WorldMap/Option");
+				Assert.Equal("日本語", Find(Screen + "LanguageButton/Text").GetComponent<UILabel>().text);
+				Assert.True(Find(Screen + "LanguagePopup/JA/Selected").activeSelf);
+				play.Do("click " + Screen + "LanguageButton");
+				foreach (string strDevice in new string[] { "en", "ko", "ja", "zh_TW", "zh_CN", "de", "it", "es", "fr", "id", "pt_BR", "vi", "tr", "th", "ru" })
+				{
+					Environment.SetEnvironmentVariable("LC_ALL", strDevice);
+					string strCode = GameData.getDeviceLocale();
+					play.Do("click " + Screen + "LanguagePopup/" + strCode);
+					Assert.Equal(strCode, GameData.getLocale());
+					Assert.True(Find(Screen + "LanguagePopup/" + strCode + "/Selected").activeSelf);
+					Assert.NotEqual("", Find(Screen + "LanguageButton/Text").GetComponent<UILabel>().text);
+					foreach (GameData.LocaleText text in Enum.GetValues(typeof(GameData.LocaleText)))
+						Assert.NotEqual("", GameData.getTranslatedString(text));
+					foreach (string strSkill in AutoXmlParser.Instance.getSheetAttributeList("skill", "index"))
+					{
+						Assert.NotEqual("", AutoXmlParser.Instance.getAttributeFind("skill", "index", strSkill, strCode.ToLower() + "reference"));
+						Assert.NotEqual("", AutoXmlParser.Instance.getAttributeFind("skill", "index", strSkill, strCode.ToLower() + "description"));
+					}
+				}
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("LC_ALL", strLang);
+		}
+	}
 }
