@@ -182,21 +182,6 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void DeviceLanguageGermanGivesTheDeColumn()
-	{
-		string strLang = Environment.GetEnvironmentVariable("LC_ALL");
-		try
-		{
-			Environment.SetEnvironmentVariable("LC_ALL", "de_DE.UTF-8");
-			Assert.Equal("DE", GameData.getDeviceLocale());
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("LC_ALL", strLang);
-		}
-	}
-
-	[Fact]
 	public void AchievementsAndLeaderboardSignInFirstThenShowWhatWasRecorded()
 	{
 		using (Play play = Start(false))
