@@ -78,8 +78,7 @@ public static class BattleCare
 		upgradeUI.PrimaryObject.AddComponent<StandardUI>().AltText = new Text[] { Text(upgradeUI.PrimaryObject.transform, "Status") };
 		upgradeUI.SecondaryObject = Scenes.Child(upgrade.transform, "Next");
 		upgradeUI.SecondaryObject.AddComponent<StandardUI>().AltText = Stats(upgradeUI.SecondaryObject.transform);
-		// The buttons stay in the panel whichever part shows: sell and upgrade act on the selected slot.
-		upgradeUI.AltButtons = new GameObject[] { Action(panel.transform, "Sell", UIEvent.SellUnit), Action(panel.transform, "Upgrade", UIEvent.UpgradeUnit) };
+		upgradeUI.AltButtons = new GameObject[] { Action(upgrade.transform, "Sell", UIEvent.SellUnit), Action(upgrade.transform, "Upgrade", UIEvent.UpgradeUnit) };
 		upgrade.SetActive(false);
 
 		GameObject shop = Scenes.Child(panel.transform, "Shop");

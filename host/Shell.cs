@@ -35,7 +35,11 @@ public static class Shell
 			EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 			break;
 		case "click":
-			UICamera.SimulateClick(Find(Rest(words)));
+			// A uGUI button that is not interactable ignores the click.
+			GameObject clicked = Find(Rest(words));
+			UnityEngine.UI.Selectable selectable = clicked.GetComponent<UnityEngine.UI.Selectable>();
+			if (selectable == null || selectable.interactable)
+				UICamera.SimulateClick(clicked);
 			EngineHost.Step();
 			break;
 		case "type":

@@ -35,44 +35,59 @@ public class CareTests
 			Assert.Contains(Panel + "UnitOptionR/Shop/Item(Clone)/HP = \"140\"", screen);
 			play.Do("wait 0.3");
 
-			GameManager.instance.SwapUnitSlot(Shell.Find(Panel + "Slot1/Unit").transform, Shell.Find(Panel + "Slot2/Unit").transform);
-			Assert.Same(tanker, Squad(0));
-			Assert.Same(knight, Squad(1));
-
-			// Upgrade: 100 diamonds for level 2 (too few first), then 200 for level 3 against what is left.
+			// A unit's slot opens its upgrade part; with too few diamonds its Upgrade is switched off.
 			play.Do("click " + Panel + "Slot1/Unit");
 			Assert.Same(Shell.Find(Panel + "Slot1/Unit").transform, GameManager.instance.GetSelectedUIElement());
-			play.Do("wait 0.3");
 			screen = play.Do("screen");
-			Assert.Contains(Panel + "UnitOptionR/Upgrade/Label", screen);
+			Assert.Contains(Panel + "UnitOptionR/Info/UpgradePrice = \"100$\"", screen);
+			Assert.Contains(Panel + "UnitOptionR/Info/Next/Shield = \"110\"", screen);
+			Assert.DoesNotContain(Panel + "UnitOptionR/Shop", screen);
 			Assert.DoesNotContain("HUD/SkillPopup", screen);
-			play.Do("click " + Panel + "UnitOptionR/Upgrade");
-			Assert.Equal(1, tanker.UpgradeLevel);
+			play.Do("click " + Panel + "UnitOptionR/Info/Upgrade");
+			Assert.Equal(1, knight.UpgradeLevel);
+			// Another unit's slot clicked next swaps the two.
+			play.Do("click " + Panel + "Slot2/Unit");
+			Assert.Same(tanker, Squad(0));
+			Assert.Same(knight, Squad(1));
+			Assert.Null(GameManager.instance.GetSelectedUIElement());
+			play.Do("wait 0.3");
+
+			// Upgrade: 100 diamonds for level 2, then 200 for level 3 refused against what is left, then bought.
 			PlayerPrefs.SetInt(GameData.SAVE_KEY_DIAMONDS, 250);
+			play.Do("click " + Panel + "Slot1/Unit");
+			play.Do("wait 0.3");
 			float hp = tanker.TotalHP;
-			play.Do("click " + Panel + "UnitOptionR/Upgrade");
+			play.Do("click " + Panel + "UnitOptionR/Info/Upgrade");
 			Assert.Equal(2, tanker.UpgradeLevel);
 			Assert.Equal(hp + 20, tanker.TotalHP);
 			Assert.Equal(-100, GameManager.instance.nAddedDia);
 			Assert.Equal(200, tanker.GetUpgradePrice());
 			play.Do("wait 0.3");
-			play.Do("click " + Panel + "UnitOptionR/Upgrade");
+			play.Do("click " + Panel + "UnitOptionR/Info/Upgrade");
 			Assert.Equal(2, tanker.UpgradeLevel);
 			Assert.Contains("HUD/Dia = \"150\"", play.Do("screen"));
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_DIAMONDS, 450);
+			play.Do("click " + Panel + "UnitOptionR/Info/Upgrade");
+			// At the top level Upgrade is switched off and shows no price.
+			Assert.Contains(Panel + "UnitOptionR/Info/UpgradePrice = \"-\"", play.Do("screen"));
+			play.Do("click " + Panel + "UnitOptionR/Info/Upgrade");
+			Assert.Equal(3, tanker.UpgradeLevel);
+			Assert.Equal(-300, GameManager.instance.nAddedDia);
 
 			// Sell: the squad's units are not for sale; a sellable one refunds its value in diamonds.
-			play.Do("click " + Panel + "UnitOptionR/Sell");
+			play.Do("click " + Panel + "UnitOptionR/Info/Sell");
 			Assert.Same(tanker, Squad(0));
+			play.Do("click " + Panel + "Slot1/Unit");
 			Assert.Null(GameManager.instance.GetSelectedUIElement());
 			play.Do("wait 0.3");
 			tanker.IsSellable = true;
 			play.Do("click " + Panel + "Slot1/Unit");
 			play.Do("wait 0.3");
-			play.Do("click " + Panel + "UnitOptionR/Sell");
+			play.Do("click " + Panel + "UnitOptionR/Info/Sell");
 			Assert.Same(knight, Squad(0));
 			Assert.Null(Squad(2));
 			Assert.Equal(2, GameManager.instance.GetTotalUnits());
-			// Its value at full health is its price: the 100 paid for its upgrade.
+			// Its value at full health is its price: the 300 paid for its upgrades.
 			Assert.Equal(0, GameManager.instance.nAddedDia);
 			Assert.Contains(Panel + "Slot3/Add [slot_add]", play.Do("screen"));
 			play.Do("wait 0.3");
@@ -122,7 +137,7 @@ public class CareTests
 			play.Do("click HUD/Controls/UnitSelect");
 			play.Do("click " + Panel + "Slot4/Unit");
 			play.Do("wait 0.3");
-			play.Do("click " + Panel + "UnitOptionR/Upgrade");
+			play.Do("click " + Panel + "UnitOptionR/Info/Upgrade");
 			Assert.Equal(30, dealer.ExtraSP);
 			Assert.Equal(sp + 20, dealer.TotalSP);
 		}
@@ -168,7 +183,7 @@ public class CareTests
 				play.Do("click HUD/Controls/UnitSelect");
 				play.Do("click " + Panel + "Slot2/Unit");
 				play.Do("wait 0.3");
-				play.Do("click " + Panel + "UnitOptionR/Upgrade");
+				play.Do("click " + Panel + "UnitOptionR/Info/Upgrade");
 				Assert.Equal(2, tanker.UpgradeLevel);
 				play.Do("key escape");
 				play.Do("click HUD/OptionScreenR/Restart");

@@ -37,10 +37,16 @@ public class UISlotClickEvent : MonoBehaviour
 
 		Transform currentlySelect = GameManager.instance.GetSelectedUIElement();
 		
-		// Clicking the selected slot again deselects it; any other slot takes the selection and
-		// opens its buy options.
+		// Clicking the selected slot again deselects it; a unit's slot clicked while another unit's
+		// slot is selected swaps the two units; any other slot takes the selection and opens its
+		// upgrade options (a unit's slot) or its buy options (the add slot).
 		if (currentlySelect == transform)
 		{
+			gameManager.SetSelectUIElement(null);
+		}
+		else if (isOccupied && currentlySelect != null && currentlySelect.GetComponent<UISlotClickEvent>() != null && currentlySelect.GetComponent<UISlotClickEvent>().isOccupied)
+		{
+			gameManager.SwapUnitSlot(currentlySelect, transform);
 			gameManager.SetSelectUIElement(null);
 		}
 		else
@@ -49,7 +55,8 @@ public class UISlotClickEvent : MonoBehaviour
 
 			uiManager.Animate(GetComponent<Button>(), transform.parent, 1.25f, 3.0f, UIEvent.BuyUnit, transform);
 
-			uiManager.ShowBuyUnitOption(slotIndex);
+			if (isOccupied) uiManager.ShowUpgradeUnitOption(slotIndex);
+			else uiManager.ShowBuyUnitOption(slotIndex);
 		}
 	}
 }
