@@ -78,10 +78,10 @@ public static class Options
 	}
 
 	/// <summary>Each language's own name, by the translation sheet's column code (CS and CT as GameData.getDeviceLocale
-	/// returns them: CS for Traditional, CT for Simplified Chinese).</summary>
+	/// returns them: CS for Simplified, CT for Traditional Chinese).</summary>
 	static readonly Dictionary<string, string> LanguageNames = new Dictionary<string, string>
 	{
-		{ "EN", "English" }, { "KO", "한국어" }, { "JA", "日本語" }, { "CS", "繁體中文" }, { "CT", "简体中文" },
+		{ "EN", "English" }, { "KO", "한국어" }, { "JA", "日本語" }, { "CS", "简体中文" }, { "CT", "繁體中文" },
 		{ "DE", "Deutsch" }, { "IT", "Italiano" }, { "ES", "Español" }, { "FR", "Français" }, { "ID", "Bahasa Indonesia" },
 		{ "PT-BR", "Português (Brasil)" }, { "VI", "Tiếng Việt" }, { "TR", "Türkçe" }, { "TH", "ไทย" }, { "RU", "Русский" }
 	};

@@ -97,7 +97,7 @@ public class CareTests
 	}
 
 	[Fact]
-	public void InfoPanelRepairsADestroyedUnitWhileGoldIsPositive()
+	public void InfoPanelRepairsADestroyedUnitForItsRepairPrice()
 	{
 		using (Play play = new Play())
 		{
@@ -105,13 +105,13 @@ public class CareTests
 			Unit knight = Squad(0);
 			knight.ApplyDamage(100000);
 			play.Do("wait 1.2");
-			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 0);
-			play.Do("click HUD/UnitInfo/List/Tab(Clone)/Repair");
-			Assert.True(knight.HP <= 0);
 			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 100);
 			play.Do("click HUD/UnitInfo/List/Tab(Clone)/Repair");
+			Assert.True(knight.HP <= 0);
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 300);
+			play.Do("click HUD/UnitInfo/List/Tab(Clone)/Repair");
 			Assert.Equal(knight.TotalHP, knight.HP);
-			Assert.Equal(100, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
+			Assert.Equal(300 - 250, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
 		}
 	}
 
@@ -236,6 +236,31 @@ public class CareTests
 			fTime = Shake(play);
 			play.Do("wait " + (6 - fTime));
 			Assert.Equal(1f, Field(Squad(2), "attackMultiplier"));
+		}
+	}
+
+	/// <summary>Focus (attack) and then smoke (defence) on the stopped lead: each keeps its own multiplier, and the one
+	/// that ends first leaves the other in force.</summary>
+	[Fact]
+	public void AnAreaThatEndsLeavesAnotherAreasModifierInForce()
+	{
+		using (Play play = new Play())
+		{
+			Fight(play, 1, "Knight_1_1", "Tanker_3_1");
+			play.Do("click HUD/Controls/Stop");
+			play.Do("wait 1");
+			play.Do("click HUD/Controls/AbilitySetR/Slot1/UnitIcon1/Skill");
+			play.Do("tap Units/Slot 1/Knight_1_1");
+			play.Do("wait 2");
+			play.Do("click HUD/Controls/AbilitySetR/Slot2/UnitIcon2/Skill");
+			play.Do("tap Units/Slot 1/Knight_1_1");
+			Assert.Equal(1.5f, Field(Squad(0), "attackMultiplier"));
+			Assert.Equal(1.5f, Field(Squad(0), "defenceMultiplier"));
+			play.Do("wait 7");
+			Assert.Equal(1f, Field(Squad(0), "attackMultiplier"));
+			Assert.Equal(1.5f, Field(Squad(0), "defenceMultiplier"));
+			play.Do("wait 2");
+			Assert.Equal(1f, Field(Squad(0), "defenceMultiplier"));
 		}
 	}
 

@@ -53,7 +53,8 @@ public class CombatTests
 	}
 
 	/// <summary>Each kind launched at the patrolling enemy as BaseUnit.Shoot launches it (11 damage, defence 1): bullets,
-	/// lightning, laser and tesla hit at launch, the missile homes in, the bomb falls on it and splashes.</summary>
+	/// lightning, laser and tesla hit at launch, the missile homes in, the bomb falls on it and splashes; each hits once,
+	/// though the enemy has two colliders.</summary>
 	[Fact]
 	public void EachShotKindReachesItsTargetAndLeavesWithItsImpact()
 	{
@@ -62,6 +63,8 @@ public class CombatTests
 			Fight(play, 3, "Knight_1_5");
 			play.Do("click HUD/Controls/Stop");
 			EnemyUnit enemy = Find<EnemyUnit>("Enemy]mob01");
+			// A second collider on the enemy: a shot still hits it once.
+			enemy.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
 			List<Transform> prefabs = new List<Transform>(Prefabs.Shots);
 			prefabs.Add(Prefabs.Bomb);
 			foreach (Transform prefab in prefabs)
@@ -72,10 +75,11 @@ public class CombatTests
 				Transform shot = PoolManager.instance.Spawn(prefab, from, Quaternion.LookRotation(at - from), null);
 				float hp = enemy.HP;
 				shot.GetComponent<Projectile>().Launch(shot, 11, enemy, at, LayerMask.GetMask("Enemy"));
-				play.Do("wait 0.6");
-				Assert.True(enemy.HP < hp, type + " hit");
-				if (type != ProjecileType.Bomb)
-					Assert.Equal(hp - (11 - 1), enemy.HP);
+				play.Do("wait 0.1");
+				// The tesla's bolt strikes (a spark each) 20 times a second, not once a frame.
+				Assert.True(Near("Spark(Clone)", at) <= 2);
+				play.Do("wait 0.5");
+				Assert.Equal(type == ProjecileType.Bomb ? 3.34f : 11 - 1, hp - enemy.HP, 2);
 				Assert.Equal(1, Near("Impact(Clone)", at));
 				play.Do("wait 4.5");
 				Assert.False(shot.gameObject.activeSelf, type + " left");

@@ -157,6 +157,11 @@ public class HangarTests
 			Assert.Equal(9, PlayerPrefs.GetInt(GameData.SAVE_KEY_DIAMONDS));
 			Assert.Equal(0, hangar.Slot.transform.childCount);
 			Assert.True(hangar.GachaBox.activeSelf);
+			// A box priced in both: too few diamonds keeps the gold.
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 1000);
+			hangar.StartGachaAni(1000, 10, string.Empty);
+			Assert.Equal(1000, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS));
+			Assert.Equal("Not enough diamonds.", hangar.mainScene.commonText.text);
 
 			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, 1000);
 			PlayerPrefs.SetInt(GameData.SAVE_KEY_DIAMONDS, 10);

@@ -131,6 +131,13 @@ public class LibraryComponentTests
 			unit.SetActive(false);
 			gm.onTactical();
 			Assert.Same(metal, body.sharedMaterial);
+			// Enabled again (as a pooled unit or tower is), each swaps with the next mode change.
+			unit.SetActive(true);
+			tower.gameObject.SetActive(false);
+			tower.gameObject.SetActive(true);
+			gm.onTactical();
+			Assert.Same(tactic, body.sharedMaterial);
+			Assert.Equal(new[] { tactic, tactic }, tower.materials);
 			Global.currentMode = GameMode.Play;
 		}
 	}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -214,6 +215,8 @@ public class LobbyTests
 		using (Play play = Start())
 		{
 			rng.SetValue(null, random);
+			// On a device that writes 0,5 for a half, the table's 0.5 is still read as a half.
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			UnitDetailPopup popup = Lobby().unitPopup;
 			void Draw(string strBox, double fRoll)
 			{
@@ -250,6 +253,7 @@ public class LobbyTests
 			Draw("GoldGacha", 0.2);
 			Assert.Equal("Not enough gold.", Text("Lobby/CommonText"));
 			Assert.Equal(4, PlayerPrefs.GetInt("HaveUnitCount"));
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		}
 	}
 

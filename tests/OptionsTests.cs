@@ -392,6 +392,9 @@ public class OptionsTests
 					Assert.NotEqual("", Find(Screen + "LanguageButton/Text").GetComponent<UILabel>().text);
 					foreach (GameData.LocaleText text in Enum.GetValues(typeof(GameData.LocaleText)))
 						Assert.NotEqual("", GameData.getTranslatedString(text));
+					// Simplified and Traditional Chinese each read their own script.
+					if (strDevice.StartsWith("zh"))
+						Assert.Equal(strDevice == "zh_CN" ? "保存" : "儲存", GameData.getTranslatedString(GameData.LocaleText.Save));
 					foreach (string strSkill in AutoXmlParser.Instance.getSheetAttributeList("skill", "index"))
 					{
 						Assert.NotEqual("", AutoXmlParser.Instance.getAttributeFind("skill", "index", strSkill, strCode.ToLower() + "reference"));

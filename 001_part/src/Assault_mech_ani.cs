@@ -96,7 +96,7 @@ public class Assault_mech_ani : UnitAni {
 	
 	public override void SetRotateSpeed(float fSpeed)
 	{
-		GetComponent<Animation>()["Rotate_L"].speed = 0;
+		GetComponent<Animation>()["Rotate_L"].speed = fSpeed;
 	}
 	
 	public override void StartShoot()

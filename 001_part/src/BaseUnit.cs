@@ -551,8 +551,8 @@ public class BaseUnit : MonoBehaviour
         rotation.z = 0;
         TurretObject.rotation = rotation;
         
-        // This compares raw Euler y values, so angles on either side of 0/360 read as far apart.
-        float angleOfTurret = Mathf.Abs(TurretObject.rotation.eulerAngles.y - targetRotation.eulerAngles.y);
+        // The yaw difference is taken across 0/360, so 359 and 1 are 2 degrees apart.
+        float angleOfTurret = Mathf.Abs(Mathf.DeltaAngle(TurretObject.rotation.eulerAngles.y, targetRotation.eulerAngles.y));
         return angleOfTurret < AngleTolerance;
     }
 
@@ -668,16 +668,16 @@ public class BaseUnit : MonoBehaviour
         }
         if (!applied)
         {
-            attackMultiplier *= ability.AttackMultiplier;
-            attackRangeMultiplier *= ability.AttackRangeMultiplier;
-            fireRateMultiplier *= ability.FirerateMutilpier;
-            defenceMultiplier *= ability.DefenceMultiplier;
-            avoidanceMultiplier *= ability.AvoidanceMultiplier;
+            // A multiplier the ability leaves at 0 (or below 1) changes nothing; avoidance adds up from 0.
+            attackMultiplier *= Mathf.Max(1, ability.AttackMultiplier);
+            attackRangeMultiplier *= Mathf.Max(1, ability.AttackRangeMultiplier);
+            fireRateMultiplier *= Mathf.Max(1, ability.FirerateMutilpier);
+            defenceMultiplier *= Mathf.Max(1, ability.DefenceMultiplier);
+            avoidanceMultiplier += ability.AvoidanceMultiplier;
             healAmount += ability.HealAmount;
             spAmount += ability.SPAmount;
             damageAmount += ability.DamageAmount;
-            // Stun is overwritten here but subtracted on removal.
-            stunAmount = ability.StunAmount;
+            stunAmount += ability.StunAmount;
         }
     }
 
@@ -697,13 +697,12 @@ public class BaseUnit : MonoBehaviour
         }
         if (!applied)
         {
-            // Removal resets every multiplier to its neutral value rather than dividing out this
-            // ability, so other active abilities lose their multipliers too.
-            attackMultiplier = 1;
-            attackRangeMultiplier = 1;
-            fireRateMultiplier = 1;
-            defenceMultiplier = 1;
-            avoidanceMultiplier = 0;
+            // Removal takes out this ability's share only, so other active abilities keep theirs.
+            attackMultiplier /= Mathf.Max(1, ability.AttackMultiplier);
+            attackRangeMultiplier /= Mathf.Max(1, ability.AttackRangeMultiplier);
+            fireRateMultiplier /= Mathf.Max(1, ability.FirerateMutilpier);
+            defenceMultiplier /= Mathf.Max(1, ability.DefenceMultiplier);
+            avoidanceMultiplier -= ability.AvoidanceMultiplier;
             healAmount -= ability.HealAmount;
             spAmount -= ability.SPAmount;
             damageAmount -= ability.DamageAmount;
@@ -783,6 +782,8 @@ public class Collectable : BaseUnit
         gameManager.AddDia(DiaReward);
         gameManager.AddFuel(FuelReward);
 
+        if (unitStat != null)
+            Destroy(unitStat.gameObject);
         Destroy(gameObject);
     }
 

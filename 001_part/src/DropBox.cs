@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class DropBox : BaseUnit
 {
@@ -25,7 +26,7 @@ public class DropBox : BaseUnit
         // number throws.
         this.HP = this.TotalHP = int.Parse(tj);
 
-        dropProb = float.Parse(AutoXmlParser.Instance.getAttributeFind(sName, "idataindex", sidataindex, "dropprobability"));
+        dropProb = float.Parse(AutoXmlParser.Instance.getAttributeFind(sName, "idataindex", sidataindex, "dropprobability"), CultureInfo.InvariantCulture);
         string sElement = AutoXmlParser.Instance.getAttributeFind(sName, "idataindex", sidataindex, "dropelement");
 
         // Any other element leaves dropItem as configured and the type index at -1, so no rewards

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Enemy unit that patrols its roaming nodes, steers toward a last known target, freezes on unit
@@ -58,13 +59,13 @@ public class EnemyUnit : BaseUnit
 		// which stops the rest of Start.
 		string temp = AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "totalhp");
 		HP = TotalHP = int.Parse(temp);
-		Damage = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "damage"));
-		Defence = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "defense"));
-		AttackRange = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "attackrange"));
-		FireRate = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "firerate"));
+		Damage = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "damage"), CultureInfo.InvariantCulture);
+		Defence = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "defense"), CultureInfo.InvariantCulture);
+		AttackRange = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "attackrange"), CultureInfo.InvariantCulture);
+		FireRate = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "firerate"), CultureInfo.InvariantCulture);
 		TotalAmmo = int.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "totalammo"));
 		currentAmmo = TotalAmmo;
-		speed = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "speed"));
+		speed = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "speed"), CultureInfo.InvariantCulture);
 		int _reqReloading = int.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "requirereloading"));
 		if (_reqReloading == 1)
 		{
@@ -74,7 +75,7 @@ public class EnemyUnit : BaseUnit
 		{
 			RequireReloading = false;
 		}
-		ReloadDuration = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "reloadduration"));
+		ReloadDuration = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "reloadduration"), CultureInfo.InvariantCulture);
 		int objectsToDestroy = int.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "destroyed"));
 		// The XML flag can only turn MustBeDestroyed on; an inspector value of true is never
 		// cleared here.
@@ -234,7 +235,7 @@ public class EnemyUnit : BaseUnit
 					Debug.Log("EnemyUnits.cs 153 fAgentSpeed=" + elementSpeed);
 					Vector3 v3 = (nearPos - _transform.position).normalized;
 					Vector3 ttPos = v3 * Mathf.Min(dist, Time.fixedDeltaTime * elementSpeed);
-					Quaternion rotation = Quaternion.LookRotation(_transform.position - ttPos);
+					Quaternion rotation = Quaternion.LookRotation(nearPos - _transform.position);
 					_transform.rotation = Quaternion.RotateTowards(_transform.rotation, rotation, Time.fixedDeltaTime * 100f);
 					_transform.Translate(ttPos, Space.World);
 					Debug.Log("EnemyUnits.cs 157 pos=" + _transform.position);
@@ -402,6 +403,7 @@ public class EnemyUnit : BaseUnit
 		if (collision.gameObject.layer == LayerMask.NameToLayer("Unit"))
 		{
 			bIsCollision = true;
+			Invoke("ReleaseCollision", 1f);
 			gameObject.GetComponent<Animator>().SetTrigger("Idle");
 		}
 	}

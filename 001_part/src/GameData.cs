@@ -126,9 +126,9 @@ public class GameData : MonoBehaviour
 		case SystemLanguage.Japanese:
 			return "JA";
 		case SystemLanguage.ChineseTraditional:
-			return "CS";
-		case SystemLanguage.ChineseSimplified:
 			return "CT";
+		case SystemLanguage.ChineseSimplified:
+			return "CS";
 		case SystemLanguage.German:
 			return "DE";
 		case SystemLanguage.Italian:

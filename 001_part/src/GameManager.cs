@@ -187,8 +187,8 @@ public class GameManager : MonoBehaviour {
 		}else{
 			this.TargetScore = int.Parse(AutoXmlParser.Instance.getXmlAttributeIndexItem("stagesetup", (this.stageNum-1), "goldreward1"));
 		}
-		// Stages from 50 upward go back to the Mars map. All others go back to Earth.
-		if(this.stageNum >= 50){
+		// Stages above 50 (worlds 6 to 10) go back to the Mars map. All others go back to Earth.
+		if(this.stageNum > 50){
 			this.MainMenuScene = "StageMap_Mars";
 		}else{
 			this.MainMenuScene = "StageMap_Earth";

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 public class HangerAni : MonoBehaviour
 {
@@ -183,8 +184,7 @@ public class HangerAni : MonoBehaviour
 			int iHaveGolds = PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS);
 			if (iHaveGolds >= nGoldConsume)
 			{
-				// Gold is taken before diamonds are checked. If diamonds then fall short, the
-				// method returns and the gold already deducted stays spent.
+				// Gold is taken before diamonds are checked; a diamond shortage below gives it back.
 				PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, iHaveGolds - nGoldConsume);
 			}
 			else
@@ -204,6 +204,8 @@ public class HangerAni : MonoBehaviour
 			}
 			else
 			{
+				if (nGoldConsume != -1)
+					PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, PlayerPrefs.GetInt(GameData.SAVE_KEY_GOLDS) + nGoldConsume);
 				mainScene.ShowCommonText(GameData.getTranslatedString(GameData.LocaleText.NotEnoughDia));
 				mainScene.OpenCashShop();
 				return;
@@ -389,11 +391,11 @@ public class HangerAni : MonoBehaviour
 		// roll into 0.01..1.01.
 		float fRandom = Random.value + 0.01f;
 
-		float f5 = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass5"));
-		float f4 = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass4"));
-		float f3 = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass3"));
-		float f2 = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass2"));
-		float f1 = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass1"));
+		float f5 = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass5"), CultureInfo.InvariantCulture);
+		float f4 = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass4"), CultureInfo.InvariantCulture);
+		float f3 = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass3"), CultureInfo.InvariantCulture);
+		float f2 = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass2"), CultureInfo.InvariantCulture);
+		float f1 = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass1"), CultureInfo.InvariantCulture);
 
 		int iUnitCount = AutoXmlParser.Instance.getSheetAttributeList(strMechanicType, "index").Count;
 
@@ -618,7 +620,7 @@ public class HangerAni : MonoBehaviour
 			tmpUnitDetailPopup.valeuNodes[2].value.text = "" + AutoXmlParser.Instance.getAttributeFind(slotUnit.strUnitType, "index", slotUnit.name, "damage");
 		
 		tmpUnitDetailPopup.valeuNodes[3].value.text = "" + AutoXmlParser.Instance.getAttributeFind(slotUnit.strUnitType, "index", slotUnit.name, "defense");
-		tmpUnitDetailPopup.valeuNodes[4].value.text = "" + (float.Parse(AutoXmlParser.Instance.getAttributeFind(slotUnit.strUnitType, "index", slotUnit.name, "firerate")) * 100);
+		tmpUnitDetailPopup.valeuNodes[4].value.text = "" + (float.Parse(AutoXmlParser.Instance.getAttributeFind(slotUnit.strUnitType, "index", slotUnit.name, "firerate"), CultureInfo.InvariantCulture) * 100);
 		if (slotUnit.strUnitType.Equals("dealer"))
 			tmpUnitDetailPopup.valeuNodes[5].value.text = "" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(slotUnit.strUnitType, "index", slotUnit.name, "attackrange")) + iUnitLv);
 		else

@@ -24,13 +24,16 @@ public class IngaemUnitInfo : MonoBehaviour
 		for(int i = 0; i < 5; i++)
 		{
 			PathNavigation.PathNavAgent agent = pathNavigation.getNavAgents(i);
+			// A slot without a unit keeps its place in listTab as null, so tab i stays slot i.
 			if(agent == null)
 			{
+				listTab.Add(null);
 				continue;
 			}
 
 			if(agent.unit == null)
 			{
+				listTab.Add(null);
 				continue;
 			}
 

@@ -95,9 +95,11 @@ public class IngameUnitInfo_Tab : MonoBehaviour
 			return;
 		}
 
-		//수리버튼은 유닛이 없고 우리가 돈이 양수 일때만 활성화
-		if(agent.unit.HP <= 0 && PlayerPrefs.GetInt (GameData.SAVE_KEY_GOLDS) > 0)
+		// The repair is paid with the unit's repairprice in gold, as from its portrait.
+		int mPrice = int.Parse (AutoXmlParser.Instance.getAttributeFind ((agent.unit as Unit).strUnitType, "index", agent.unit.name, "repairprice"));
+		if(agent.unit.HP <= 0 && PlayerPrefs.GetInt (GameData.SAVE_KEY_GOLDS) >= mPrice)
 		{
+			PlayerPrefs.SetInt(GameData.SAVE_KEY_GOLDS, PlayerPrefs.GetInt (GameData.SAVE_KEY_GOLDS) - mPrice);
 			((Unit)agent.unit).Reverse();
 		}
 	}

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using UnityEngine;
+using System.Globalization;
 #endregion
 
 /// <summary>
@@ -640,7 +641,7 @@ public class MainScene : MonoBehaviour
 		//상식적으로 수정값이 없을듯 해서.
         unitPopup.valeuNodes[3].value.text = AutoXmlParser.Instance.getAttributeFind(unit.strUnitType, "index", unit.name, "defense");
         // firerate is shown multiplied by 100, e.g. 0.5 shows as 50.
-        unitPopup.valeuNodes[4].value.text = "" + (float.Parse(AutoXmlParser.Instance.getAttributeFind(unit.strUnitType, "index", unit.name, "firerate")) * 100f);
+        unitPopup.valeuNodes[4].value.text = "" + (float.Parse(AutoXmlParser.Instance.getAttributeFind(unit.strUnitType, "index", unit.name, "firerate"), CultureInfo.InvariantCulture) * 100f);
 
 		if( unit.strUnitType.Equals("dealer") )
 		{
@@ -760,11 +761,11 @@ public class MainScene : MonoBehaviour
     {
         // The +0.01 shifts the roll up, so it can exceed 1 and fall through to grade 1.
         float fRand = UnityEngine.Random.value + 0.01f;
-        float fGachaClass5P = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass5"));
-        float fGachaClass4P = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass4"));
-        float fGachaClass3P = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass3"));
-        float fGachaClass2P = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass2"));
-        float fGachaClass1P = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass1"));
+        float fGachaClass5P = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass5"), CultureInfo.InvariantCulture);
+        float fGachaClass4P = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass4"), CultureInfo.InvariantCulture);
+        float fGachaClass3P = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass3"), CultureInfo.InvariantCulture);
+        float fGachaClass2P = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass2"), CultureInfo.InvariantCulture);
+        float fGachaClass1P = float.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", strSelectedGachaType, "pclass1"), CultureInfo.InvariantCulture);
 
         int nXmlDataCount = AutoXmlParser.Instance.getSheetAttributeList(strMechanicType, "index").Count;
         List<string> indexList = new List<string>();

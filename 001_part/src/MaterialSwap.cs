@@ -43,6 +43,13 @@ public class MaterialSwap : MonoBehaviour {
     }
     private static int shadowLayer = -1; 
 
+    // A re-enabled object subscribes again once Start has gathered its renderers.
+    void OnEnable()
+    {
+        if(meshRenderer != null && GameManager.instance != null)
+            GameManager.instance.onTactical += SwapMaterial;
+    }
+
     /// <summary>
     /// Called on the tactical event; in Tactic mode applies the tactical material, otherwise
     /// restores the defaults. Shadow-layer renderers are always left alone.
@@ -123,8 +130,8 @@ public class MaterialSwap : MonoBehaviour {
             }
         }
 
-        // Unsubscribes so a disabled object is not swapped by later tactical events; re-enabling
-        // does not resubscribe, since that happens only in Start.
+        // Unsubscribes so a disabled object is not swapped by later tactical events; OnEnable
+        // subscribes again.
         if(tacticalMaterial != null && GameManager.instance != null)
             GameManager.instance.onTactical -= SwapMaterial;
     }

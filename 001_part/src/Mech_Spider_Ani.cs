@@ -70,7 +70,7 @@ public class Mech_Spider_Ani : UnitAni{
 		for(int nBodyIndex = 0; nBodyIndex < upperBodys.Length; ++nBodyIndex)
 		{
 			Animation anim = upperBodys[nBodyIndex].GetComponent<Animation>();
-			anim["Rotate"].speed = 0.0f;
+			anim["Rotate"].speed = fSpeed;
 		}
 	}
 	

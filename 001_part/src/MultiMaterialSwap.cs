@@ -78,6 +78,17 @@ public class MultiMaterialSwap: MonoBehaviour
 	}
 	
 	/// <summary>
+	/// A re-enabled object subscribes again once Start has gathered its renderers, since OnDisable unsubscribes.
+	/// </summary>
+	void OnEnable()
+	{
+		if (meshRenderer != null && GameManager.instance != null)
+		{
+			GameManager.instance.onTactical += SwapMaterial;
+		}
+	}
+
+	/// <summary>
 	/// Swaps the material.
 	/// </summary>
 	public void SwapMaterial()

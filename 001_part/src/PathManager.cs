@@ -111,7 +111,9 @@ public class PathManager : MonoBehaviour {
 		CreateLink(StartNode);
 		StartNode.PathTravelled = StartNode.PathPositions;
 
-		Path.transform.position += new Vector3(0,PathElevation,0);
+		if (Path != null) {
+			Path.transform.position += new Vector3(0,PathElevation,0);
+		}
 
 		NodeParent.SetActive(false);
 	}

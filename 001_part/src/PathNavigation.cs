@@ -285,7 +285,8 @@ public class PathNavigation : MonoBehaviour {
                 // speed; exactly 4 keeps normal speed.
                 if (fDistanceTwo < 3f) {
                     navAgents[x].fMoveSpeed = 0f;
-                    navAgents[x].unit.GetComponent<UnitAni>().SetIdle();
+                    if (navAgents[x].unit != null)
+                        navAgents[x].unit.GetComponent<UnitAni>().SetIdle();
                 }
                 else if (fDistanceTwo < 4f) {
                     navAgents[x].fMoveSpeed = MovementSpeed * 0.5f;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// Pooled projectile whose behaviour depends on type; state is reset in Launch because instances
@@ -158,8 +159,7 @@ public class Projectile : MonoBehaviour
 				Vector3 v3Speed = transform.forward * Time.deltaTime * Velocity;
 				transform.position += v3Speed;
 				Collider[] colliders = Physics.OverlapSphere(transform.position, MissileRadius, layerMask);
-				// Each overlapped collider calls ProjectileHit and Despawn, so several overlaps in
-				// one frame deal the hit more than once.
+				// The first overlapped collider takes the hit; the missile is then spent.
 				for (int i = 0; i < colliders.Length; i++)
 				{
 					BaseUnit hitTarget;
@@ -167,6 +167,7 @@ public class Projectile : MonoBehaviour
 					ProjectileHit(hitTarget, transform.position);
 
 					PoolManager.instance.Despawn(transform);
+					break;
 				}
 				break;
 			case ProjecileType.Bomb:
@@ -189,6 +190,7 @@ public class Projectile : MonoBehaviour
 					ProjectileHit(hitTarget, transform.position + Vector3.up * 2);
 
 					PoolManager.instance.Despawn(transform);
+					break;
 				}
 				break;
 
@@ -229,15 +231,17 @@ public class Projectile : MonoBehaviour
 	void ProjectileHit(BaseUnit target, Vector3 impactPosition)
 	{
 		// With an explosion radius the direct target gets no separate hit; only units inside the
-		// sphere are damaged.
+		// sphere are damaged, each once however many colliders it has.
 		if (ExplosionRadius > 0f)
 		{
 			Collider[] cols = Physics.OverlapSphere(transform.position, ExplosionRadius, layerMask);
+			List<BaseUnit> attackUnits = new List<BaseUnit>();
 			for (int i = 0; i < cols.Length; i++)
 			{
 				BaseUnit attackUnit = cols[i].GetComponent<BaseUnit>();
-				if (attackUnit != null)
+				if (attackUnit != null && !attackUnits.Contains(attackUnit))
 				{
+					attackUnits.Add(attackUnit);
 					float explosionDamage = ExplosionDamage(calculatedDamage, attackUnit.transform.position);
 					attackUnit.ApplyDamage(explosionDamage);
 				}

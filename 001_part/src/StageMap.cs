@@ -194,9 +194,8 @@ public class StageMap : MonoBehaviour {
 	
 	void Update(){
 		if( Application.platform == RuntimePlatform.Android ){
-			// GetKey is true every frame the key is held, so this may call GoWorldMap more than
-			// once.
-			if( Input.GetKey(KeyCode.Escape) && !GameData.Instance.IsWait()) {
+			// GetKeyDown is true only in the frame the key is pressed, so a held key leaves once.
+			if( Input.GetKeyDown(KeyCode.Escape) && !GameData.Instance.IsWait()) {
 				GoWorldMap();
 			}
 		}

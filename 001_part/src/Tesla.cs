@@ -86,16 +86,16 @@ public class Tesla : MonoBehaviour
 				float b = lightningCurve * Mathf.Sin(3.1415927f * (i * 180) / sectionsPerBranch / 180f);
 				lineRenderer.SetPosition(i, AddVectorJitter(a[i], lightningBoltJitter, b));
 			}
+
+			//+++ explosion 을 바꿔가면서 출동
+			int num = (int)Mathf.Round((UnityEngine.Random.Range( 0, explosion.Length ) ));
+			Instantiate(explosion[num], target, transform.rotation);
+			//---
 		}
 		
 		offset -= Time.deltaTime * speedOffset;
 		
 		lineRenderer.material.SetTextureOffset("_MainTex",  new Vector2(offset, 0));
-		
-		//+++ explosion 을 바꿔가면서 출동
-		int num = (int)Mathf.Round((UnityEngine.Random.Range( 0, explosion.Length ) ));
-		Instantiate(explosion[num], target, transform.rotation);
-		//---
 		
 		if(life < 0 )	// 사라질때 fade out
 		{

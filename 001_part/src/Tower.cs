@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class Tower : BaseUnit
 {
@@ -32,16 +33,16 @@ public class Tower : BaseUnit
 		string temp = AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "totalhp");
 		HP = TotalHP = int.Parse(temp);
 		SP = TotalSP = 0.0f;
-		Damage = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "damage"));
-		AttackRange = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "attackrange"));
-		FireRate = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "firerate"));
+		Damage = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "damage"), CultureInfo.InvariantCulture);
+		AttackRange = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "attackrange"), CultureInfo.InvariantCulture);
+		FireRate = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "firerate"), CultureInfo.InvariantCulture);
 		// RequireReloading is only ever turned on here, never off.
 		int _reqReloading = int.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "requirereloading"));
 		if (_reqReloading == 1)
 		{
 			RequireReloading = true;
 		}
-		ReloadDuration = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "reloadduration"));
+		ReloadDuration = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "reloadduration"), CultureInfo.InvariantCulture);
 		TotalAmmo = int.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "totalammo"));
 		currentAmmo = TotalAmmo;
 		int objectsToDestroy = int.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "destroyed"));

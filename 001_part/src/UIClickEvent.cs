@@ -194,8 +194,8 @@ public class UIClickEvent : MonoBehaviour
 			PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTWORLD, 1);
 
 
-		// Stage 50 and above opens the Mars map, although stage 50 belongs to world 5.
-		if (nCurrentStage >= 50)
+		// Stages above 50 (worlds 6 to 10) open the Mars map.
+		if (nCurrentStage > 50)
 		{
 			SceneManager.LoadScene("StageMap_Mars");
 		}

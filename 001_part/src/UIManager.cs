@@ -1633,9 +1633,8 @@ public class UIManager : MonoBehaviour
         else if (nCurrentStage > 10 && nCurrentStage <= 20) PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTWORLD, 2);
         else if (nCurrentStage > 0 && nCurrentStage <= 10) PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTWORLD, 1);
 
-        // Stage 50 and above picks the Mars map, so stage 50 goes to Mars even though the block
-        // above places it in world 5 with stages 41-49.
-        if (nCurrentStage >= 50)
+        // Stages above 50 (worlds 6 to 10) pick the Mars map.
+        if (nCurrentStage > 50)
         {
             SceneManager.LoadScene("StageMap_Mars");
         }

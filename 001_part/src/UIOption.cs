@@ -107,10 +107,9 @@ public class UIOption : MonoBehaviour {
 			AndroidDialog dialog = AndroidDialog.Create(GameData.getTranslatedString(GameData.LocaleText.Save), GameData.getTranslatedString(GameData.LocaleText.CloudSaveConfirm));
 			dialog.ActionComplete += OnCloudSave;
 		}
-
-		// Clears the busy flag right after showing the dialog; OnCloudSave clears it again on
-		// answer.
-		GameData.Instance.GetComponent<SavedGames>().SetIsInProcessed(SavedGames.ProcessState.Process_None);
+		// With the dialog shown the save stays busy until OnCloudSave clears it on answer.
+		else
+			GameData.Instance.GetComponent<SavedGames>().SetIsInProcessed(SavedGames.ProcessState.Process_None);
 	}
 
 	void OnCloudSave(AndroidDialogResult res)
@@ -167,6 +166,9 @@ public class UIOption : MonoBehaviour {
 	{
 		menuText.gameObject.SetActive(true);
 		menuText.text = GameData.getTranslatedString(GameData.LocaleText.CommingSoonText);
+		// A message still fading out is replaced by this one, opaque, with one fade.
+		CancelInvoke("HideMenuTextRepeating");
+		menuText.alpha = 1.0f;
 		// Text stays fully visible for half a second, then loses 0.1 alpha every 0.1 seconds,
 		// vanishing after about one second more.
 		InvokeRepeating("HideMenuTextRepeating", 0.5f, 0.1f);
@@ -176,6 +178,8 @@ public class UIOption : MonoBehaviour {
 	{
 		menuText.gameObject.SetActive(true);
 		menuText.text = strText;
+		CancelInvoke("HideMenuTextRepeating");
+		menuText.alpha = 1.0f;
 		InvokeRepeating("HideMenuTextRepeating", 0.5f, 0.1f);
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Player squad unit. Stats come from the data table row whose index equals gameObject.name, in the
@@ -85,13 +86,13 @@ public class Unit : BaseUnit
         AddSkillAmount(this.AbilityAttribute.skillName, strSkillName, "value1");
 
 
-        this.AbilityAttribute.Duration = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "duration"));
-        this.AbilityAttribute.skillDelay = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "cooltime"));
+        this.AbilityAttribute.Duration = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "duration"), CultureInfo.InvariantCulture);
+        this.AbilityAttribute.skillDelay = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "cooltime"), CultureInfo.InvariantCulture);
         skill_Delay = 0f;
         skill_Delay_Max = this.AbilityAttribute.skillDelay;
-        this.AbilityAttribute.skillConsume = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "spconsume"));
+        this.AbilityAttribute.skillConsume = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "spconsume"), CultureInfo.InvariantCulture);
 
-        float attr = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "range"));
+        float attr = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "range"), CultureInfo.InvariantCulture);
         // The single range value is used for both axes.
         this.AbilityAttribute.AbilitySize = new Vector2(attr, attr);
 
@@ -109,7 +110,7 @@ public class Unit : BaseUnit
 			strUnitName ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"damage"))+iLevel); 
 		else
 			strUnitName ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"damage"); 
-		Damage = float.Parse(strUnitName);
+		Damage = float.Parse(strUnitName, CultureInfo.InvariantCulture);
 
 		strUnitName ="";
 
@@ -118,12 +119,12 @@ public class Unit : BaseUnit
 			strUnitName ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"defense"))+iLevel); 
 		else
 			strUnitName ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"defense"); 
-		Defence = float.Parse(strUnitName);
+		Defence = float.Parse(strUnitName, CultureInfo.InvariantCulture);
 
 		strUnitName ="";
 		strUnitName ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"attackrange"); 
-		AttackRange = float.Parse(strUnitName);  
-		FireRate = float.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"firerate")); 
+		AttackRange = float.Parse(strUnitName, CultureInfo.InvariantCulture);  
+		FireRate = float.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"firerate"), CultureInfo.InvariantCulture); 
         TotalAmmo = int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalammo"));
         speed = 1.0f;
         
@@ -134,7 +135,7 @@ public class Unit : BaseUnit
 		else 
         	RequireReloading = false;
 
-		ReloadDuration = float.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"reloadduration")); 
+		ReloadDuration = float.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"reloadduration"), CultureInfo.InvariantCulture); 
 		TotalAmmo = int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalammo")); 
 		// Same rule: only 1 marks the unit as required alive.
 		int iKeptAlive = int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"keptalive"));
@@ -187,7 +188,7 @@ public class Unit : BaseUnit
                 this.AbilityAttribute.AffectedLayer = ability_focus.AbilityAttribute.AffectedLayer;
                 this.AbilityAttribute.ActiveAbilityUI = ability_focus.AbilityAttribute.ActiveAbilityUI;
                 this.AbilityAttribute.AbilityCollectable = ability_focus.AbilityAttribute.AbilityCollectable;
-                this.AbilityAttribute.AttackMultiplier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
+                this.AbilityAttribute.AttackMultiplier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey), CultureInfo.InvariantCulture);
                 this.AbilityAttribute.iconName = "FOCUS";
                 break;
             case "strike":
@@ -198,7 +199,7 @@ public class Unit : BaseUnit
                 // Strike and target also replace the unit's skill projectile, so those Abilities
                 // entries need one.
                 GetComponent<UnitAni>().skillProjectile = ability_strike.skillProjectile.transform;
-                this.AbilityAttribute.DamageAmount = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
+                this.AbilityAttribute.DamageAmount = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey), CultureInfo.InvariantCulture);
                 this.AbilityAttribute.iconName = "STRIKE";
                 break;
             case "target":
@@ -207,7 +208,7 @@ public class Unit : BaseUnit
                 this.AbilityAttribute.ActiveAbilityUI = ability_target.AbilityAttribute.ActiveAbilityUI;
                 this.AbilityAttribute.AbilityCollectable = ability_target.AbilityAttribute.AbilityCollectable;
                 GetComponent<UnitAni>().skillProjectile = ability_target.skillProjectile.transform;
-                this.AbilityAttribute.DamageAmount = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
+                this.AbilityAttribute.DamageAmount = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey), CultureInfo.InvariantCulture);
                 this.AbilityAttribute.iconName = "TARGET";
                 break;
             case "fog":
@@ -215,7 +216,7 @@ public class Unit : BaseUnit
                 this.AbilityAttribute.AffectedLayer = ability_fog.AbilityAttribute.AffectedLayer;
                 this.AbilityAttribute.ActiveAbilityUI = ability_fog.AbilityAttribute.ActiveAbilityUI;
                 this.AbilityAttribute.AbilityCollectable = ability_fog.AbilityAttribute.AbilityCollectable;
-                this.AbilityAttribute.DefenceMultiplier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
+                this.AbilityAttribute.DefenceMultiplier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey), CultureInfo.InvariantCulture);
                 this.AbilityAttribute.iconName = "DEFENCE";
                 break;
             case "heal":
@@ -223,7 +224,7 @@ public class Unit : BaseUnit
                 this.AbilityAttribute.AffectedLayer = ability_heal.AbilityAttribute.AffectedLayer;
                 this.AbilityAttribute.ActiveAbilityUI = ability_heal.AbilityAttribute.ActiveAbilityUI;
                 this.AbilityAttribute.AbilityCollectable = ability_heal.AbilityAttribute.AbilityCollectable;
-                this.AbilityAttribute.HealAmount = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
+                this.AbilityAttribute.HealAmount = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey), CultureInfo.InvariantCulture);
                 this.AbilityAttribute.iconName = "HEAL";
                 break;
             case "recharge":
@@ -231,7 +232,7 @@ public class Unit : BaseUnit
                 this.AbilityAttribute.AffectedLayer = ability_recharge.AbilityAttribute.AffectedLayer;
                 this.AbilityAttribute.ActiveAbilityUI = ability_recharge.AbilityAttribute.ActiveAbilityUI;
                 this.AbilityAttribute.AbilityCollectable = ability_recharge.AbilityAttribute.AbilityCollectable;
-                this.AbilityAttribute.SPAmount = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
+                this.AbilityAttribute.SPAmount = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey), CultureInfo.InvariantCulture);
                 this.AbilityAttribute.iconName = "RECHARGE";
                 break;
             case "attrange":
@@ -239,7 +240,7 @@ public class Unit : BaseUnit
                 this.AbilityAttribute.AffectedLayer = ability_rang.AbilityAttribute.AffectedLayer;
                 this.AbilityAttribute.ActiveAbilityUI = ability_rang.AbilityAttribute.ActiveAbilityUI;
                 this.AbilityAttribute.AbilityCollectable = ability_rang.AbilityAttribute.AbilityCollectable;
-                this.AbilityAttribute.AttackRangeMultiplier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
+                this.AbilityAttribute.AttackRangeMultiplier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey), CultureInfo.InvariantCulture);
                 this.AbilityAttribute.iconName = "RANGE";
                 break;
             case "attspeed":
@@ -247,7 +248,7 @@ public class Unit : BaseUnit
                 this.AbilityAttribute.AffectedLayer = ability_hp.AbilityAttribute.AffectedLayer;
                 this.AbilityAttribute.ActiveAbilityUI = ability_hp.AbilityAttribute.ActiveAbilityUI;
                 this.AbilityAttribute.AbilityCollectable = ability_hp.AbilityAttribute.AbilityCollectable;
-                this.AbilityAttribute.FirerateMutilpier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey));
+                this.AbilityAttribute.FirerateMutilpier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey), CultureInfo.InvariantCulture);
                 this.AbilityAttribute.iconName = "ATTSPEED";
                 break;
             case "stun":
@@ -532,7 +533,8 @@ public class Unit : BaseUnit
 			for (int i = 0; i < meshRenderers2.Length; i++)
 				meshRenderers2[i].enabled = true;
 			
-			unitStat.gameObject.SetActive(true);
+			if(unitStat != null)
+				unitStat.gameObject.SetActive(true);
 		}
 
 	}

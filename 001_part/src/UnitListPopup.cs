@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 /// <summary>
 /// Roster is stored in PlayerPrefs: HAVEUNIT1..N hold robot IDs with HAVEUNITCOUNT as N, and
@@ -353,7 +354,7 @@ public class UnitListPopup : MonoBehaviour {
 				element.attackText_Up.gameObject.SetActive(false);
 			}
 			// Fire rate is shown scaled by 100, so 0.75 reads as ATS:75.
-			element.aspdText.text = "ATS:" + ( float.Parse(AutoXmlParser.Instance.getAttributeFind(type, "index", strRobotID, "firerate")) * 100.0f) ;
+			element.aspdText.text = "ATS:" + ( float.Parse(AutoXmlParser.Instance.getAttributeFind(type, "index", strRobotID, "firerate"), CultureInfo.InvariantCulture) * 100.0f) ;
 			element.rangeText.text = "ARG:" + AutoXmlParser.Instance.getAttributeFind(type, "index", strRobotID, "attackrange")  ;
 			// ABILITY 표시
 			string skillIndex = AutoXmlParser.Instance.getAttributeFind(type, "index", strRobotID, "skillindex") ;

@@ -90,11 +90,11 @@ public class WorldMap : MonoBehaviour {
 
 	void Update()
 	{
-		// GetKey fires on every frame while the key is held. Leaving is blocked while GameData is
+		// GetKeyDown fires once per press. Leaving is blocked while GameData is
 		// waiting.
 		if(Application.platform == RuntimePlatform.Android)
 		{
-			if(Input.GetKey(KeyCode.Escape))
+			if(Input.GetKeyDown(KeyCode.Escape))
 			{
 				if(!GameData.Instance.IsWait())
 					GoMainMenu();
