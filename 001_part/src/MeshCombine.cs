@@ -42,6 +42,8 @@ public class MeshCombine : MonoBehaviour {
                 }
             }
         }
+        // A filter without a mesh leaves its slot empty; only the filled slots are combined.
+        combine = System.Array.FindAll(combine, part => part.mesh != null);
 
         MeshFilter thisFilter;
         MeshRenderer render;
