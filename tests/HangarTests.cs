@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 8: the hangar gacha (HangerAni) in scene "MainMenu", reached by the world map's back button.</summary>
+/// <summary>The hangar gacha (HangerAni) in scene "MainMenu", reached by the world map's back button.</summary>
 public class HangarTests
 {
 	/// <summary>A save with one unit (so no first-launch cloud check runs), then the world map's back button.</summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 2, 9, 10, 11 and 12: options, language, cloud save and load, achievements, cash shop.</summary>
+/// <summary>Options, language, cloud save and load, achievements, cash shop.</summary>
 public class OptionsTests
 {
 	const string Screen = "WorldMap/OptionScreenR/";

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Job 15 (stage map, stage select and play) and the review popup of job 13.</summary>
+/// <summary>The stage map, stage select and play, and the review popup.</summary>
 public class StageMapTests
 {
 	/// <summary>Boots, stores the progress and fuel, and enters the stage map scene.</summary>
