@@ -1,4 +1,4 @@
-// Stand-in for Bit Benderz' Mobile Touch Camera asset (touch-camera stand-in): holds the ground area the camera may pan over.
+// Stand-in for BitBenderGames' Mobile Touch Camera asset (touch-camera stand-in): holds the ground area the camera may pan over.
 using UnityEngine;
 
 namespace BitBenderGames
