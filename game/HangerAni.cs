@@ -140,32 +140,32 @@ public class HangerAni : MonoBehaviour
 
 	public void StartGachaAniFree()
 	{
-		int num = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "freebox", "goldconsume"));
-		int num2 = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "freebox", "diaconsume"));
+		int nGoldConsume = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "freebox", "goldconsume"));
+		int nDiaConsume = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "freebox", "diaconsume"));
 
 		strSelectedGachaType = "freebox";
-		StartGachaAni(num, num2, string.Empty);
+		StartGachaAni(nGoldConsume, nDiaConsume, string.Empty);
 	}
 
 	public void StartGachaAniGold()
 	{
 
-		int num = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "goldbox", "goldconsume"));
-		int num2 = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "goldbox", "diaconsume"));
+		int nGoldConsume = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "goldbox", "goldconsume"));
+		int nDiaConsume = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "goldbox", "diaconsume"));
 
 
 		strSelectedGachaType = "goldbox";
-		StartGachaAni(num, num2, string.Empty);
+		StartGachaAni(nGoldConsume, nDiaConsume, string.Empty);
 	}
 
 	public void StartGachaAniDia()
 	{
-		int num = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "diabox", "goldconsume"));
-		int num2 = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "diabox", "diaconsume"));
+		int nGoldConsume = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "diabox", "goldconsume"));
+		int nDiaConsume = int.Parse(AutoXmlParser.Instance.getAttributeFind("gacha", "idataindex", "diabox", "diaconsume"));
 
 
 		strSelectedGachaType = "diabox";
-		StartGachaAni(num, num2, string.Empty);
+		StartGachaAni(nGoldConsume, nDiaConsume, string.Empty);
 	}
 
 	public void StartGachaAniCoupon(string strCouponHeadTail)
@@ -214,12 +214,12 @@ public class HangerAni : MonoBehaviour
 
 		// 뽑기버튼 비활성화
 		BoxCollider[] boxColliders = uiRoot.GetComponentsInChildren<BoxCollider>();
-		GameObject priySetect = unitDetailPopup.GetComponent<StandardUI>().SecondaryObject;
+		GameObject popupSecondaryObject = unitDetailPopup.GetComponent<StandardUI>().SecondaryObject;
 		// Every collider under uiRoot is disabled except the popup's SecondaryObject, so it stays
 		// clickable during the draw. UnitDetailClose re-enables all of them.
 		for (int i = 0; i < boxColliders.Length; i++)
 		{                
-			if (boxColliders[i].gameObject != priySetect)
+			if (boxColliders[i].gameObject != popupSecondaryObject)
 			{
 				boxColliders[i].enabled = false;
 			}
@@ -236,7 +236,7 @@ public class HangerAni : MonoBehaviour
 		string strUnitName = string.Empty;
 		
 		// A coupon string missing from this switch leaves strUnitName empty, so the load below
-		// gets "Unit/" and obj is null.
+		// gets "Unit/" and unitPrefab is null.
 		if (nGoldConsume == -1 && nDiaConsume == -1)
 		{
 			switch (strCouponHeadTail)
@@ -282,8 +282,8 @@ public class HangerAni : MonoBehaviour
 
 		
 
-		GameObject obj = Resources.Load("Unit/" + strUnitName) as GameObject;
-		Unit unit = GameObject.Instantiate(obj.GetComponent<Unit>());
+		GameObject unitPrefab = Resources.Load("Unit/" + strUnitName) as GameObject;
+		Unit unit = GameObject.Instantiate(unitPrefab.GetComponent<Unit>());
 		unit.name = strUnitName;
 		unit.strUnitType = strMechanicType;
 
@@ -579,7 +579,7 @@ public class HangerAni : MonoBehaviour
 
 
 		int iUnitCount = PlayerPrefs.GetInt(GameData.SAVE_KEY_HAVEUNITCOUNT);//1번부터 있음
-		bool bIsTrue = false;
+		bool bWasOwned = false;
 		int iUnitLv = 0;
 		for (int i = 0; i < iUnitCount; i++)
 		{
@@ -592,7 +592,7 @@ public class HangerAni : MonoBehaviour
 				Debug.Log("UnitLevel_" + strSavedUnitName + "=" + iUnitLv);
 				if (iUnitLv > -1)
 				{
-					bIsTrue = true;
+					bWasOwned = true;
 				}
 
 				iUnitLv += 1;
@@ -626,7 +626,7 @@ public class HangerAni : MonoBehaviour
 		else
 			tmpUnitDetailPopup.valeuNodes[5].value.text = "" + AutoXmlParser.Instance.getAttributeFind(slotUnit.strUnitType, "index", slotUnit.name, "attackrange");
 
-		if (bIsTrue == true)
+		if (bWasOwned == true)
 		{
 			int iNextValue = 0;
 			int iCurrent = 0;
@@ -703,10 +703,10 @@ public class HangerAni : MonoBehaviour
 		
 
 		Mechanic.layer = LayerMask.NameToLayer("UI");
-		Transform[] TF = Mechanic.GetComponentsInChildren<Transform>();
-		for(int i = 0; i < TF.Length; i++)
+		Transform[] mechanicTransforms = Mechanic.GetComponentsInChildren<Transform>();
+		for(int i = 0; i < mechanicTransforms.Length; i++)
 		{
-			TF[i].gameObject.layer = Mechanic.layer;
+			mechanicTransforms[i].gameObject.layer = Mechanic.layer;
 		}
 		
 		Mechanic.SetActive(true);
