@@ -50,31 +50,30 @@ public class Unit : BaseUnit
         // reset variables
         gameManager = GameManager.instance;
         uiManager = UIManager.instance;
-		string strUnitName = "";
+		string strStatValue = "";
 
 		// With no saved level the key defaults to 0, so the table values are used unchanged.
 		int iLevel = PlayerPrefs.GetInt( GameData.SAVE_KEY_UNITLEVEL_  + gameObject.name, 0);
 		// Only tankers (+10 per level), dealers and healers (+1 per level) scale HP. Example: base
 		// 100 at level 3 gives 130 for a tanker and 103 for a dealer.
 		if (strUnitType.Equals("tanker"))
-			strUnitName ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalhp")) + 10 * iLevel);
+			strStatValue ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalhp")) + 10 * iLevel);
 		else if (strUnitType.Equals("dealer"))
-			strUnitName ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalhp")) + iLevel);
+			strStatValue ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalhp")) + iLevel);
 		else if (strUnitType.Equals("healer"))
-			strUnitName ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalhp")) + iLevel);
+			strStatValue ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalhp")) + iLevel);
 		else
-			strUnitName ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalhp");
+			strStatValue ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalhp");
 
-		HP = TotalHP = int.Parse(strUnitName);
+		HP = TotalHP = int.Parse(strStatValue);
 
-		strUnitName ="";
-		strUnitName ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalsp");
+		strStatValue ="";
+		strStatValue ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalsp");
 
 		// This goes through the SP setter, so a shield effect can be spawned or removed here.
-		SP = TotalSP = int.Parse(strUnitName);
+		SP = TotalSP = int.Parse(strStatValue);
 
-        string strSPRegen = AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"spregen");
-        SPRegen = int.Parse(strSPRegen);
+        SPRegen = int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"spregen"));
         
         // upgrade level
         UpgradeLevel = StartingUpgradeLevel;
@@ -82,8 +81,8 @@ public class Unit : BaseUnit
         // skillindex is the key into the skill table, and that row's skilltype1 picks the branch
         // in AddSkillAmount.
         this.AbilityAttribute.skillName = AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"skillindex"); 
-        string strSkillName = AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName,"skilltype1");
-        AddSkillAmount(this.AbilityAttribute.skillName, strSkillName, "value1");
+        string strSkillType = AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName,"skilltype1");
+        AddSkillAmount(this.AbilityAttribute.skillName, strSkillType, "value1");
 
 
         this.AbilityAttribute.Duration = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "duration"), CultureInfo.InvariantCulture);
@@ -92,38 +91,38 @@ public class Unit : BaseUnit
         skill_Delay_Max = this.AbilityAttribute.skillDelay;
         this.AbilityAttribute.skillConsume = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "spconsume"), CultureInfo.InvariantCulture);
 
-        float attr = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "range"), CultureInfo.InvariantCulture);
+        float fRange = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", this.AbilityAttribute.skillName, "range"), CultureInfo.InvariantCulture);
         // The single range value is used for both axes.
-        this.AbilityAttribute.AbilitySize = new Vector2(attr, attr);
+        this.AbilityAttribute.AbilitySize = new Vector2(fRange, fRange);
 
         gameObject.GetComponent<UnitAni>().SetWalk();
 
-        strUnitName = "";
+        strStatValue = "";
 
 		// Damage scales for knights (+2 per level), dealers and healers (+1 per level). Example:
 		// base 10 at level 3 gives 16 for a knight.
 		if (strUnitType.Equals("knight"))
-			strUnitName ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"damage"))+iLevel * 2); 
+			strStatValue ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"damage"))+iLevel * 2); 
 		else if (strUnitType.Equals("dealer"))
-			strUnitName ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"damage"))+iLevel); 
+			strStatValue ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"damage"))+iLevel); 
 		else if (strUnitType.Equals("healer"))
-			strUnitName ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"damage"))+iLevel); 
+			strStatValue ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"damage"))+iLevel); 
 		else
-			strUnitName ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"damage"); 
-		Damage = float.Parse(strUnitName, CultureInfo.InvariantCulture);
+			strStatValue ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"damage"); 
+		Damage = float.Parse(strStatValue, CultureInfo.InvariantCulture);
 
-		strUnitName ="";
+		strStatValue ="";
 
 		// Only tankers gain defense from the upgrade level, +1 per level.
 		if (strUnitType.Equals("tanker"))
-			strUnitName ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"defense"))+iLevel); 
+			strStatValue ="" + (int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"defense"))+iLevel); 
 		else
-			strUnitName ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"defense"); 
-		Defence = float.Parse(strUnitName, CultureInfo.InvariantCulture);
+			strStatValue ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"defense"); 
+		Defence = float.Parse(strStatValue, CultureInfo.InvariantCulture);
 
-		strUnitName ="";
-		strUnitName ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"attackrange"); 
-		AttackRange = float.Parse(strUnitName, CultureInfo.InvariantCulture);  
+		strStatValue ="";
+		strStatValue ="" + AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"attackrange"); 
+		AttackRange = float.Parse(strStatValue, CultureInfo.InvariantCulture);  
 		FireRate = float.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"firerate"), CultureInfo.InvariantCulture); 
         TotalAmmo = int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index",gameObject.name,"totalammo"));
         speed = 1.0f;
@@ -244,10 +243,10 @@ public class Unit : BaseUnit
                 this.AbilityAttribute.iconName = "RANGE";
                 break;
             case "attspeed":
-                Ability ability_hp = GameManager.instance.GameSettings.Abilities[5];
-                this.AbilityAttribute.AffectedLayer = ability_hp.AbilityAttribute.AffectedLayer;
-                this.AbilityAttribute.ActiveAbilityUI = ability_hp.AbilityAttribute.ActiveAbilityUI;
-                this.AbilityAttribute.AbilityCollectable = ability_hp.AbilityAttribute.AbilityCollectable;
+                Ability ability_attspeed = GameManager.instance.GameSettings.Abilities[5];
+                this.AbilityAttribute.AffectedLayer = ability_attspeed.AbilityAttribute.AffectedLayer;
+                this.AbilityAttribute.ActiveAbilityUI = ability_attspeed.AbilityAttribute.ActiveAbilityUI;
+                this.AbilityAttribute.AbilityCollectable = ability_attspeed.AbilityAttribute.AbilityCollectable;
                 this.AbilityAttribute.FirerateMutilpier = float.Parse(AutoXmlParser.Instance.getAttributeFind("skill", "index", _strSkillIndex, strKey), CultureInfo.InvariantCulture);
                 this.AbilityAttribute.iconName = "ATTSPEED";
                 break;
@@ -312,13 +311,13 @@ public class Unit : BaseUnit
 
         if (Physics.Raycast(CenterPoint.transform.position, vecCheck, out hit, 3.0f + 1f, TargetMask + ObstacleMask))
         {
-            BaseUnit dieObj = hit.transform.gameObject.GetComponent<BaseUnit>();
-            if (dieObj != null)
+            BaseUnit hitUnit = hit.transform.gameObject.GetComponent<BaseUnit>();
+            if (hitUnit != null)
             {
                 bIsCollision = true;
-                ColedObj = dieObj.gameObject;
+                ColedObj = hitUnit.gameObject;
 
-                UnitAni another_unitAni = dieObj.GetComponent<UnitAni>();
+                UnitAni another_unitAni = hitUnit.GetComponent<UnitAni>();
                 if (another_unitAni != null)
                     another_unitAni.GetComponent<UnitAni>().SetIdle();
                 GetComponent<UnitAni>().SetIdle();
@@ -415,14 +414,14 @@ public class Unit : BaseUnit
         if (IsShieldUnit == false)
         {
 			// keep the current SP ratio of the shield
-			float shieldSP = CurrentSP / TotalSP;
+			float spRatio = CurrentSP / TotalSP;
 			TotalSP -= this.extraSP;
 
 			// increase SP by shield sp
 			TotalSP += extraSP;
 			
 			// current sp x shield effect increase
-			CurrentSP = TotalSP*shieldSP;
+			CurrentSP = TotalSP*spRatio;
 			this.extraSP = extraSP;
         }
         HasShield = active;
