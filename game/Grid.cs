@@ -127,9 +127,9 @@ public class Grid : MonoBehaviour
 		// The cast to int truncates toward zero, so a point left of or below the origin lands in
 		// cell 0 rather than -1. With GridSize 2, a point 5.3 along x from the origin gives cell
 		// 2.
-		Vector3 worldPoint = new Vector3( (int)((point.x-this.transform.position.x)/GridSize), 0,
-           (float)(int)((point.z - this.transform.position.z) / GridSize));
-		return worldPoint;
+		Vector3 gridPoint = new Vector3( (int)((point.x-this.transform.position.x)/GridSize), 0,
+           (int)((point.z - this.transform.position.z) / GridSize));
+		return gridPoint;
 	}
 
 	public Vector3 GridToWorldCoordinates(Coordinate coordinate)
