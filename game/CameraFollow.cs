@@ -84,17 +84,17 @@ public class CameraFollow : MonoBehaviour
 			float temp_localEulerAngles_x = transform.localEulerAngles.x ;
 			cameraPosBase.localEulerAngles = new Vector3(temp_localEulerAngles_x, 0.0f, 0.0f) ;
 		
-			Transform temp = cameraPosBase.transform.GetChild(0) ;
-			Vector3 old = temp.localPosition;
+			Transform offsetChild = cameraPosBase.transform.GetChild(0) ;
+			Vector3 old = offsetChild.localPosition;
 		
-			temp.localPosition = old ;
+			offsetChild.localPosition = old ;
 
 			//Set position to new a position
-			Vector3 eulerAngles = temp.position;
+			Vector3 targetPosition = offsetChild.position;
 
 			// Moves a smoothing * deltaTime fraction of the remaining distance each step; 5 at a
 			// 0.02 s step closes 10% per step.
-			transform.position = Vector3.Lerp(transform.position, eulerAngles, smoothing * Time.deltaTime);
+			transform.position = Vector3.Lerp(transform.position, targetPosition, smoothing * Time.deltaTime);
 		
 			Vector3 temp_localPos = this.transform.localPosition ;
 			this.transform.localPosition = temp_localPos ;
