@@ -21,10 +21,10 @@ public class DropBox : BaseUnit
 
         sName = "drobox";
 
-        string tj = AutoXmlParser.Instance.getAttributeFind(sName, "idataindex", sidataindex, "totalhp");
+        string sTotalHP = AutoXmlParser.Instance.getAttributeFind(sName, "idataindex", sidataindex, "totalhp");
         // Health comes from the data file and overrides the Inspector value; a value that is not a
         // number throws.
-        this.HP = this.TotalHP = int.Parse(tj);
+        this.HP = this.TotalHP = int.Parse(sTotalHP);
 
         dropProb = float.Parse(AutoXmlParser.Instance.getAttributeFind(sName, "idataindex", sidataindex, "dropprobability"), CultureInfo.InvariantCulture);
         string sElement = AutoXmlParser.Instance.getAttributeFind(sName, "idataindex", sidataindex, "dropelement");
