@@ -268,7 +268,7 @@ public class UIManager : MonoBehaviour
 
     public StandardUI CreateUnitStat()
     {
-        StandardUI unitUI = ((Transform)Instantiate(UnitStat)).GetComponent<StandardUI>();
+        StandardUI unitUI = Instantiate(UnitStat).GetComponent<StandardUI>();
         unitUI.transform.rotation = UnitStat.rotation;
         unitUI.transform.SetParent(UnitStat.transform.parent);
         unitUI.transform.localScale = UnitStat.localScale;
@@ -278,7 +278,7 @@ public class UIManager : MonoBehaviour
 
     public StandardUI CreateIndicator(Transform target, Color color)
     {
-        StandardUI indicatorUI = ((Transform)Instantiate(Indicator)).GetComponent<StandardUI>();
+        StandardUI indicatorUI = Instantiate(Indicator).GetComponent<StandardUI>();
         indicatorUI.PrimaryImage.color = color;
         indicatorUI.transform.rotation = Indicator.rotation;
         indicatorUI.transform.SetParent(Indicator.transform.parent);
@@ -408,7 +408,7 @@ public class UIManager : MonoBehaviour
         ParticleSystem[] particles = abilityUI.GetComponentsInChildren<ParticleSystem>();
         for (int i = 0; i < particles.Length; i++)
         {
-            particles[i].startSize = (float)abilityAttribute.AbilitySize.x;
+            particles[i].startSize = abilityAttribute.AbilitySize.x;
         }
         #endregion Particle Size
 
@@ -1497,7 +1497,7 @@ public class UIManager : MonoBehaviour
 
     private Transform CreateUnitOptionItem(Transform item)
     {
-        Transform itemClone = (Transform)Instantiate(item);
+        Transform itemClone = Instantiate(item);
 
         itemClone.SetParent(item.parent);
         itemClone.position = item.position;
