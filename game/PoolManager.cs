@@ -23,7 +23,7 @@ public class PoolManager : MonoBehaviour {
 			
 			for(int y = 0; y < PreSpawnAmount; y++)
 			{				
-				Transform go = (Transform) Instantiate(PrespawnObject[x]);
+				Transform go = Instantiate(PrespawnObject[x]);
 				go.gameObject.SetActive(false);
 				go.parent = transform;
 				objectPool[PrespawnObject[x]].Add(go);			
@@ -63,7 +63,7 @@ public class PoolManager : MonoBehaviour {
 		}
 		
 		if(instanceObj == null){
-			instanceObj = (Transform) Instantiate(obj);
+			instanceObj = Instantiate(obj);
 			objectPool[obj].Add(instanceObj);
 		}
 		
