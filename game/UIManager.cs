@@ -150,11 +150,11 @@ public class UIManager : MonoBehaviour
 
             // The open size is taken from the layout as it was authored; the closed size keeps
             // that width with a height of 0, and the panel starts closed.
-            Vector2 buffer = optionRect.sizeDelta;
-            unitOptionOpenSize = buffer;
-            buffer.y = 0;
-            unitOptionClosedSize = buffer;
-            optionRect.sizeDelta = buffer;
+            Vector2 size = optionRect.sizeDelta;
+            unitOptionOpenSize = size;
+            size.y = 0;
+            unitOptionClosedSize = size;
+            optionRect.sizeDelta = size;
         }
         if (OptionScreenR != null)
         {
@@ -493,7 +493,7 @@ public class UIManager : MonoBehaviour
 
     public bool ReorderUnitIconDragDown(IngameUnitIcon icon, float fYPos)
     {
-        LinkedList<IngameUnitIcon> ll = new LinkedList<IngameUnitIcon>();
+        LinkedList<IngameUnitIcon> otherIcons = new LinkedList<IngameUnitIcon>();
         for (int i = 0; i < UnitIcons.Length; ++i)
         {
             if (UnitIcons[i] == null) continue;
@@ -501,11 +501,11 @@ public class UIManager : MonoBehaviour
 			if (UnitIcons[i].unitObject == null) continue;
             if (UnitIcons[i].unitObject.HP <= 0) continue;
 
-            ll.AddLast(UnitIcons[i]);
+            otherIcons.AddLast(UnitIcons[i]);
         }
 
         Transform trnSeleted = null;
-        foreach (var v in ll)
+        foreach (var v in otherIcons)
         {
             if (v == icon) continue;
             // The icons are visited in array order and the last slot whose height is at or above
@@ -574,7 +574,7 @@ public class UIManager : MonoBehaviour
 
     public bool ReorderUnitIconDragUp(IngameUnitIcon icon, float fYPos)
     {
-        LinkedList<IngameUnitIcon> ll = new LinkedList<IngameUnitIcon>();
+        LinkedList<IngameUnitIcon> otherIcons = new LinkedList<IngameUnitIcon>();
         for (int i = 0; i < UnitIcons.Length; ++i)
         {
             if (UnitIcons[i] == null) continue;
@@ -584,11 +584,11 @@ public class UIManager : MonoBehaviour
 
             // AddFirst reverses the list, so the search for the last matching slot walks the icons
             // from the bottom up and settles on the topmost slot at or below the drop point.
-            ll.AddFirst(UnitIcons[i]);
+            otherIcons.AddFirst(UnitIcons[i]);
         }
 
         Transform trnSeleted = null;
-        foreach (var v in ll)
+        foreach (var v in otherIcons)
         {
             if (v == icon) continue;
             if (fYPos >= v.transform.parent.transform.localPosition.y)
@@ -1004,8 +1004,8 @@ public class UIManager : MonoBehaviour
             {
                 // Each counter rises from 0 to its reward over about one second of scaled time, so
                 // a time scale of 0 holds it in place.
-                int creditText = (int)Mathf.Lerp(0, gameManager.FuelReward, transition += 1 * Time.deltaTime);
-                resultScreenUI.AltText[0].text = string.Format("{0}", creditText);
+                int shownAmount = (int)Mathf.Lerp(0, gameManager.FuelReward, transition += 1 * Time.deltaTime);
+                resultScreenUI.AltText[0].text = string.Format("{0}", shownAmount);
                 yield return null;
             }
         }
@@ -1021,8 +1021,8 @@ public class UIManager : MonoBehaviour
             transition = 0;
             while (transition <= 1.0f)
             {
-                int creditText = (int)Mathf.Lerp(0, gameManager.GoldReward, transition += 1 * Time.deltaTime);
-                resultScreenUI.AltText[1].text = string.Format("{0}+{1}", creditText, gameManager.TargetScore);
+                int shownAmount = (int)Mathf.Lerp(0, gameManager.GoldReward, transition += 1 * Time.deltaTime);
+                resultScreenUI.AltText[1].text = string.Format("{0}+{1}", shownAmount, gameManager.TargetScore);
                 yield return null;
             }
         }
@@ -1050,8 +1050,8 @@ public class UIManager : MonoBehaviour
             transition = 0;
             while (transition <= 1.0f)
             {
-                int creditText = (int)Mathf.Lerp(0, gameManager.DiaReward, transition += 1 * Time.deltaTime);
-                resultScreenUI.AltText[2].text = string.Format("{0}", creditText);
+                int shownAmount = (int)Mathf.Lerp(0, gameManager.DiaReward, transition += 1 * Time.deltaTime);
+                resultScreenUI.AltText[2].text = string.Format("{0}", shownAmount);
                 yield return null;
             }
         }
@@ -1073,26 +1073,26 @@ public class UIManager : MonoBehaviour
 
         // Showing moves the element from its offset place back by the offset; hiding moves it away
         // by the offset. Unscaled time keeps this working while the game is paused.
-        int positive = activate ? -1 : 1;
+        int sign = activate ? -1 : 1;
         float transition = 0;
         Vector3 startPosition = rectT.position;
         Vector3 targetPosition = startPosition;
         switch (direction)
         {
             case UITransitionDirection.Up:
-                targetPosition = startPosition + new Vector3(0, OffsetUIAmount * positive, 0);
+                targetPosition = startPosition + new Vector3(0, OffsetUIAmount * sign, 0);
                 break;
 
             case UITransitionDirection.Down:
-                targetPosition = startPosition + new Vector3(0, -OffsetUIAmount * positive, 0);
+                targetPosition = startPosition + new Vector3(0, -OffsetUIAmount * sign, 0);
                 break;
 
             case UITransitionDirection.Left:
-                targetPosition = startPosition + new Vector3(-OffsetUIAmount * positive, 0, 0);
+                targetPosition = startPosition + new Vector3(-OffsetUIAmount * sign, 0, 0);
                 break;
 
             case UITransitionDirection.Right:
-                targetPosition = startPosition + new Vector3(OffsetUIAmount * positive, 0, 0);
+                targetPosition = startPosition + new Vector3(OffsetUIAmount * sign, 0, 0);
                 break;
         }
 
