@@ -299,8 +299,7 @@ public class UIManager : MonoBehaviour
     public void PlaceIndicator(Vector3 Position, Transform IndicatorUI)
     {
         // Allocate indicator to prefab position
-        Vector3 worldPosition = Position;
-        IndicatorUI.position = worldPosition;
+        IndicatorUI.position = Position;
     }
 
     public void ShowMessage(string header, string message, int duration = 5)
