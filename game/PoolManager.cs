@@ -23,10 +23,10 @@ public class PoolManager : MonoBehaviour {
 			
 			for(int y = 0; y < PreSpawnAmount; y++)
 			{				
-				Transform go = Instantiate(PrespawnObject[x]);
-				go.gameObject.SetActive(false);
-				go.parent = transform;
-				objectPool[PrespawnObject[x]].Add(go);			
+				Transform instanceObj = Instantiate(PrespawnObject[x]);
+				instanceObj.gameObject.SetActive(false);
+				instanceObj.parent = transform;
+				objectPool[PrespawnObject[x]].Add(instanceObj);			
 			}
 
 		}
