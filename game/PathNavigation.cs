@@ -200,7 +200,7 @@ public class PathNavigation : MonoBehaviour {
     public Unit CreateUnitForName(string strName, int index) {
         GameObject newUnitAsset = Resources.Load("Unit/" + strName) as GameObject;
         
-        Unit newUnit = (Unit)Instantiate(newUnitAsset.GetComponent<Unit>(),
+        Unit newUnit = Instantiate(newUnitAsset.GetComponent<Unit>(),
                                      navAgents[index].transform.position,
                                      navAgents[index].transform.rotation);
             newUnit.name = strName;
@@ -214,7 +214,7 @@ public class PathNavigation : MonoBehaviour {
     }
 
     public Unit CreateUnit(Unit newUnit, int index) {
-        Unit createdUnit = (Unit)Instantiate(newUnit,
+        Unit createdUnit = Instantiate(newUnit,
                                      navAgents[index].transform.position,
                                      navAgents[index].transform.rotation);
         createdUnit.name = newUnit.name;
