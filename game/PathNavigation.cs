@@ -103,8 +103,8 @@ public class PathNavigation : MonoBehaviour {
         targetNode = currentNode;
 
         //Unit
-        GameObject unit = new GameObject("Units");
-        unit.transform.localEulerAngles = Vector3.zero;
+        GameObject unitsRoot = new GameObject("Units");
+        unitsRoot.transform.localEulerAngles = Vector3.zero;
 
         // The array is sized from the saved count, but slots are filled from up to five saved
         // names; if the count and the non-empty names disagree, entries go unfilled or the index
@@ -119,19 +119,19 @@ public class PathNavigation : MonoBehaviour {
             string strName = PlayerPrefs.GetString(strKey, string.Empty);
 
             if(strName.Length > 0) {
-                GameObject navUnit = new GameObject("Slot " + (nIndex + 1));
+                GameObject slot = new GameObject("Slot " + (nIndex + 1));
 
-                navAgents[nIndex] = new PathNavAgent(navUnit.transform, targetNode, targetNode.PathPositions[0], MovementSpeed);
+                navAgents[nIndex] = new PathNavAgent(slot.transform, targetNode, targetNode.PathPositions[0], MovementSpeed);
                 // The first slot starts 0.1 behind the node; each later one sits UnitSpacing
                 // behind the previous, all along world -Z, before the parent is rotated to face
                 // the next node at the end.
                 if (nIndex == 0) {
-                    unit.transform.position = currentNode.transform.position;
+                    unitsRoot.transform.position = currentNode.transform.position;
                     navAgents[nIndex].transform.position = currentNode.transform.position - 0.1f * Vector3.forward;
                 } else {
-                    Vector3 targetV3 = navAgents[nIndex - 1].transform.position;
-                    targetV3 -= gameManager.UnitSpacing * Vector3.forward;
-                    navAgents[nIndex].transform.position = targetV3 ;
+                    Vector3 slotPos = navAgents[nIndex - 1].transform.position;
+                    slotPos -= gameManager.UnitSpacing * Vector3.forward;
+                    navAgents[nIndex].transform.position = slotPos ;
                 }
 
                 Unit newUnit = null;
@@ -155,14 +155,14 @@ public class PathNavigation : MonoBehaviour {
                     newUnit.IsSellable = false;
                 }
 
-                navAgents[nIndex].transform.parent = unit.transform;
+                navAgents[nIndex].transform.parent = unitsRoot.transform;
 
                 nIndex++;
             }
         }
         // Rotating the parent once turns the whole column, laid out along -Z, to face the first
         // path leg.
-        unit.transform.rotation = Quaternion.LookRotation(currentNode.NextNode.transform.position - currentNode.transform.position);
+        unitsRoot.transform.rotation = Quaternion.LookRotation(currentNode.NextNode.transform.position - currentNode.transform.position);
     }
 
     public PathNavAgent getNavAgents(int _index) {
