@@ -279,19 +279,19 @@ public class PathNavigation : MonoBehaviour {
 
             if (x > 0)
             {
-                float fDistanceTwo = Vector3.Distance(navAgents[x - 1].transform.position, navAgents[x].transform.position);
+                float fDistanceAhead = Vector3.Distance(navAgents[x - 1].transform.position, navAgents[x].transform.position);
 
                 // Gap control to the slot ahead: under 3 stop, under 4 half speed, above 4 double
                 // speed; exactly 4 keeps normal speed.
-                if (fDistanceTwo < 3f) {
+                if (fDistanceAhead < 3f) {
                     navAgents[x].fMoveSpeed = 0f;
                     if (navAgents[x].unit != null)
                         navAgents[x].unit.GetComponent<UnitAni>().SetIdle();
                 }
-                else if (fDistanceTwo < 4f) {
+                else if (fDistanceAhead < 4f) {
                     navAgents[x].fMoveSpeed = MovementSpeed * 0.5f;
                 }
-                else if (fDistanceTwo > 4f) {
+                else if (fDistanceAhead > 4f) {
                     navAgents[x].fMoveSpeed = MovementSpeed * 2f;
                 }
                 else {
