@@ -733,8 +733,7 @@ public class PathNavigation : MonoBehaviour {
     /// </summary>
     public void ReleaseAllUnits() {
         for (int i = 0; i < navAgents.Length; i++) {
-            PathNavAgent navAgent = navAgents[i];
-            BaseUnit unit = navAgent.unit;
+            BaseUnit unit = navAgents[i].unit;
 
             unit.transform.parent = GameData.Instance.transform;
             unit.gameObject.SetActive(false);
