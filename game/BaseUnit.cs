@@ -484,16 +484,16 @@ public class BaseUnit : MonoBehaviour
     {
     }
 
-    void Shoot(Transform obj, Transform socketPos, BaseUnit tower, RaycastHit hit)
+    void Shoot(Transform projectilePrefab, Transform socketPos, BaseUnit targetUnit, RaycastHit hit)
     {
         StartShootAni();
 
-        Transform poolObj = PoolManager.instance.Spawn(obj, socketPos.position, socketPos.rotation, null);
+        Transform poolObj = PoolManager.instance.Spawn(projectilePrefab, socketPos.position, socketPos.rotation, null);
         Projectile proj = poolObj.GetComponent<Projectile>();
 
         if (proj != null)
         {
-            proj.Launch(socketPos, attackX, tower, hit.point, TargetMask + ObstacleMask);
+            proj.Launch(socketPos, attackX, targetUnit, hit.point, TargetMask + ObstacleMask);
         }
         else
         {
