@@ -382,18 +382,18 @@ public class BaseUnit : MonoBehaviour
             Collider[] hitColliders = Physics.OverlapSphere(CenterPoint.transform.position, attackRangeX, TargetMask);
             for (int i = 0; i < hitColliders.Length; i++)
             {
-                BaseUnit nUnit = hitColliders[i].GetComponent<BaseUnit>();
-                Vector3 gPos;
-                if (nUnit != null)
+                BaseUnit hitUnit = hitColliders[i].GetComponent<BaseUnit>();
+                Vector3 hitPos;
+                if (hitUnit != null)
                 {
-                    gPos = nUnit.CenterPoint.transform.position;
+                    hitPos = hitUnit.CenterPoint.transform.position;
                 }
                 else
-                    gPos = hitColliders[i].transform.position;
-                Vector3 targetPos = gPos - CenterPoint.transform.position;
+                    hitPos = hitColliders[i].transform.position;
+                Vector3 toTarget = hitPos - CenterPoint.transform.position;
                 // The ray hits both targets and obstacles, so a target counts as visible only when
                 // nothing in ObstacleMask comes first.
-                if (Physics.Raycast(CenterPoint.transform.position, targetPos, out rayHit, attackRangeX, TargetMask + ObstacleMask) &&
+                if (Physics.Raycast(CenterPoint.transform.position, toTarget, out rayHit, attackRangeX, TargetMask + ObstacleMask) &&
                     rayHit.transform == hitColliders[i].transform)
                 {
                     targetObj = hitColliders[i].gameObject;
@@ -419,8 +419,8 @@ public class BaseUnit : MonoBehaviour
             {
 
                 targetLocked = Aiming(target.CenterPoint.transform.position);
-                Vector3 targetPos = target.CenterPoint.transform.position - CenterPoint.transform.position;
-                if (Physics.Raycast(CenterPoint.transform.position, targetPos, out rayHit, attackRangeX, TargetMask + ObstacleMask))
+                Vector3 toTarget = target.CenterPoint.transform.position - CenterPoint.transform.position;
+                if (Physics.Raycast(CenterPoint.transform.position, toTarget, out rayHit, attackRangeX, TargetMask + ObstacleMask))
                 {
                     if (rayHit.transform == target.transform)
                     {
