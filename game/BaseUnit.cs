@@ -587,20 +587,20 @@ public class BaseUnit : MonoBehaviour
         {
             lastDamageTime = SPRegenDelay;
         }
-        float rem;
+        float shieldDamage;
 
         if (HasShield && SP > 0)
         {
             // Shield absorbs damage divided by defence; 20 damage at defence 2 drains 10 SP, and
             // only the overflow reaches HP.
-            rem = damage / defenceX;
-            float spval;
-            SP = spval = SP - rem;
-            if (spval >= 0f)
+            shieldDamage = damage / defenceX;
+            float spLeft;
+            SP = spLeft = SP - shieldDamage;
+            if (spLeft >= 0f)
             {
                 return;
             }
-            damage = Mathf.Abs(spval);
+            damage = Mathf.Abs(spLeft);
         }
         
         // Defence is subtracted from HP damage; damage below defence does nothing, it never heals.
