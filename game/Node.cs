@@ -108,10 +108,10 @@ public class Node : MonoBehaviour
 					Gizmos.DrawLine (this.transform.position, linkedNode.transform.position);
 				}
 			}
-			Vector3 p = new Vector3 (transform.position.x, (transform.position.y + 0.1f), transform.position.z);
+			Vector3 rayStart = new Vector3 (transform.position.x, (transform.position.y + 0.1f), transform.position.z);
 			defaultColor = Gizmos.color;
 			Gizmos.color = Color.yellow;
-			Gizmos.DrawRay (p, transform.forward * 1);
+			Gizmos.DrawRay (rayStart, transform.forward * 1);
 			Gizmos.color = defaultColor;
 		}
 	}
