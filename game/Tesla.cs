@@ -55,17 +55,17 @@ public class Tesla : MonoBehaviour
 				diff = (target  - transform.position) / sectionsPerBranch;
 			}
 
-			Vector3[] a = new Vector3[sectionsPerBranch];
+			Vector3[] points = new Vector3[sectionsPerBranch];
 			
-			for (int i = 1; i < a.Length - 1; i++)
+			for (int i = 1; i < points.Length - 1; i++)
 			{
 				if(gun)
 				{
-					a[i] = gun.position + diff * i;
+					points[i] = gun.position + diff * i;
 				}
 				else
 				{
-					a[i] = transform.position + diff * i;
+					points[i] = transform.position + diff * i;
 				}
 			}
 			
@@ -77,19 +77,19 @@ public class Tesla : MonoBehaviour
 			{
 				lineRenderer.SetPosition(0, transform.position);
 			}
-			lineRenderer.SetPosition(a.Length - 1, target);
+			lineRenderer.SetPosition(points.Length - 1, target);
 			
 			lineRenderer.SetWidth(lightningWidth, lightningWidth);
 			
 			for (int i = 1; i < sectionsPerBranch - 1; i++)
 			{
-				float b = lightningCurve * Mathf.Sin(3.1415927f * (i * 180) / sectionsPerBranch / 180f);
-				lineRenderer.SetPosition(i, AddVectorJitter(a[i], lightningBoltJitter, b));
+				float curveShift = lightningCurve * Mathf.Sin(3.1415927f * (i * 180) / sectionsPerBranch / 180f);
+				lineRenderer.SetPosition(i, AddVectorJitter(points[i], lightningBoltJitter, curveShift));
 			}
 
 			//+++ explosion 을 바꿔가면서 출동
-			int num = (int)Mathf.Round((UnityEngine.Random.Range( 0, explosion.Length ) ));
-			Instantiate(explosion[num], target, transform.rotation);
+			int explosionIndex = (int)Mathf.Round((UnityEngine.Random.Range( 0, explosion.Length ) ));
+			Instantiate(explosion[explosionIndex], target, transform.rotation);
 			//---
 		}
 		
