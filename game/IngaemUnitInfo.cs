@@ -41,7 +41,7 @@ public class IngaemUnitInfo : MonoBehaviour
 
 			if(i > 0)
 			{
-				obj = Instantiate(firstTab) as GameObject;
+				obj = Instantiate(firstTab);
 			}
 			else
 			{
