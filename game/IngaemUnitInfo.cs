@@ -37,25 +37,25 @@ public class IngaemUnitInfo : MonoBehaviour
 				continue;
 			}
 
-			GameObject obj;
+			GameObject tab;
 
 			if(i > 0)
 			{
-				obj = Instantiate(firstTab);
+				tab = Instantiate(firstTab);
 			}
 			else
 			{
-				obj = firstTab;
+				tab = firstTab;
 			}
 
-			obj.transform.parent = unitListParent.transform;
-			obj.transform.localPosition = Vector3.down * i * 150;
-			obj.transform.localScale = Vector3.one;
+			tab.transform.parent = unitListParent.transform;
+			tab.transform.localPosition = Vector3.down * i * 150;
+			tab.transform.localScale = Vector3.one;
 
-			IngameUnitInfo_Tab info = obj.GetComponent<IngameUnitInfo_Tab>();
+			IngameUnitInfo_Tab info = tab.GetComponent<IngameUnitInfo_Tab>();
 			info.agent = agent;
 
-			listTab.Add(obj);
+			listTab.Add(tab);
 		}
 
 		InvokeRepeating("UpdateInfo", 0, 1);
@@ -66,8 +66,8 @@ public class IngaemUnitInfo : MonoBehaviour
 		int mUnitCount = PlayerPrefs.GetInt (GameData.SAVE_KEY_EQUIPEDUNITCOUNT);
 		for (int i = 0; i < mUnitCount; i++) {
 			if (listTab [i] != null) {
-				GameObject obj = (GameObject)listTab [i];
-				IngameUnitInfo_Tab info = obj.GetComponent<IngameUnitInfo_Tab> ();
+				GameObject tab = (GameObject)listTab [i];
+				IngameUnitInfo_Tab info = tab.GetComponent<IngameUnitInfo_Tab> ();
 				if (info.agent.unit == pathNavigation.getNavAgents (i).unit) {
 					continue;
 				} else {
