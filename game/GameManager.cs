@@ -249,25 +249,25 @@ public class GameManager : MonoBehaviour {
 			// The range is 1000 units on all layers. A click on a collectable or a node is handled
 			// before any skill deploy check.
 			if(Physics.Raycast (ray, out this.hit, 1000)) {
-				Transform obj = hit.transform;
+				Transform hitTransform = hit.transform;
 				
 				switch (Global.currentMode) {
 				case GameMode.Play:
 					// Object click
-					CollectableAbility unit1 = obj.GetComponent<CollectableAbility>();
+					CollectableAbility collectableAbility = hitTransform.GetComponent<CollectableAbility>();
 					
-					if(unit1 != null) {
-						unit1.Collect();
+					if(collectableAbility != null) {
+						collectableAbility.Collect();
 					}
-					Collectable unit = obj.GetComponent<Collectable>();
+					Collectable collectable = hitTransform.GetComponent<Collectable>();
 					
-					if(unit != null) {
-						unit.Collect();
+					if(collectable != null) {
+						collectable.Collect();
 					}
 					break;
 				case GameMode.Tactic:
 					// Link update
-					Node node = obj.GetComponent<Node>();
+					Node node = hitTransform.GetComponent<Node>();
 
 					if (node != null) {
 						this.pathManager.UpdateLink(node);
