@@ -480,8 +480,8 @@ public class GameManager : MonoBehaviour {
 		}
 		else if (uiElement.GetComponent<IngameUnitIcon>() != null)
 		{
-			IngameUnitIcon docuIU = selectedUIElement.GetComponent<IngameUnitIcon>();
-			string skillIndex = AutoXmlParser.Instance.getAttributeFind(docuIU.unitObject.strUnitType, "index", docuIU.unitObject.name, "skillindex");
+			IngameUnitIcon ingameUnitIcon = selectedUIElement.GetComponent<IngameUnitIcon>();
+			string skillIndex = AutoXmlParser.Instance.getAttributeFind(ingameUnitIcon.unitObject.strUnitType, "index", ingameUnitIcon.unitObject.name, "skillindex");
 			uiManager.skillPopup.SetActive(true);
 			string itemDesc = AutoXmlParser.Instance.getAttributeFind("skill", "index", skillIndex, GameData.getLocale().ToLower() + "description" );
 			if(itemDesc.Length <= 0)
