@@ -744,8 +744,7 @@ public class GameManager : MonoBehaviour {
 				GameData.Instance.GetComponent<PlayserviceSupport>().SubmitScore (PlayerPrefs.GetInt (GameData.SAVE_KEY_SCORE));
 			}
 			else { //최종 클리어 스테이지보다 같거나 작은 스테이지 클리어 시킴
-				string clearCoin = AutoXmlParser.Instance.getXmlAttributeIndexItem("stagesetup", (stageNum-1), "goldreward2");
-				int goldreward2 = int.Parse(clearCoin);
+				int goldreward2 = int.Parse(AutoXmlParser.Instance.getXmlAttributeIndexItem("stagesetup", (stageNum-1), "goldreward2"));
 				
 				PlayerPrefs.SetInt (GameData.SAVE_KEY_GOLDS, PlayerPrefs.GetInt (GameData.SAVE_KEY_GOLDS)+goldreward2);
 				this.uiManager.EndUpdateRepeating();	// stop save score or gold function.
