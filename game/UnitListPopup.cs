@@ -282,8 +282,8 @@ public class UnitListPopup : MonoBehaviour {
 			// The first card shown reuses the template; every other match is a clone placed 380
 			// units right of the previous card.
 			if(unitList.Count > 0) {
-				GameObject firstObj = GameObject.Instantiate(firstUnit.gameObject) ;
-				element = firstObj.GetComponent<UnitListNode>() ;
+				GameObject cloneObj = GameObject.Instantiate(firstUnit.gameObject) ;
+				element = cloneObj.GetComponent<UnitListNode>() ;
 			
 				element.transform.parent = firstUnit.transform.parent ;
 				element.transform.localPosition = this.firstUnit.transform.localPosition + Vector3.right * unitList.Count * 380.0f ; 
