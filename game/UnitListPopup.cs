@@ -245,8 +245,7 @@ public class UnitListPopup : MonoBehaviour {
 		int nEquipCount = PlayerPrefs.GetInt(GameData.SAVE_KEY_EQUIPEDUNITCOUNT, 0) ;
 		string[] strEquipUnitID = new string[5] ;
 		for(int i = 0; i < 5; i++) {
-			string strOrderUnitID = PlayerPrefs.GetString(GameData.SAVE_KEY_EQUIPEDUNIT + (i+1), string.Empty) ;
-			strEquipUnitID[i] = strOrderUnitID ;
+			strEquipUnitID[i] = PlayerPrefs.GetString(GameData.SAVE_KEY_EQUIPEDUNIT + (i+1), string.Empty) ;
 		}
 
 		// HaveUnit 데이터 수 만큼 돌아야 한다
