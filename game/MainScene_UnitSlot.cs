@@ -23,10 +23,10 @@ public class MainScene_UnitSlot : MonoBehaviour
         if (PlayerPrefs.GetInt(GameData.SAVE_KEY_ISIN_CHARACTER_ + (slotNum + 1), -1)==-1)
             return;
 
-        MainScene script = transform.GetComponentInParent<MainScene>();
-        if (script != null)
+        MainScene mainScene = transform.GetComponentInParent<MainScene>();
+        if (mainScene != null)
         {
-            script.OpenUnitListPopup(strUnitType, slotNum);
+            mainScene.OpenUnitListPopup(strUnitType, slotNum);
         }
     }
 }
