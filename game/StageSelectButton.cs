@@ -18,7 +18,7 @@ public class StageSelectButton : MonoBehaviour
 	
 	public void OnHighlight()
 	{
-		string val = AutoXmlParser.Instance.getXmlAttributeIndexItem("stagesetup", stageIndex, "stageindex");
+		string strStage = AutoXmlParser.Instance.getXmlAttributeIndexItem("stagesetup", stageIndex, "stageindex");
 
 		// Reparents the single shared highlight under this button and centres it, so only one
 		// stage appears selected at a time.
@@ -35,7 +35,7 @@ public class StageSelectButton : MonoBehaviour
 		
 		// Shows the stage name and the stored fuel cost, defaulting to 0 when nothing is saved.
 		lblStageText.text = strStageName + " Fuel -" + PlayerPrefs.GetInt(GameData.SAVE_KEY_FUELCONSUME, 0);
-		objPlayButton.strStage = val;
+		objPlayButton.strStage = strStage;
 		
 		
 	}
@@ -44,12 +44,12 @@ public class StageSelectButton : MonoBehaviour
 	{
 		AudioManager.instance.Play2DSoundFX(GameData.Instance.clickSoundClip);
 		
-		string val = AutoXmlParser.Instance.getXmlAttributeIndexItem("stagesetup", stageIndex, "stageindex");
+		string strStage = AutoXmlParser.Instance.getXmlAttributeIndexItem("stagesetup", stageIndex, "stageindex");
 
 		int nOpenStage = PlayerPrefs.GetInt(GameData.SAVE_KEY_LASTCLEARSTAGE, 0);
 
 		// A first click only highlights the stage; a second click on the same stage plays it.
-		if (objPlayButton.strStage.Equals(val))
+		if (objPlayButton.strStage.Equals(strStage))
 		{
 			// Equivalent to stageIndex <= last cleared stage, so only cleared stages and the next
 			// one can be played.
