@@ -323,8 +323,7 @@ public class PathManager : MonoBehaviour {
 		}
 		
 		while (pathMeshData.Count != 0) {
-			Vector3 currentPos = pathMeshData.DequeuePos;
-			meshBuilder.AddTriangles(currentPos - transform.position, pathMeshData.DequeueRot);
+			meshBuilder.AddTriangles(pathMeshData.DequeuePos - transform.position, pathMeshData.DequeueRot);
 		}
 		this.transform.rotation = Quaternion.identity;
 		meshBuilder.BuildMesh(pathMesh);
