@@ -233,7 +233,6 @@ public class MainScene : MonoBehaviour
         }
 
         m_nTotalFuelConsume = 0;
-        int nHaveUnitCount = 0;
         int nEquipedUnitCount = 0;
         //슬롯에 배치한 유닛 정보
         for (int i = 0; i < 5; i++)
@@ -242,26 +241,23 @@ public class MainScene : MonoBehaviour
             if (strRobot.Length <= 0)
                 continue;
 
-            string robotTransform = strRobot;
-
             unitSlots[i].infoObj.SetActive(false);
 
-            if (robotTransform.Length <= 0) continue;
+            if (strRobot.Length <= 0) continue;
             unitSlots[i].infoObj.SetActive(true);
 
             unitSlots[i].slotNum = i;
 
-            char c1 = '_';
             // The unit type is the text before the first '_' in the unit index, lowercased. It
             // names the XML sheet to look up, e.g. "Knight_03" gives "knight".
-            string strUnitType = robotTransform.Split(c1)[0].ToLower();
+            string strUnitType = strRobot.Split('_')[0].ToLower();
             unitSlots[i].strUnitType = strUnitType;
-            unitSlots[i].robot_icon.spriteName = AutoXmlParser.Instance.getAttributeFind(strUnitType, "index", robotTransform, "icon");
+            unitSlots[i].robot_icon.spriteName = AutoXmlParser.Instance.getAttributeFind(strUnitType, "index", strRobot, "icon");
             unitSlots[i].robot_icon.MakePixelPerfect();
 
-            unitSlots[i].levelText.text = "LV." + ((PlayerPrefs.GetInt(GameData.SAVE_KEY_UNITLEVEL_ + robotTransform, 0) + 1));
+            unitSlots[i].levelText.text = "LV." + ((PlayerPrefs.GetInt(GameData.SAVE_KEY_UNITLEVEL_ + strRobot, 0) + 1));
             // grade must parse as an int, otherwise FormatException is thrown.
-            unitSlots[i].nClass = int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index", robotTransform, "grade"));
+            unitSlots[i].nClass = int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index", strRobot, "grade"));
 
             for (int j = 0; j < 5; j++)
             {
@@ -274,17 +270,16 @@ public class MainScene : MonoBehaviour
                 else unitSlots[i].stars[j].gameObject.SetActive(false);
             }
 
-			nHaveFuels = int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index", robotTransform, "fuelconsume"));
+			nHaveFuels = int.Parse(AutoXmlParser.Instance.getAttributeFind(strUnitType, "index", strRobot, "fuelconsume"));
 			// The total fuel cost is 1 whenever any unit is equipped, regardless of the parsed
 			// per-unit value.
 			m_nTotalFuelConsume = 1;
             nEquipedUnitCount++;
         }
 
-        nHaveUnitCount = nEquipedUnitCount;
         // The equipped count is recomputed from the non-empty slots and saved, so ToBattle reads
         // the value as of the last UpdateUI.
-        PlayerPrefs.SetInt(GameData.SAVE_KEY_EQUIPEDUNITCOUNT, nHaveUnitCount);
+        PlayerPrefs.SetInt(GameData.SAVE_KEY_EQUIPEDUNITCOUNT, nEquipedUnitCount);
         if (m_nTotalFuelConsume <= 0)
         {
             fuelConsumeText.text = "-0";
