@@ -523,14 +523,14 @@ public class MainScene : MonoBehaviour
         // Dark Filter Setting
         darkFilter.SetActive(true);
 
-        string strSlotIndex = string.Empty;
+        string strMechanicType = string.Empty;
         string strMachanicName = string.Empty;
         string[] strArrayMechanicType = { "knight", "tanker", "healer", "dealer" };
         if (_strMachanicName.Length <= 0)
         {
             // Each of the four types is equally likely. The grade is then drawn in RandGachaUnit.
-            strSlotIndex = strArrayMechanicType[UnityEngine.Random.Range(0, strArrayMechanicType.Length)];
-            strMachanicName = RandGachaUnit(strSlotIndex);
+            strMechanicType = strArrayMechanicType[UnityEngine.Random.Range(0, strArrayMechanicType.Length)];
+            strMachanicName = RandGachaUnit(strMechanicType);
         }
         else
         {
@@ -541,7 +541,7 @@ public class MainScene : MonoBehaviour
                 // Without a break, the last type found in the name wins.
                 if (strMachanicName.ToLower().IndexOf(strArrayMechanicType[i]) != -1)
                 {
-                    strSlotIndex = strArrayMechanicType[i];
+                    strMechanicType = strArrayMechanicType[i];
                 }
             }
         }
@@ -554,15 +554,15 @@ public class MainScene : MonoBehaviour
         }
         // The popup needs a child named exactly as the unit index, otherwise FindChild returns
         // null.
-        GameObject gameObject = unitPopup.transform.FindChild(strMachanicName).gameObject;
-        gameObject.SetActive(true);
-        Unit unit = gameObject.GetComponentInChildren<Unit>();
+        GameObject unitHolder = unitPopup.transform.FindChild(strMachanicName).gameObject;
+        unitHolder.SetActive(true);
+        Unit unit = unitHolder.GetComponentInChildren<Unit>();
         if (unit == null)
         {
-            unit = gameObject.GetComponent<Unit>();
+            unit = unitHolder.GetComponent<Unit>();
         }
         unit.name = strMachanicName;
-        unit.strUnitType = strSlotIndex;
+        unit.strUnitType = strMechanicType;
 
         unit.GetComponent<UnitAni>().SetIdle();
 
