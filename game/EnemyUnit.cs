@@ -57,8 +57,7 @@ public class EnemyUnit : BaseUnit
 
 		// Each int.Parse and float.Parse throws if the XML attribute is missing or not numeric,
 		// which stops the rest of Start.
-		string temp = AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "totalhp");
-		HP = TotalHP = int.Parse(temp);
+		HP = TotalHP = int.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "totalhp"));
 		Damage = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "damage"), CultureInfo.InvariantCulture);
 		Defence = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "defense"), CultureInfo.InvariantCulture);
 		AttackRange = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "attackrange"), CultureInfo.InvariantCulture);

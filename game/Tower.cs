@@ -30,8 +30,7 @@ public class Tower : BaseUnit
 			_unitType = "destroyedturret";
 		}
 
-		string temp = AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "totalhp");
-		HP = TotalHP = int.Parse(temp);
+		HP = TotalHP = int.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "totalhp"));
 		SP = TotalSP = 0.0f;
 		Damage = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "damage"), CultureInfo.InvariantCulture);
 		AttackRange = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "attackrange"), CultureInfo.InvariantCulture);
