@@ -75,10 +75,10 @@ public class EnemyUnit : BaseUnit
 			RequireReloading = false;
 		}
 		ReloadDuration = float.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "reloadduration"), CultureInfo.InvariantCulture);
-		int objectsToDestroy = int.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "destroyed"));
+		int _mustDestroy = int.Parse(AutoXmlParser.Instance.getAttributeFind("mob", "index", _mobIndex, "destroyed"));
 		// The XML flag can only turn MustBeDestroyed on; an inspector value of true is never
 		// cleared here.
-		if (objectsToDestroy == 1 && !MustBeDestroyed)
+		if (_mustDestroy == 1 && !MustBeDestroyed)
 		{
 			MustBeDestroyed = true;
 		}

@@ -44,8 +44,8 @@ public class Tower : BaseUnit
 		ReloadDuration = float.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "reloadduration"), CultureInfo.InvariantCulture);
 		TotalAmmo = int.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "totalammo"));
 		currentAmmo = TotalAmmo;
-		int objectsToDestroy = int.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "destroyed"));
-		if (objectsToDestroy == 1 && !MustBeDestroyed)
+		int _mustDestroy = int.Parse(AutoXmlParser.Instance.getAttributeFind(_unitType, "idataindex", _towerIndex, "destroyed"));
+		if (_mustDestroy == 1 && !MustBeDestroyed)
 		{
 			MustBeDestroyed = true;
 		}
