@@ -175,10 +175,10 @@ public class EnemyUnit : BaseUnit
 				{
 					Quaternion rotation = Quaternion.LookRotation(targetNode.transform.position - _transform.position);
 					_transform.rotation = Quaternion.RotateTowards(_transform.rotation, rotation, moveSpeed * Time.fixedDeltaTime * 150.0f);
-					Vector3 v3 = (targetNode.transform.position - _transform.position).normalized;
+					Vector3 direction = (targetNode.transform.position - _transform.position).normalized;
 					// Step length is capped at the remaining distance so the unit never overshoots
 					// the node.
-					_transform.Translate(v3 * Mathf.Min(dist, moveSpeed * Time.fixedDeltaTime * elementSpeed), Space.World);
+					_transform.Translate(direction * Mathf.Min(dist, moveSpeed * Time.fixedDeltaTime * elementSpeed), Space.World);
 
 					GetComponent<UnitAni>().SetWalk();
 				}
@@ -218,8 +218,8 @@ public class EnemyUnit : BaseUnit
 					}
 					else
 					{
-						float _nearPos = Vector3.Distance(lastTargetObj.transform.position, nearPos);
-						if (_dist < _nearPos)
+						float _nearDist = Vector3.Distance(lastTargetObj.transform.position, nearPos);
+						if (_dist < _nearDist)
 						{
 							nearPos = _node.transform.position;
 						}
@@ -232,11 +232,11 @@ public class EnemyUnit : BaseUnit
 					// own speed.
 					elementSpeed = moveSpeed * 2f;
 					Debug.Log("EnemyUnits.cs 153 fAgentSpeed=" + elementSpeed);
-					Vector3 v3 = (nearPos - _transform.position).normalized;
-					Vector3 ttPos = v3 * Mathf.Min(dist, Time.fixedDeltaTime * elementSpeed);
+					Vector3 direction = (nearPos - _transform.position).normalized;
+					Vector3 step = direction * Mathf.Min(dist, Time.fixedDeltaTime * elementSpeed);
 					Quaternion rotation = Quaternion.LookRotation(nearPos - _transform.position);
 					_transform.rotation = Quaternion.RotateTowards(_transform.rotation, rotation, Time.fixedDeltaTime * 100f);
-					_transform.Translate(ttPos, Space.World);
+					_transform.Translate(step, Space.World);
 					Debug.Log("EnemyUnits.cs 157 pos=" + _transform.position);
 					GetComponent<UnitAni>().SetWalk();
 				}
@@ -422,8 +422,8 @@ public class EnemyUnit : BaseUnit
 	public override bool Aiming(Vector3 targetPos)
 	{
 		// Target height is flattened to zero so only horizontal direction is compared.
-		Vector3 vector3DirectionToTarget = new Vector3(targetPos.x, 0.0f, targetPos.z);
-		Vector3 directionToTarget = vector3DirectionToTarget - transform.position;
+		Vector3 flatTargetPos = new Vector3(targetPos.x, 0.0f, targetPos.z);
+		Vector3 directionToTarget = flatTargetPos - transform.position;
 		Vector3 localDirection = (fowardObj.position - TurretObject.transform.position).normalized;
 
 		float sign = 0.0f;
