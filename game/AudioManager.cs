@@ -53,7 +53,7 @@ public class AudioManager : MonoBehaviour
 			}else
 			{
 				// The copy keeps the template's settings; only its mixer group is replaced below.
-				go =(Transform) Instantiate(AudioSourceSFX.transform );
+				go =Instantiate(AudioSourceSFX.transform );
 			}
 			
 			aSource3D=go.GetComponent<AudioSource>();
