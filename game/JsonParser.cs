@@ -13,15 +13,13 @@ public class JsonParser
 	//json object -> json string
 	public static string jsonWriter(object ob) 
 	{
-		string json = JsonFx.Json.JsonWriter.Serialize(ob);
-		return json;
+		return JsonFx.Json.JsonWriter.Serialize(ob);
 	}
 
 	// json string convert to object dictionary
 	public static Dictionary<string,object> jsonReader(string jsonString)
 	{
-		Dictionary<string, object> dic = JsonReader.Deserialize(jsonString, typeof(Dictionary<string, object>)) as Dictionary<string,object>;
-		return dic;
+		return JsonReader.Deserialize(jsonString, typeof(Dictionary<string, object>)) as Dictionary<string,object>;
 	}
 
 	//json string -> Dictionary<string, string>
