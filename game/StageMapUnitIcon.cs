@@ -27,12 +27,12 @@ public class StageMapUnitIcon : MonoBehaviour
 	{
 		if(IsOffsetMove)
 		{
-			float val = 500.0f;
+			float speed = 500.0f;
 			float dist = this.transform.localPosition.magnitude;
 			
 			// Snaps to the origin once a single frame's step would overshoot, so the icon never
 			// jitters around zero. At 60 fps the step is about 8.3 units.
-			if(dist <= val * Time.deltaTime)
+			if(dist <= speed * Time.deltaTime)
 			{
 				this.transform.localPosition = Vector3.zero;
 				IsOffsetMove = false;
@@ -40,11 +40,11 @@ public class StageMapUnitIcon : MonoBehaviour
 			}
 			else
 			{
-				Vector3 result = this.transform.localPosition.normalized;
+				Vector3 direction = this.transform.localPosition.normalized;
 				
 				// Moves toward the parent's origin at 500 units per second, whatever the start
 				// distance.
-				this.transform.localPosition = this.transform.localPosition - (result * val * Time.deltaTime);
+				this.transform.localPosition = this.transform.localPosition - (direction * speed * Time.deltaTime);
 			}
 		}
 		
