@@ -25,8 +25,8 @@ public class WorldMap_Button : MonoBehaviour {
 		{
             // Requires a MainScene in the loaded scenes, and its unit pool is initialised before
             // the scene changes.
-            MainScene info = Object.FindObjectOfType<MainScene>();
-			info.InitUnitPool();
+            MainScene mainScene = Object.FindObjectOfType<MainScene>();
+			mainScene.InitUnitPool();
 			AudioManager.instance.Play2DSoundFX(GameData.Instance.clickSoundClip);
 			PlayerPrefs.SetInt(GameData.SAVE_KEY_CURRENTWORLD, stageNum);
 			SceneManager.LoadScene("StageMap_Earth");
