@@ -104,12 +104,12 @@ public class MultiMaterialSwap: MonoBehaviour
 					// Renderers on the shadow layer keep their own material in both modes.
 					if (meshRenderer[i] != null && meshRenderer[i].gameObject.layer != shadowLayer)
 					{
-						Material[] temp = new Material[meshRenderer[i].materials.Length];
+						Material[] swappedMaterials = new Material[meshRenderer[i].materials.Length];
 						for (int j=0; j < meshRenderer[i].materials.Length; j++)
 						{
-							temp[j] = tacticalMaterial;
+							swappedMaterials[j] = tacticalMaterial;
 						}
-						meshRenderer[i].materials = temp; //%% 완성된 인스턴스를 저장.
+						meshRenderer[i].materials = swappedMaterials; //%% 완성된 인스턴스를 저장.
 					}
 				}
 			}
@@ -120,12 +120,12 @@ public class MultiMaterialSwap: MonoBehaviour
 				{
 					if (skinnedMeshRenderer[i] != null && skinnedMeshRenderer[i].gameObject.layer != shadowLayer)
 					{
-						Material[] temp = new Material[skinnedMeshRenderer[i].materials.Length];
+						Material[] swappedMaterials = new Material[skinnedMeshRenderer[i].materials.Length];
 						for (int j=0; j < skinnedMeshRenderer[i].materials.Length; j++)
 						{
-							temp[j] = tacticalMaterial;
+							swappedMaterials[j] = tacticalMaterial;
 						}
-						skinnedMeshRenderer[i].materials = temp;
+						skinnedMeshRenderer[i].materials = swappedMaterials;
 					}
 				}
 			}
