@@ -356,12 +356,14 @@ public static class Battle
 	}
 
 	/// <summary>A HUD control's UIClickEvent; its UI switch shows and hides nothing.</summary>
-	static UIClickEvent ClickEvent(GameObject control, UIEvent uiEvent)
+	public static UIClickEvent ClickEvent(GameObject control, UIEvent uiEvent)
 	{
 		UIClickEvent click = control.AddComponent<UIClickEvent>();
 		click.ClickEvent = uiEvent;
 		click.UISwitch.EnableUI = new GameObject[0];
+		click.UISwitch.EnableDirection = new UITransitionDirection[0];
 		click.UISwitch.DisableUI = new GameObject[0];
+		click.UISwitch.DisableDirection = new UITransitionDirection[0];
 		return click;
 	}
 }

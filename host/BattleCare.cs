@@ -22,7 +22,7 @@ public static class BattleCare
 		ui.UnitSelectionR = Scenes.Child(ui.transform, "UnitSelectionR");
 		GameObject open = Scenes.Button(ui.transform.Find("Controls"), "UnitSelect", null, null);
 		Scenes.Sprite(open.transform, "Icon").spriteName = "btn_unit";
-		UIClickEvent click = Click(open, UIEvent.UnitSelect);
+		UIClickEvent click = Battle.ClickEvent(open, UIEvent.UnitSelect);
 		click.UISwitch.EnableUI = new GameObject[] { ui.UnitSelectionR };
 		ui.UnitUISlot = new StandardUI[5];
 		for (int i = 0; i < 5; i++)
@@ -73,9 +73,9 @@ public static class BattleCare
 		GameObject upgrade = Scenes.Child(panel.transform, "Info");
 		option.PrimaryObject = upgrade;
 		StandardUI upgradeUI = upgrade.AddComponent<StandardUI>();
-		upgradeUI.AltText = new Text[] { Text(upgrade.transform, "Value"), Text(upgrade.transform, "UpgradePrice") };
+		upgradeUI.AltText = new Text[] { Scenes.Text(upgrade.transform, "Value"), Scenes.Text(upgrade.transform, "UpgradePrice") };
 		upgradeUI.PrimaryObject = Scenes.Child(upgrade.transform, "Health");
-		upgradeUI.PrimaryObject.AddComponent<StandardUI>().AltText = new Text[] { Text(upgradeUI.PrimaryObject.transform, "Status") };
+		upgradeUI.PrimaryObject.AddComponent<StandardUI>().AltText = new Text[] { Scenes.Text(upgradeUI.PrimaryObject.transform, "Status") };
 		upgradeUI.SecondaryObject = Scenes.Child(upgrade.transform, "Next");
 		upgradeUI.SecondaryObject.AddComponent<StandardUI>().AltText = Stats(upgradeUI.SecondaryObject.transform);
 		upgradeUI.AltButtons = new GameObject[] { Action(upgrade.transform, "Sell", UIEvent.SellUnit), Action(upgrade.transform, "Upgrade", UIEvent.UpgradeUnit) };
@@ -89,8 +89,8 @@ public static class BattleCare
 		StandardUI itemUI = item.AddComponent<StandardUI>();
 		item.AddComponent<Button>();
 		itemUI.PrimaryImage = Scenes.Child(item.transform, "Icon").AddComponent<Image>();
-		itemUI.PrimaryText = Text(item.transform, "Name");
-		itemUI.SecondaryText = Text(item.transform, "Price");
+		itemUI.PrimaryText = Scenes.Text(item.transform, "Name");
+		itemUI.SecondaryText = Scenes.Text(item.transform, "Price");
 		itemUI.AltText = Stats(item.transform);
 		shop.SetActive(false);
 		return panel;
@@ -98,12 +98,7 @@ public static class BattleCare
 
 	static Text[] Stats(Transform parent)
 	{
-		return new Text[] { Text(parent, "HP"), Text(parent, "Damage"), Text(parent, "Range"), Text(parent, "Shield") };
-	}
-
-	static Text Text(Transform parent, string name)
-	{
-		return Scenes.Child(parent, name).AddComponent<Text>();
+		return new Text[] { Scenes.Text(parent, "HP"), Scenes.Text(parent, "Damage"), Scenes.Text(parent, "Range"), Scenes.Text(parent, "Shield") };
 	}
 
 	static GameObject Action(Transform parent, string name, UIEvent uiEvent)
@@ -111,18 +106,7 @@ public static class BattleCare
 		GameObject button = Scenes.Button(parent, name, null, null);
 		button.AddComponent<Button>();
 		Scenes.Label(button.transform, "Label").text = name;
-		Click(button, uiEvent);
+		Battle.ClickEvent(button, uiEvent);
 		return button;
-	}
-
-	static UIClickEvent Click(GameObject control, UIEvent uiEvent)
-	{
-		UIClickEvent click = control.AddComponent<UIClickEvent>();
-		click.ClickEvent = uiEvent;
-		click.UISwitch.EnableUI = new GameObject[0];
-		click.UISwitch.EnableDirection = new UITransitionDirection[0];
-		click.UISwitch.DisableUI = new GameObject[0];
-		click.UISwitch.DisableDirection = new UITransitionDirection[0];
-		return click;
 	}
 }

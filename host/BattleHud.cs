@@ -25,8 +25,8 @@ public static class BattleHud
 	{
 		GameObject panel = Scenes.Child(parent, name);
 		StandardUI ui = panel.AddComponent<StandardUI>();
-		ui.PrimaryText = Scenes.Child(panel.transform, strTitle).AddComponent<Text>();
-		ui.SecondaryText = Scenes.Child(panel.transform, strBody).AddComponent<Text>();
+		ui.PrimaryText = Scenes.Text(panel.transform, strTitle);
+		ui.SecondaryText = Scenes.Text(panel.transform, strBody);
 		return panel.AddComponent<CanvasGroup>();
 	}
 

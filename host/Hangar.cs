@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>The "MainMenu" scene: the hangar with its gacha timeline (HangerAni) and the lobby pieces it calls.</summary>
 public static class Hangar
@@ -65,21 +64,21 @@ public static class Hangar
 		GameObject popup = new GameObject("UnitDetailPopup");
 		popup.AddComponent<StandardUI>().SecondaryObject = closeButton;
 		UnitDetailPopup unitDetailPopup = popup.AddComponent<UnitDetailPopup>();
-		unitDetailPopup.UnitName = Text(popup.transform, "UnitName");
-		unitDetailPopup.Skill = Text(popup.transform, "Skill");
+		unitDetailPopup.UnitName = Scenes.Text(popup.transform, "UnitName");
+		unitDetailPopup.Skill = Scenes.Text(popup.transform, "Skill");
 		string[] strValues = { "HP", "SP", "ATK", "DEF", "FireRate", "Range" };
 		unitDetailPopup.valeuNodes = new UnitDetailValueNode[strValues.Length];
 		for (int i = 0; i < strValues.Length; i++)
 		{
 			UnitDetailValueNode node = Scenes.Child(popup.transform, strValues[i]).AddComponent<UnitDetailValueNode>();
-			node.value = Text(node.transform, "Value");
-			node.upArrow = Text(node.transform, "UpArrow");
+			node.value = Scenes.Text(node.transform, "Value");
+			node.upArrow = Scenes.Text(node.transform, "UpArrow");
 			node.upArrow.text = "^";
-			node.upValue = Text(node.transform, "UpValue");
+			node.upValue = Scenes.Text(node.transform, "UpValue");
 			unitDetailPopup.valeuNodes[i] = node;
 		}
 		hangerAni.unitDetailPopupText = Scenes.Child(popup.transform, "SameMachine");
-		Text(hangerAni.unitDetailPopupText.transform, "Text");
+		Scenes.Text(hangerAni.unitDetailPopupText.transform, "Text");
 		hangerAni.unitDetailPopupText.SetActive(false);
 		popup.SetActive(false);
 		hangerAni.unitDetailPopup = popup;
@@ -94,10 +93,5 @@ public static class Hangar
 		if (fIdle > 0f)
 			ani.AddClip(new AnimationClip { length = fIdle }, "idle");
 		return ani;
-	}
-
-	static Text Text(Transform parent, string name)
-	{
-		return Scenes.Child(parent, name).AddComponent<Text>();
 	}
 }

@@ -1,6 +1,7 @@
 using System.Xml;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.UI;
 
 /// <summary>
 /// What the engine's scene files would hold: each builder creates the objects the scripts look up or bind.
@@ -96,5 +97,10 @@ public static class Scenes
 	public static UISprite Sprite(Transform parent, string name)
 	{
 		return Child(parent, name).AddComponent<UISprite>();
+	}
+
+	public static Text Text(Transform parent, string name)
+	{
+		return Child(parent, name).AddComponent<Text>();
 	}
 }
